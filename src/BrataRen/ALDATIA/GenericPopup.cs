@@ -1,0 +1,83 @@
+using Entitas;
+using BrataRen.Framework.Services;
+using BrataRen.Framework.Services.AudioService;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace BrataRen.ALDATIA
+{
+	using System;
+	using MenuSystem = Framework.MenuSystem;
+
+	public class GenericPopup : MenuSystem.Menu
+	{
+		[SerializeField] private Text title;
+		[SerializeField] private Text message;
+		[SerializeField] private Button confirmButton;
+		[SerializeField] private Button closeButton;
+
+		/// <summary>
+		/// The popup subscribes only once the ECS systems exist, so Init must run before
+		/// GameController raises OnSystemsCreated.
+		/// </summary>
+		internal override void Init(MenuSystem.IMenuManager menuManager)
+		{
+			base.Init(menuManager);
+
+			GameController.OnSystemsCreated += OnSystemsCreated;
+		}
+
+		private void OnSystemsCreated()
+		{
+			var ai = Pools.sharedInstance.ui.GetGroup(UiMatcher.GenericPopup);
+			ai.OnEntityAdded += OnGenericPopupRequested;
+		}
+
+		private void OnGenericPopupRequested(Group group, Entity entity, int index, IComponent component)
+		{
+			OpenPopup(entity.genericPopup.title, entity.genericPopup.message, entity.genericPopup.confirmText,
+				entity.genericPopup.cancelText, entity.genericPopup.currentMenu, entity.genericPopup.OnConfirmClicked,
+				entity.genericPopup.OnCancelClicked);
+		}
+
+		private void OpenPopup(string title, string message, string confirmText, string cancelText,
+			MenuSystem.MenuType currentMenu, Action OnConfirmClicked, Action OnCancelClicked)
+		{
+			this.title.text = title;
+			this.message.text = message;
+
+			confirmButton.GetComponentInChildren<Text>().text = confirmText;
+			// Listeners pile up per request; OnMenuWillDisappear removes them all so the next
+			// request does not also fire old callbacks.
+			confirmButton.onClick.AddListener(() => { _menuManager.Pop(); });
+			closeButton.onClick.AddListener(() => { _menuManager.Pop(); });
+
+			if (OnConfirmClicked != null)
+				confirmButton.onClick.AddListener(() => { OnConfirmClicked(); });
+
+			if (OnCancelClicked != null)
+				closeButton.onClick.AddListener(() => { OnCancelClicked(); });
+
+			_menuManager.PresentMenu(MenuSystem.MenuType.Generic);
+		}
+
+		internal override void Present(Action onComplete)
+		{
+			onComplete();
+		}
+
+		internal override void OnMenuWillDisappear() {
+			base.OnMenuWillDisappear();
+
+			confirmButton.onClick.RemoveAllListeners();
+			closeButton.onClick.RemoveAllListeners();
+		}
+
+		private void OnDestroy()
+		{
+			confirmButton.onClick.RemoveAllListeners();
+			closeButton.onClick.RemoveAllListeners();
+		}
+	}
+}

@@ -1,0 +1,12 @@
+using Entitas;
+using Entitas.CodeGenerator;
+
+namespace BrataRen.ALDATIA {
+    /// <summary>
+    /// Single-entity flag for the last spawned unit.
+    /// </summary>
+    [Game]
+    [SingleEntity]
+    public class LastUnitSpawnedComponent : IComponent {
+    }
+}

@@ -1,0 +1,13 @@
+using System.Collections.Generic;
+
+namespace BrataRen.Framework.Factory {
+
+  /// <summary>
+  /// Generic over the data type V that GetAllData returns as a list.
+  /// </summary>
+  public interface IFactoryInitalizer<V> {	
+
+    void Init();
+    List<V> GetAllData();
+  }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Entitas {
+    /// <summary>
+    /// Shared base; each reactive variant adds only how the entities are gathered.
+    /// </summary>
+    public interface IReactiveExecuteSystem : ISystem {
+        void Execute(List<Entity> entities);
+    }
+}

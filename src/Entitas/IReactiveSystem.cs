@@ -1,0 +1,8 @@
+namespace Entitas {
+    /// <summary>
+    /// Single-trigger variant; IMultiReactiveSystem takes several triggers.
+    /// </summary>
+    public interface IReactiveSystem : IReactiveExecuteSystem, ISystem {
+        TriggerOnEvent trigger { get; }
+    }
+}

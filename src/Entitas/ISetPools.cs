@@ -1,0 +1,8 @@
+namespace Entitas {
+    /// <summary>
+    /// Receives all pools at once, where ISetPool receives just one.
+    /// </summary>
+    public interface ISetPools {
+        void SetPools(Pools pools);
+    }
+}
