@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using BrataRen.Framework.SceneAttach;
-using MenuSystem = BrataRen.Framework.MenuSystem;
 using UnityEngine;
 
 public class EntranceMenu : MenuSystem.Menu

@@ -12,8 +12,6 @@ using BrataRen.Framework.Services.StoreSystem;
 using BrataRen.Framework.Services.StoreSystem.AndroidStore;
 using BrataRen.Framework.Services.TimeService;
 using BrataRen.Framework.Services.UserService;
-using ModestTree;
-using Modest.ABTest;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.SocialPlatforms.GameCenter;

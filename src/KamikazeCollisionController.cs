@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using BrataRen.ALDATIA;
 using BrataRen.Framework.SceneAttach;
 using Entitas;
-using SimpleJSON;
 
 /// <summary>
 /// Controls a Kamikaze unit: on hitting an enemy block it damages the nearby blocks, shows smoke on

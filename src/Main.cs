@@ -3,11 +3,9 @@ using System.Collections;
 using UnityEngine.SceneManagement;
 using Entitas;
 using BrataRen.ALDATIA;
-using BrataRen.Lib;
 using BrataRen.Framework.SceneAttach;
 using BrataRen.Framework.Context;
 using BrataRen.DataBinding.Core;
-using BrataRen.Framework.Utils.Extantions;
 using MenuSystem;
 using System.Collections.Generic;
 

@@ -7,15 +7,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Order matters only as names; ToggleSettingsBool switches on the values, and only SFX and MUSIC
-/// change anything.
-/// </summary>
-public enum SettingsType
-{
-    SFX, MUSIC, ADS_ENABLED, NOTIFICATIONS_ENABLED
-}
-
-/// <summary>
 /// Root screen of the game. Wires its buttons once in Start and refreshes badges and audio icons
 /// whenever it appears, a setting flips or the player levels up.
 /// </summary>

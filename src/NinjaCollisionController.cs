@@ -4,7 +4,6 @@ using BrataRen.Framework.Services.AudioService;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Cass.Debugging;
 
 /// <summary>
 /// Trigger-based collider for the ninja hero: marks enemies for ninja damage, reflects off walls

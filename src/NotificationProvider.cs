@@ -4,8 +4,6 @@ using BrataRen.Framework.SceneAttach;
 using BrataRen.Framework.Services;
 using BrataRen.Framework.Services.Analytics;
 using BrataRen.Framework.Services.Database;
-using BrataRen.Framework.Services.System;
-using BrataRen.Framework.Services.Time;
 using BrataRen.ALDATIA;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -1,4 +1,3 @@
-using Cass.Debugging;
 using BrataRen.ALDATIA;
 using BrataRen.Framework.Services.AudioService;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using Entitas;
-using Entitas.Serialization;
 
 /// <summary>
 /// These pool names match the names given in Pools.CreateMetaPool and Pools.CreateUiPool.

@@ -53,6 +53,7 @@ public class StoreManager : IProvider {
     
     void HandleOnPurchaseProduct(Product product)
     {
+        BrataRen.ALDATIA.PlayerUtils.SetDidIAP(true, true);
     }
 
 	public void Awake () {

@@ -1,8 +1,5 @@
 using System;
 using BrataRen.Framework.Context;
-using BrataRen.Framework.Services.ClockSystem;
-using BrataRen.Framework.Services.RouterSystem;
-using BrataRen.Framework.Services.SaveSystem;
 using BrataRen.Framework.Services.StoreSystem;
 using BrataRen.ALDATIA;
 using UnityEngine;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using BrataRen.Framework.Utils.Extantions;
 using BrataRen.Framework.SceneAttach;
-using BrataRen.Framework.Utils;
 
 namespace BrataRen.ALDATIA
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using MenuSystem;
-using BrataRen.Framework.UI;
-using BrataRen.Framework.Utils;
 using BrataRen.ALDATIA;
 
 namespace BrataRen.ALDATIA

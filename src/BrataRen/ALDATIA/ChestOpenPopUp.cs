@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using BrataRen.Framework.Services;
 using BrataRen.Framework.Services.AudioService;
-using BrataRen.Framework.Services.DataStore;
 using BrataRen.Framework.Services.Database;
-using MenuSystem = BrataRen.Framework.MenuSystem;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -88,8 +86,8 @@ namespace BrataRen.ALDATIA
 			if (chest.HasValue)
 			{
 				GameServices.GetAudioService().PlayEffect("chestdropped");
-				PlayerUtils.EarnCurrency(chest.Value.hardCurrency, Currency.Hard, doNotSave: false);
-				PlayerUtils.EarnCurrency(chest.Value.softCurrency, Currency.Soft, doNotSave: false);
+				PlayerUtils.EarnCurrency(chest.Value.hardCurrency, Currency.Hard, save: true);
+				PlayerUtils.EarnCurrency(chest.Value.softCurrency, Currency.Soft, save: true);
 				AnalyticsUtils.SendEconEarnEvent("chest", chest.Value.earnedStage, Currency.Hard, chest.Value.hardCurrency);
 				AnalyticsUtils.SendEconEarnEvent("chest", chest.Value.earnedStage, Currency.Soft, chest.Value.softCurrency);
 				PlayerUtils.OpenChest(chest.Value, true);

@@ -2,7 +2,6 @@ using System;
 using BrataRen.Framework.Services;
 using BrataRen.Framework.Services.AudioService;
 using BrataRen.Framework.Services.Database;
-using MenuSystem = BrataRen.Framework.MenuSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -39,7 +39,7 @@ namespace BrataRen.ALDATIA {
                 StageUtils.DropChest(0, 5, StageUtils.GetStage());
                 // The flag entity is destroyed so that a later drop can add it again and trigger
                 // this system.
-                pool.chestDroppedEntity.destroy();
+                pool.DestroyEntity(pool.chestDroppedEntity);
             }
         }
 

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 namespace BrataRen.ALDATIA
 {
 	using System;
-	using MenuSystem = Framework.MenuSystem;
 
 	public class CreditsMenu : MenuSystem.Menu
 	{

@@ -1,5 +1,4 @@
 using BrataRen.Framework.Context;
-using BrataRen.Utils;
 
 namespace BrataRen.ALDATIA 
 {

@@ -8,7 +8,6 @@ using UnityEngine.UI;
 namespace BrataRen.ALDATIA
 {
 	using System;
-	using MenuSystem = Framework.MenuSystem;
 
 	public class GenericPopup : MenuSystem.Menu
 	{

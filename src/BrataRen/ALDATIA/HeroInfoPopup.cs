@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MenuSystem = BrataRen.Framework.MenuSystem;
 using System;
 using BrataRen.Framework.Services.AudioService;
 using BrataRen.Framework.Services;

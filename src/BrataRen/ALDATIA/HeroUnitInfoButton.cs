@@ -1,5 +1,4 @@
 using Entitas;
-using Features;
 using UnityEngine;
 using UnityEngine.UI;
 

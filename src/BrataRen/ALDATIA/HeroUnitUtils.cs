@@ -4,7 +4,6 @@ using BrataRen.Framework.Context;
 using BrataRen.Framework.Services.Database;
 using UnityEngine;
 using Newtonsoft.Json;
-using BrataRen.Framework.Signals;
 
 namespace BrataRen.ALDATIA
 {

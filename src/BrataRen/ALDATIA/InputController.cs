@@ -7,7 +7,6 @@ using Entitas;
 using BrataRen.ALDATIA;
 using BrataRen.Framework.Context;
 using BrataRen.Framework.SceneAttach;
-using BrataRen.Framework.Utils;
 
 namespace BrataRen.ALDATIA
 {

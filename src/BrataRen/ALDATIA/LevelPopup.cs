@@ -1,4 +1,3 @@
-using Framework.DataSchema;
 using UnityEngine;
 using UnityEngine.UI;
 

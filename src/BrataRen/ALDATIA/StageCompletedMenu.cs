@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BrataRen.Framework.Context;
-using BrataRen.Framework.Services.TutorialSystem;
 using UnityEngine;
 using UnityEngine.UI;
 

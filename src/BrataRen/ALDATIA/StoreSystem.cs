@@ -2,13 +2,13 @@ using System.Collections.Generic;
 using Entitas;
 using Newtonsoft.Json;
 using BrataRen.Framework.Services.StoreSystem;
-using BrataRen.Framework.Services.Log;
 
 namespace BrataRen.ALDATIA {
     /// <summary>
     /// Entitas system for store purchases, handling chests, coin packs and gem packs.
     /// </summary>
     public class StoreSystem : IInitializeSystem, IReactiveSystem {
+        public TriggerOnEvent trigger { get { return MetaMatcher.Gold.OnEntityAdded(); } }
 
         #region Methods
 

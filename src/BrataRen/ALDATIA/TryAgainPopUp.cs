@@ -1,6 +1,4 @@
 using BrataRen.ALDATIA;
-using BrataRen.ALDATIA.Services;
-using BrataRen.ALDATIA.Views;
 using MenuSystem;
 using System;
 using UnityEngine.UI;

@@ -10,6 +10,7 @@ namespace BrataRen.DungeonRaiders.Shopping {
     /// Entitas system for the store view.
     /// </summary>
     public class StoreViewSystem : IInitializeSystem,IReactiveSystem {
+        public TriggerOnEvent trigger { get { return MetaMatcher.Gold.OnEntityAdded(); } }
 
         #region IReactiveSystem implementation
         public void Initialize() {

@@ -1,5 +1,4 @@
 using BrataRen.Framework.Services.Database;
-using BrataRen.Framework.Services.Http;
 using UnityEngine;
 
 namespace BrataRen.Framework.Services.Analytics {

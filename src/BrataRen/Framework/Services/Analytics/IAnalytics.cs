@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BrataRen.Framework.Services.Database;
-using BrataRen.Framework.Services.Http;
 using UnityEngine;
 using BrataRen.Framework.Logger;
 using Logger = BrataRen.Framework.Logger.Logger;

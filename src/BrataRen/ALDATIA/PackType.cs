@@ -1,0 +1,8 @@
+namespace BrataRen.ALDATIA
+{
+    public enum PackType
+    {
+        GoldPack,
+        DiamondPack
+    }
+}

@@ -1,0 +1,8 @@
+using Entitas;
+
+/// <summary>
+/// Ui-pool slot for the hero info; it carries no data.
+/// </summary>
+[Ui]
+public class HeroInfoComponent : IComponent {
+}

@@ -1,0 +1,17 @@
+namespace MenuSystem
+{
+    /// <summary>
+    /// What a menu may ask of the manager that presents it.
+    /// </summary>
+    public interface IMenuManager
+    {
+        Menu rootMenu { get; }
+        Menu activeMenu { get; }
+        bool isPresenting { get; }
+
+        void Pop();
+        void PopToRoot();
+        Menu PresentMenu(MenuType type);
+        bool HandleBackButton();
+    }
+}

@@ -1,0 +1,5 @@
+// Stands in for the Entitas core: the marker every component class implements.
+namespace Entitas {
+    public interface IComponent {
+    }
+}
