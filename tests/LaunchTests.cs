@@ -50,6 +50,7 @@ namespace Tests
 			game.Close();
 
 			main = game.Launch();
+			Assert.Empty(TutorialController.context.activeTriggers);
 			mainMenu = MenuObject(main, MenuType.Main);
 			inGame = MenuObject(main, MenuType.InGame);
 			SceneBuilder.Run(180);
@@ -77,20 +78,21 @@ namespace Tests
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.True(PlayerUtils.GetTutorials().First(t => t.id == "AimShootTut").isCompleted);
 
+			int gold = PlayerUtils.GetCurrency(Currency.Soft) + 1000;
 			PlayerUtils.EarnCurrency(1000, Currency.Soft);
 			PlayerUtils.EarnCurrency(7, Currency.Hard);
 			Assert.Equal(UpgradeInfo.AVAILABLE, PlayerUtils.CanUpgradeUnits(UnitType.Frontline));
 			PlayerUtils.UpgradeUnits(UnitType.Frontline);
 			PlayerUtils.AdvanceStage();
-			string saved = Progress(PlayerUtils.GetGame().player);
+			PlayerData player = PlayerUtils.GetGame().player;
+			Assert.True(player.softCurrency < gold, "the upgrade was paid in gold");
+			Assert.Equal(2, player.stageLevel);
+			Assert.All(player.commander.units.Where(u => u.type == UnitType.Frontline), u => Assert.Equal(2, u.powerLevel));
+			string saved = Progress(player);
 			game.Close();
 
 			game.Launch();
 			Assert.Equal(saved, Progress(PlayerUtils.GetGame().player));
-			PlayerData player = PlayerUtils.GetGame().player;
-			Assert.Equal(2, player.stageLevel);
-			Assert.Equal(27, player.hardCurrency);
-			Assert.All(player.commander.units.Where(u => u.type == UnitType.Frontline), u => Assert.Equal(2, u.powerLevel));
 			SceneBuilder.Run(10);
 			Assert.Empty(game.errors);
 			game.Close();
