@@ -77,6 +77,7 @@ public class Main : MonoBehaviour {
         UiUtils.UpdateGrids();
         var pools = Pools.sharedInstance;
         pools.SetAllPools();
+        menuManager.GetComponentInChildren<GenericPopup>(true).ListenForRequests();
         // Seeds the meta pool with a gold entity starting at zero.
         pools.meta.CreateEntity().AddGold(0);
 
@@ -234,10 +235,10 @@ public class Main : MonoBehaviour {
         AnalyticsUtils.SendEndEvent("restart");
 
         GameServices.GetAdManager().ShowInterstitial();
-        // The current menu is popped and the game torn down without moving the background, then
-        // play resumes a frame later.
-        menuManager.Pop();
+        // The game is torn down without moving the background, then the current menu popped (the
+        // in-game menu shows the banner again as it appears), and play resumes a frame later.
         destroyGame(true);
+        menuManager.Pop();
         StartCoroutine(StartGameWithDelay(true));
         
     }

@@ -53,6 +53,8 @@ public class ObjectPool
 
 	public void ReturnObject(GameObject go)
 	{
+		// Callers return what they may never have taken (a chest screen's orb), so null is a no-op.
+		if (go == null) return;
 		go.SetActive(false);
 		go.transform.SetParent(root, false);
 		Queue<GameObject> free = freeObjects[keys[go]];

@@ -271,6 +271,11 @@ public class StoreMenu : MenuSystem.Menu
 	internal override void OnMenuWillDisappear()
 	{
 		base.OnMenuWillDisappear ();
+		// The back key pops the store without its close buttons, so leaving it unpauses; an
+		// overlay on top leaves it open.
+		if (isPaused && (presentedMenu == null || !presentedMenu.isOverlay)) {
+			TogglePause (false);
+		}
 	}
 
 	private void TogglePause(bool value)

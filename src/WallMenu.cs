@@ -43,6 +43,14 @@ public class WallMenu : Menu {
 		onComplete();
 	}
 
+	/// <summary>
+	/// The wall texts' bindings wake with the menu, so the values are written once it is active.
+	/// </summary>
+	internal override void OnMenuWillAppear () {
+		base.OnMenuWillAppear();
+		PlayerUtils.UpdateContext();
+	}
+
 	#endregion
 
 }

@@ -70,6 +70,9 @@ namespace UnityEngine
 
         public static void Step(float deltaTime)
         {
+            // What the host did since the last frame (a tap) belongs to that frame, whose end
+            // destroys what it asked to.
+            Engine.DestroyPending();
             frameCount++;
             Time.Advance(deltaTime);
 
@@ -158,6 +161,9 @@ namespace UnityEngine
         internal static void Refresh(GameObject go)
         {
             if (hold > 0 || !go.inScene) return;
+            // A body whose object goes inactive leaves the simulation and comes back at rest.
+            if (!go.activeInHierarchy)
+                foreach (Rigidbody2D body in go.Hierarchy().SelectMany(g => g.components.OfType<Rigidbody2D>())) body.velocity = Vector2.zero;
             foreach (MonoBehaviour mb in go.Hierarchy().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList()) Sync(mb);
         }
 

@@ -213,8 +213,9 @@ namespace BrataRen.ALDATIA
         }
 
         /// <summary>
-        /// Saves the player before the pools are cleared, then fully resets both contexts so the
-        /// next match starts with no entities, groups or component pools left over.
+        /// Saves the player before the pools are cleared, then resets both contexts so the next
+        /// match starts with no entities left over; the ui pool keeps its group, on which the
+        /// generic popup listens between matches too.
         /// </summary>
         private void OnDestroy()
         {
@@ -229,7 +230,6 @@ namespace BrataRen.ALDATIA
             Pools.sharedInstance.game.ClearGroups();
             Pools.sharedInstance.game.ClearComponentPools();
             Pools.sharedInstance.game.Reset();
-            Pools.sharedInstance.ui.ClearGroups();
             Pools.sharedInstance.ui.ClearComponentPools();
             Pools.sharedInstance.ui.Reset();
 

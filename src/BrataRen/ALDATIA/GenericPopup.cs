@@ -17,19 +17,20 @@ namespace BrataRen.ALDATIA
 		[SerializeField] private Button closeButton;
 
 		/// <summary>
-		/// The popup subscribes only once the ECS systems exist, so Init must run before
-		/// GameController raises OnSystemsCreated.
+		/// Menus request popups outside matches too, so Main starts the listening once the ui pool
+		/// exists; each match's systems renew it.
 		/// </summary>
 		internal override void Init(MenuSystem.IMenuManager menuManager)
 		{
 			base.Init(menuManager);
 
-			GameController.OnSystemsCreated += OnSystemsCreated;
+			GameController.OnSystemsCreated += ListenForRequests;
 		}
 
-		private void OnSystemsCreated()
+		internal void ListenForRequests()
 		{
 			var ai = Pools.sharedInstance.ui.GetGroup(UiMatcher.GenericPopup);
+			ai.OnEntityAdded -= OnGenericPopupRequested;
 			ai.OnEntityAdded += OnGenericPopupRequested;
 		}
 
@@ -46,7 +47,8 @@ namespace BrataRen.ALDATIA
 			this.title.text = title;
 			this.message.text = message;
 
-			confirmButton.GetComponentInChildren<Text>().text = confirmText;
+			// The popup is still hidden here, so its inactive children are searched too.
+			confirmButton.GetComponentInChildren<Text>(true).text = confirmText;
 			// Listeners pile up per request; OnMenuWillDisappear removes them all so the next
 			// request does not also fire old callbacks.
 			confirmButton.onClick.AddListener(() => { _menuManager.Pop(); });

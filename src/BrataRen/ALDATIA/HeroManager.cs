@@ -32,14 +32,24 @@ namespace BrataRen.ALDATIA {
 			frontlineButton.onClick.AddListener(OnFrontlineButtonClicked);
 			backsideButton.onClick.AddListener(OnBacksideButtonClicked);
 
-			Pools.sharedInstance.game.GetGroup(GameMatcher.FrontlineHeroUnit).OnEntityAdded += OnFrontlineHeroAdded;
-			Pools.sharedInstance.game.GetGroup(GameMatcher.BacksideHeroUnit).OnEntityAdded += OnBacksideHeroAdded;
+			ListenToHeroes();
+			// A match rebuilt while this stays enabled (a restart) comes with new groups.
+			GameController.OnSystemsCreated += ListenToHeroes;
 			firstCheck = false;
 			// The unlocked-hero lists are read once per enable, so the counts used below reflect
 			// unlocks as of the last enable only.
 			frontlineHeroes = HeroUnitUtils.GetUnlockedHeroUnitsOfType(HeroUnitType.Frontline);
 			backsideHeroes = HeroUnitUtils.GetUnlockedHeroUnitsOfType(HeroUnitType.Backside);
 			
+		}
+
+		void ListenToHeroes () {
+			Group frontline = Pools.sharedInstance.game.GetGroup(GameMatcher.FrontlineHeroUnit);
+			Group backside = Pools.sharedInstance.game.GetGroup(GameMatcher.BacksideHeroUnit);
+			frontline.OnEntityAdded -= OnFrontlineHeroAdded;
+			frontline.OnEntityAdded += OnFrontlineHeroAdded;
+			backside.OnEntityAdded -= OnBacksideHeroAdded;
+			backside.OnEntityAdded += OnBacksideHeroAdded;
 		}
 
 		/// <summary>
@@ -134,6 +144,7 @@ namespace BrataRen.ALDATIA {
 		void OnDisable () {
 			frontlineButton.onClick.RemoveListener(OnFrontlineButtonClicked);
 			backsideButton.onClick.RemoveListener(OnBacksideButtonClicked);
+			GameController.OnSystemsCreated -= ListenToHeroes;
 
 			// Animators are hidden so the next enable starts with them off until the heroes are
 			// counted again.
@@ -151,6 +162,7 @@ namespace BrataRen.ALDATIA {
 		void OnDestroy () {
 			frontlineButton.onClick.RemoveListener(OnFrontlineButtonClicked);
 			backsideButton.onClick.RemoveListener(OnBacksideButtonClicked);
+			GameController.OnSystemsCreated -= ListenToHeroes;
 
 			if(Pools.sharedInstance!=null && Pools.sharedInstance.game!=null) {
 				Pools.sharedInstance.game.GetGroup(GameMatcher.FrontlineHeroUnit).OnEntityAdded -= OnFrontlineHeroAdded;

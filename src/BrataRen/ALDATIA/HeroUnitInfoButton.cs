@@ -35,6 +35,14 @@ namespace BrataRen.ALDATIA {
 			}
 		}
 
+		/// <summary>
+		/// The rows wake with the magic well menu, before their hero reaches them through the
+		/// context, so the first start wires the button as an upgrade would.
+		/// </summary>
+		void Start () {
+			OnUpgradeMagicWell();
+		}
+
 		void OnDisable () {
 			// Clears every listener on the button, including any added in the inspector.
 			button.onClick.RemoveAllListeners();

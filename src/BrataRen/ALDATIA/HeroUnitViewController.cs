@@ -30,9 +30,9 @@ namespace BrataRen.ALDATIA
             {
                 isActiveInGame = true;
                 PlaySFX();
-                // Kamikaze and ninja stay triggers so they pass through enemies; the others become
+                // Juggernaut and ninja stay triggers so they pass through enemies; the others become
                 // solid once they are on screen.
-                if (heroUnitData.heroType != HeroType.Kamikaze && heroUnitData.heroType != HeroType.Ninja)
+                if (heroUnitData.heroType != HeroType.Juggernaut && heroUnitData.heroType != HeroType.Ninja)
                 {
                     collider.isTrigger = false;
                 }

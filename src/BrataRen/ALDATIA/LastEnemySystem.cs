@@ -66,11 +66,15 @@ namespace BrataRen.ALDATIA {
             
             key = ObjectPool.GetInstance().GetObject("BW_Key_InGame");
             // The key is placed at the world origin under the chest panel and tracked for
-            // DestroyKeyAnimation.
+            // DestroyKeyAnimation; its flight to the panel ends the key animation.
             key.transform.position = new Vector3(0, 0, 0);
             key.gameObject.transform.SetParent(ChestPanel.gameObject.transform);
             particles.Add(key);
             key.gameObject.SetActive(true);
+            LeanTween.move(key, ChestPanel.transform.position, 0.4f).setOnComplete(() => {
+                DestroyKeyAnimation();
+                StageUtils.KeyAnimationFinished();
+            });
         }
         
         private void DestroyKeyAnimation()

@@ -90,6 +90,7 @@ namespace BrataRen.ALDATIA {
                 Framework.SceneAttach.SceneAttachment.AttachCoroutine(PerformAfter(2, () => {
                     pool.ReplaceGameStatus(GameStatus.WAITING_INPUT);
                     UiUtils.EnablePowerUpButtons();
+                    ReturnParticles();
                 }));
             }
         }

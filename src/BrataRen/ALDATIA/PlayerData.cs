@@ -117,7 +117,8 @@ namespace BrataRen.ALDATIA
             
 
             player.commander.magicWell.currentTier = savedData.magicWellTier;
-            player.commander.magicWell.price += (savedData.magicWellTier - 1) * player.commander.magicWell.priceGainPerLevel;
+            // A locked well (tier 0) keeps the tier-1 price, as a new player's does.
+            player.commander.magicWell.price += (Mathf.Max(savedData.magicWellTier, 1) - 1) * player.commander.magicWell.priceGainPerLevel;
 
             player.commander.units = new List<UnitData>();
             player.chests=new List<ChestData>();

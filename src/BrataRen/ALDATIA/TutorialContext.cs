@@ -383,9 +383,9 @@ namespace BrataRen.ALDATIA
             }
             if (tutorial.id.Equals("ChestIntroduction4"))
             {
-                // The panel is shown again 2 seconds later for this step only.
+                // The panel is shown again 2 seconds later for this step only, if it still runs.
                 LeanTween.delayedCall(2f, () => {
-                    if (tutorial.id.Equals("ChestIntroduction4"))
+                    if (activeTutorial == tutorial)
                     {
                         panel.gameObject.SetActive(true);
                     }

@@ -18,13 +18,13 @@ namespace BrataRen.ALDATIA {
 			var backsideHeroes = HeroUnitUtils.GetHeroUnitsOfType(HeroUnitType.Backside);
 			for (int i = 0; i < frontlineHeroes.Length; i++) {
 				var upgradeInfo = HeroUnitUtils.CanUpgradeHeroUnit(frontlineHeroes[i]);
-				if (upgradeInfo == UpgradeInfo.CanUpgrade) {
+				if (upgradeInfo == UpgradeInfo.AVAILABLE) {
 					return true;
 				}
 			}
 			for (int i = 0; i < backsideHeroes.Length; i++) {
 				var upgradeInfo = HeroUnitUtils.CanUpgradeHeroUnit(backsideHeroes[i]);
-				if (upgradeInfo == UpgradeInfo.CanUpgrade) {
+				if (upgradeInfo == UpgradeInfo.AVAILABLE) {
 					return true;
 				}
 			}

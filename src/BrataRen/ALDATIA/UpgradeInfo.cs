@@ -6,10 +6,6 @@ namespace BrataRen.ALDATIA
         INSUFFICENT_CURRENCY,
         INSUFFICENT_LEVEL,
         MAX_LEVEL,
-        NOT_YET_UNLOCKED,
-        /// <summary>
-        /// Another name for AVAILABLE, which UnitUtils.CanUpgradeHeroes tests for.
-        /// </summary>
-        CanUpgrade = AVAILABLE
+        NOT_YET_UNLOCKED
     }
 }

@@ -1,0 +1,568 @@
+using System;
+using System.IO;
+using System.Linq;
+using BrataRen.ALDATIA;
+using BrataRen.Framework.Services.StoreSystem.AndroidStore;
+using Example;
+using MenuSystem;
+using Newtonsoft.Json;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+namespace Tests
+{
+	/// <summary>
+	/// The menus around the matches (J13-J19), tapped as a player would from the example's scene.
+	/// </summary>
+	public class MenuTests
+	{
+		/// <summary>
+		/// J13: each upgrade raises every unit of its kind one level for its cost in gold and saves;
+		/// at the level cap nothing changes; short of gold the Store opens; close returns.
+		/// </summary>
+		[Fact]
+		public void BarracksRaisesAKindOfUnitsForGoldAndOpensTheStoreWhenShort()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game, p => p.softCurrency = 130);
+			BarracksMenu barracks = Menu<BarracksMenu>(main);
+			Tap(Menu<MainMenu>(main).BarracksButton);
+			Assert.Equal(MenuType.Barracks, Active(main));
+
+			// Two level-1 units at 50 gold each; damage goes from 5 to 7.
+			Tap(barracks.UpgradeFrontlineButton);
+			Assert.Equal(30, PlayerUtils.GetCurrency(Currency.Soft));
+			Assert.All(UnitUtils.GetUnits(UnitType.Frontline), u => Assert.Equal((2, 7), (u.powerLevel, u.damage)));
+			Assert.All(UnitUtils.GetUnits(UnitType.Backside), u => Assert.Equal(1, u.powerLevel));
+			Assert.Equal(new[] { 2, 2, 1, 1 }, Saved().units.OrderBy(u => u.type).Select(u => u.id));
+			Assert.Equal(30, Saved().softCurrency);
+
+			// Commander level 1 caps units at level 2.
+			Tap(barracks.UpgradeFrontlineButton);
+			Assert.Equal(30, PlayerUtils.GetCurrency(Currency.Soft));
+			Assert.All(UnitUtils.GetUnits(UnitType.Frontline), u => Assert.Equal(2, u.powerLevel));
+			Assert.Equal(MenuType.Barracks, Active(main));
+
+			Tap(barracks.UpgradeBacksideButton);
+			Assert.Equal(MenuType.Store, Active(main));
+			Assert.All(UnitUtils.GetUnits(UnitType.Backside), u => Assert.Equal(1, u.powerLevel));
+			Tap(Menu<StoreMenu>(main).StoreCloseButton);
+			Assert.Equal(MenuType.Barracks, Active(main));
+			Tap(barracks.BarracksCloseButton);
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// J14: the Wall menu shows the wall's values; its upgrade adds health for the price and
+		/// saves; short of gold it opens the Store; close returns.
+		/// </summary>
+		[Fact]
+		public void WallUpgradeAddsHealthForItsPriceAndOpensTheStoreWhenShort()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game, p => { p.level = 3; p.softCurrency = 200; });
+			WallMenu wall = Menu<WallMenu>(main);
+			Tap(Menu<MainMenu>(main).WallButton);
+			Assert.Equal(MenuType.Wall, Active(main));
+			Assert.Equal(("30", "40", "100"), (WallText(wall, "currentHealth"), WallText(wall, "nextHealth"), WallText(wall, "price")));
+
+			Tap(wall.upgradeButton);
+			Assert.Equal((2, 40, 150, 100), (PlayerUtils.GetWallLevel(), PlayerUtils.GetWallMaxHealth(), PlayerUtils.GetGame().player.commander.wall.price, PlayerUtils.GetCurrency(Currency.Soft)));
+			Assert.Equal((2, 40, 100), (Saved().wallTier, Saved().wallHealth, Saved().softCurrency));
+			Assert.Equal(("40", "150"), (WallText(wall, "currentHealth"), WallText(wall, "price")));
+
+			Tap(wall.upgradeButton);
+			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(2, PlayerUtils.GetWallLevel());
+			Tap(Menu<StoreMenu>(main).StoreCloseButton);
+			Tap(wall.closeButton);
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// J15: the locked well's popup; the well unlocking when the commander reaches its level;
+		/// hero info, a hero upgrade, the low-level popup, the well's upgrade showing the new hero,
+		/// and the Store when gold is short.
+		/// </summary>
+		[Fact]
+		public void MagicWellUnlocksUpgradesAndUpgradesItsHeroes()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game, p => { p.level = 2; p.softCurrency = 420; });
+			MainMenu menu = Menu<MainMenu>(main);
+			Assert.True(menu.magicWellLock.gameObject.activeSelf);
+			Tap(menu.MagicWellLockButton);
+			Assert.Equal(MenuType.MagicWellLock, Active(main));
+			Tap(Menu<MagicWellLockPopUp>(main).CancelButtonStage);
+			Assert.Equal(MenuType.Main, Active(main));
+
+			// A match levels the commander up; back on the main menu the well unlocks.
+			PlayerUtils.SetCommanderLevel(3);
+			Tap(menu.BarracksButton);
+			Tap(Menu<BarracksMenu>(main).BarracksCloseButton);
+			Assert.Equal(1, PlayerUtils.GetMagicWellLevel());
+			Assert.True(menu.MagicWellButton.gameObject.activeSelf);
+			Assert.True(menu.MagicWellBadge.gameObject.activeSelf, "a hero can be upgraded");
+
+			Tap(menu.MagicWellButton);
+			Assert.Equal(MenuType.MagicWell, Active(main));
+			Transform juggernaut = Menu<MagicWellMenu>(main).transform.Find("frontline.0");
+			Tap(juggernaut.Find("InfoButton").GetComponent<Button>());
+			Assert.Equal(MenuType.HeroInfo, Active(main));
+			Assert.Equal("Juggernaut", Child<Text>(Menu<HeroInfoPopup>(main), "heroName").text);
+			Tap(Child<Button>(Menu<HeroInfoPopup>(main), "closeButton"));
+			Assert.Equal(MenuType.MagicWell, Active(main));
+
+			Button upgrade = juggernaut.Find("UpgradeButton").GetComponent<Button>();
+			Tap(upgrade);
+			Assert.Equal(1, HeroUnitUtils.GetHeroUnitOfType(HeroType.Juggernaut).level);
+			Assert.Equal(320, PlayerUtils.GetCurrency(Currency.Soft));
+			Assert.Equal(1, JsonConvert.DeserializeObject<HeroUnitData[]>(PlayerPrefs.GetString("heroUnits")).Single(h => h.heroType == HeroType.Juggernaut).level);
+
+			// Well tier 1 caps the juggernaut at level 1.
+			Tap(upgrade);
+			Assert.Equal(MenuType.Generic, Active(main));
+			Assert.Equal("Low Level!", Child<Text>(Menu<GenericPopup>(main), "title").text);
+			Assert.Equal(1, HeroUnitUtils.GetHeroUnitOfType(HeroType.Juggernaut).level);
+			Tap(Child<Button>(Menu<GenericPopup>(main), "ConfirmButton"));
+			Assert.Equal(MenuType.MagicWell, Active(main));
+
+			// Tier 2 needs commander level 4; it unlocks the kamikaze, whose info shows.
+			PlayerUtils.SetCommanderLevel(4);
+			Tap(Menu<MagicWellMenu>(main).upgradeButton);
+			Assert.Equal((2, 20), (PlayerUtils.GetMagicWellLevel(), PlayerUtils.GetCurrency(Currency.Soft)));
+			Assert.Equal(2, Saved().magicWellTier);
+			Assert.Equal(MenuType.HeroInfo, Active(main));
+			Assert.Equal("Kamikaze", Child<Text>(Menu<HeroInfoPopup>(main), "heroName").text);
+			Tap(Child<Button>(Menu<HeroInfoPopup>(main), "okButton"));
+
+			Transform kamikaze = Menu<MagicWellMenu>(main).transform.Find("frontline.1");
+			Tap(kamikaze.Find("UpgradeButton").GetComponent<Button>());
+			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(0, HeroUnitUtils.GetHeroUnitOfType(HeroType.Kamikaze).level);
+			Tap(Menu<StoreMenu>(main).StoreCloseButton);
+			Tap(Menu<MagicWellMenu>(main).closeButton);
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// J16: the Store pauses, fetches the products once and lays out the packs; gold packs
+		/// cost diamonds (or show the not-enough popup); diamond packs go through billing; close
+		/// unpauses. The in-game purchase popup leads to the Store or closes.
+		/// </summary>
+		[Fact]
+		public void StoreSellsGoldForDiamondsAndDiamondsThroughBilling()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game);
+			StoreMenu store = Menu<StoreMenu>(main);
+			Tap(Menu<MainMenu>(main).StoreButton);
+			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(0, Time.timeScale);
+			Assert.Equal(2, store.goldPackParent.childCount);
+			Assert.Equal(3, store.diamondPackParent.childCount);
+
+			Tap(Pack(store.goldPackParent, 0));
+			Assert.Equal((300, 10), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
+			Assert.Equal((300, 10), (Saved().softCurrency, Saved().hardCurrency));
+			Tap(Pack(store.goldPackParent, 1));
+			Assert.Equal(MenuType.Generic, Active(main));
+			Assert.Equal("Not enough diamonds", Child<Text>(Menu<GenericPopup>(main), "title").text);
+			Assert.Equal(0, Time.timeScale);
+			Tap(Child<Button>(Menu<GenericPopup>(main), "ConfirmButton"));
+			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal((300, 10), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
+
+			// Unpaid: the connection-error popup and no diamonds; its OK leaves the Store.
+			Tap(Pack(store.diamondPackParent, 0));
+			Assert.True(store.ConnectionErrorPopUp.activeSelf);
+			Assert.Equal(10, PlayerUtils.GetCurrency(Currency.Hard));
+			Tap(store.ConnectionErrorOkButton);
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(1, Time.timeScale);
+
+			Tap(Menu<MainMenu>(main).DiamondButton);
+			Assert.Equal(3, store.diamondPackParent.childCount);
+			AndroidStoreAdapter.AllowNextPurchase();
+			Tap(Pack(store.diamondPackParent, 1));
+			Assert.Equal(130, PlayerUtils.GetCurrency(Currency.Hard));
+			Assert.Equal(130, Saved().hardCurrency);
+			Assert.True(Saved().didIAP);
+			Assert.True(store.logo.activeSelf);
+			Tap(store.StoreCloseButton);
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(1, Time.timeScale);
+
+			main.menuManager.PresentMenu(MenuType.InGamePurchaseErrorSuccess);
+			SceneBuilder.Run(3);
+			InGamePurchaseErrorSuccessPopUp popup = Menu<InGamePurchaseErrorSuccessPopUp>(main);
+			Tap(popup.OkButtonStage);
+			Assert.Equal(MenuType.Store, Active(main));
+			Tap(store.StoreCloseButton);
+			main.menuManager.PresentMenu(MenuType.InGamePurchaseErrorSuccess);
+			SceneBuilder.Run(3);
+			Tap(popup.CancelButtonStage);
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// J17: a chest starts a 3-hour timer kept across restarts; a rewarded video opens it at
+		/// once, crediting its gold, diamonds and a new unit and starting the next chest's timer;
+		/// a chest whose time is up opens for free.
+		/// </summary>
+		[Fact]
+		public void TreasuryTimesChestsAndOpensThemByVideoOrWhenReady()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game, p =>
+			{
+				p.experience = 40;
+				p.chests = new[] { new ChestSaveData(200, 5, 2), new ChestSaveData(100, 3, 2) };
+			});
+			Assert.Equal(ChestStatus.UNLOCKING, GameServices.GetChestService().GetChestStatus());
+			ChestState started = SavedChestState();
+			Assert.InRange((DateTime.UtcNow - started.activationTime).TotalSeconds, 0, 60);
+			Assert.Equal(10800, started.remainingTime);
+
+			main = Restart(game);
+			Assert.Equal(started.activationTime, SavedChestState().activationTime);
+			Assert.Equal(ChestStatus.UNLOCKING, GameServices.GetChestService().GetChestStatus());
+
+			Tap(Menu<MainMenu>(main).TreasuryButton);
+			Assert.Equal(MenuType.ChestPopUp, Active(main));
+			Assert.True(Menu<ChestPopUp>(main).WatchRewardedButton.interactable);
+			Tap(Menu<ChestPopUp>(main).WatchRewardedButton);
+			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
+			Assert.Equal((300, 25), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
+			Assert.Equal(new[] { UnitType.Frontline, UnitType.Frontline, UnitType.Backside, UnitType.Backside, UnitType.Frontline }, PlayerUtils.GetGame().player.commander.units.Select(u => u.type));
+			Assert.Equal(100, Saved().chests.Single().softCurrency);
+			Assert.Equal(5, Saved().units.Length);
+			Assert.True(SavedChestState().activationTime > started.activationTime, "the next chest's timer starts");
+			SceneBuilder.Run(240);
+			Tap(Menu<ChestOpenPopUp>(main).OkButton);
+			Assert.Equal(MenuType.ChestPopUp, Active(main));
+
+			// Three hours later the chest is ready and opens for free.
+			main = Restart(game, () => PlayerPrefs.SetString("cheststate", JsonConvert.SerializeObject(new ChestState(DateTime.UtcNow.AddHours(-3), TimeSpan.FromHours(3)))));
+			Assert.Equal(ChestStatus.READY_TO_UNLOCK, GameServices.GetChestService().GetChestStatus());
+			Tap(Menu<MainMenu>(main).TreasuryButton);
+			Tap(Menu<ChestPopUp>(main).OpenButtonStage);
+			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
+			Assert.Equal((400, 28), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
+			Assert.Equal(5, UnitUtils.GetUnitCount());
+			Assert.Empty(Saved().chests);
+			Assert.False(PlayerPrefs.HasKey("cheststate"));
+			SceneBuilder.Run(240);
+			Tap(Menu<ChestOpenPopUp>(main).OkButton);
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// J18: the settings panel opens and closes; music and sound toggles are kept across a
+		/// restart; About shows the credits and its back button returns.
+		/// </summary>
+		[Fact]
+		public void MainMenuSettingsTogglesAndCredits()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game);
+			MainMenu menu = Menu<MainMenu>(main);
+			Tap(menu.SettingsButton, 20);
+			Assert.Equal(635, menu.settingsContainer.sizeDelta.y);
+			Tap(menu.MusicButton);
+			Tap(menu.SoundButton);
+			Assert.True(GameServices.GetAudioService().IsMusicMuted());
+			Assert.True(GameServices.GetAudioService().IsMuted());
+			Assert.Equal(menu.MusicSprites.offSprite, menu.MusicButton.transform.GetChild(0).GetComponent<Image>().sprite);
+			Tap(menu.SettingsButton, 20);
+			Assert.Equal(165, menu.settingsContainer.sizeDelta.y);
+
+			main = Restart(game);
+			menu = Menu<MainMenu>(main);
+			Assert.True(GameServices.GetAudioService().IsMusicMuted());
+			Assert.True(GameServices.GetAudioService().IsMuted());
+			Tap(menu.SettingsButton, 20);
+			Tap(menu.MusicButton);
+			Assert.False(GameServices.GetAudioService().IsMusicMuted());
+
+			Tap(menu.AboutButton);
+			Assert.Equal(MenuType.Credits, Active(main));
+			CreditsMenu credits = Menu<CreditsMenu>(main);
+			Assert.Equal(File.ReadAllText(Path.Combine(UnityHost.resourcesPath, "Data/credits.txt")), Child<Text>(credits, "Credits").text);
+			Tap(Child<Button>(credits, "BackButton"));
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// J19: Escape pops a screen, returns home from the opened chest, pauses a match and quits
+		/// on the main menu.
+		/// </summary>
+		[Fact]
+		public void BackKeyPopsScreensPausesMatchesAndQuitsOnTheMainMenu()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game, p => p.chests = new[] { new ChestSaveData(10, 1, 2) });
+			MainMenu menu = Menu<MainMenu>(main);
+			Tap(menu.StoreButton);
+			Back();
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(1, Time.timeScale);
+
+			Tap(menu.TreasuryButton);
+			Tap(Menu<ChestPopUp>(main).WatchRewardedButton);
+			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
+			Back();
+			Assert.Equal(MenuType.Main, Active(main));
+
+			Tap(menu.PlayButton, 60);
+			Assert.Equal(MenuType.InGame, Active(main));
+			Back();
+			Assert.Equal(MenuType.Pause, Active(main));
+
+			main.GameOver();
+			SceneBuilder.Run(3);
+			Assert.Equal(MenuType.StageFailed, Active(main));
+			Back();
+			Assert.Equal(MenuType.Main, Active(main));
+			Assert.False(UnityHost.quitRequested);
+			Back();
+			Assert.True(UnityHost.quitRequested);
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// The badges show what can be upgraded now and go out once it cannot.
+		/// </summary>
+		[Fact]
+		public void MainMenuBadgesFollowWhatCanBeUpgraded()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game, p => p.level = 2);
+			MainMenu menu = Menu<MainMenu>(main);
+			Assert.Equal((true, true, false), (menu.BarracksBadge.gameObject.activeSelf, menu.WallBadge.gameObject.activeSelf, menu.MagicWellBadge.gameObject.activeSelf));
+			Tap(menu.WallButton);
+			Tap(Menu<WallMenu>(main).upgradeButton);
+			Tap(Menu<WallMenu>(main).closeButton);
+			Assert.Equal((false, false), (menu.BarracksBadge.gameObject.activeSelf, menu.WallBadge.gameObject.activeSelf));
+		}
+
+		/// <summary>
+		/// A wall at the commander's level or at its max neither upgrades nor sends to the Store,
+		/// even short of gold.
+		/// </summary>
+		[Fact]
+		public void WallAtTheCommandersLevelOrItsMaxNeitherUpgradesNorOpensTheStore()
+		{
+			using var game = new GameHarness();
+			foreach ((int level, int tier) in new[] { (1, 1), (60, 59) })
+			{
+				global::Main main = Launch(game, p => { p.level = level; p.wallTier = tier; p.softCurrency = 0; });
+				Tap(Menu<MainMenu>(main).WallButton);
+				Tap(Menu<WallMenu>(main).upgradeButton);
+				Assert.Equal(MenuType.Wall, Active(main));
+				Assert.Equal(tier, PlayerUtils.GetWallLevel());
+			}
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// The well's upgrade does nothing below its commander level and opens the Store when
+		/// only gold is short.
+		/// </summary>
+		[Fact]
+		public void MagicWellUpgradeWaitsForTheCommanderAndOpensTheStoreWhenShort()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game, p => { p.level = 3; p.magicWellTier = 1; p.softCurrency = 299; });
+			MagicWellMenu well = Menu<MagicWellMenu>(main);
+			Tap(Menu<MainMenu>(main).MagicWellButton);
+			Tap(well.upgradeButton);
+			Assert.Equal(MenuType.MagicWell, Active(main));
+			PlayerUtils.SetCommanderLevel(4);
+			Tap(well.upgradeButton);
+			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal((1, 299), (PlayerUtils.GetMagicWellLevel(), PlayerUtils.GetCurrency(Currency.Soft)));
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// Opening a timed chest costs diamonds in proportion to the time left; short of them the
+		/// Store opens; the tutorial's ticket opens one for free.
+		/// </summary>
+		[Fact]
+		public void ChestCostFallsWithTimeLeftAndTheTicketOpensOneFree()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game, p =>
+			{
+				p.hardCurrency = 19;
+				p.chests = new[] { new ChestSaveData(10, 1, 2), new ChestSaveData(10, 1, 2) };
+				PlayerPrefs.SetString("cheststate", JsonConvert.SerializeObject(new ChestState(DateTime.UtcNow.AddHours(-1.5), TimeSpan.FromHours(3))));
+			});
+			ChestPopUp chest = Menu<ChestPopUp>(main);
+			Tap(Menu<MainMenu>(main).TreasuryButton, 70);
+			Assert.Equal(20, GameServices.GetChestService().ChestUnlockCost);
+			Tap(chest.OpenWithHardCurrencyButton);
+			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(2, PlayerUtils.GetChests().Count);
+
+			AndroidStoreAdapter.AllowNextPurchase();
+			Tap(Pack(Menu<StoreMenu>(main).diamondPackParent, 0));
+			Tap(Menu<StoreMenu>(main).StoreCloseButton);
+			Assert.Equal(MenuType.ChestPopUp, Active(main));
+			Tap(chest.OpenWithHardCurrencyButton);
+			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
+			Assert.Equal(19 + 50 - 20 + 1, PlayerUtils.GetCurrency(Currency.Hard));
+			Tap(Menu<ChestOpenPopUp>(main).OkButton);
+
+			TutorialController.ticket = true;
+			Tap(chest.OpenWithHardCurrencyButton);
+			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
+			Assert.Equal(51, PlayerUtils.GetCurrency(Currency.Hard));
+			Assert.False(TutorialController.ticket);
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// A Store opened in a match pauses it; the back key leaves it and the match resumes.
+		/// Once the match is over, the Store's popups still show.
+		/// </summary>
+		[Fact]
+		public void StoreOpenedInAMatchPausesItUntilLeftAndShowsPopupsAfterIt()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game);
+			Tap(Menu<MainMenu>(main).PlayButton, 60);
+			Entitas.Pool pool = Entitas.Pools.sharedInstance.game;
+			GameStatus playing = pool.gameStatus.value;
+			Tap(Menu<InGameMenu>(main).DiamondButton);
+			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal((0f, GameStatus.PAUSED), (Time.timeScale, pool.gameStatus.value));
+			Back();
+			Assert.Equal(MenuType.InGame, Active(main));
+			Assert.Equal((1f, playing), (Time.timeScale, pool.gameStatus.value));
+
+			Back();
+			Tap(Menu<PauseMenu>(main).HomeButton, 60);
+			Assert.Null(Object.FindObjectOfType<GameController>());
+			Tap(Menu<MainMenu>(main).StoreButton);
+			Tap(Pack(Menu<StoreMenu>(main).goldPackParent, 1));
+			Assert.Equal(MenuType.Generic, Active(main));
+			Tap(Child<Button>(Menu<GenericPopup>(main), "ConfirmButton"));
+			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Empty(game.errors);
+		}
+
+		/// <summary>
+		/// The settings screen's toggles flip the audio; its About and Restore buttons only log;
+		/// close leads to the main menu. The credits close themselves once scrolled.
+		/// </summary>
+		[Fact]
+		public void SettingsScreenButtonsAndCreditsClosingThemselves()
+		{
+			using var game = new GameHarness();
+			global::Main main = Launch(game);
+			main.menuManager.PresentMenu(MenuType.Settings);
+			SceneBuilder.Run(3);
+			SettingsMenu settings = Menu<SettingsMenu>(main);
+			Tap(settings.MusicButton);
+			Tap(settings.SoundButton);
+			Assert.True(GameServices.GetAudioService().IsMusicMuted());
+			Assert.True(GameServices.GetAudioService().IsMuted());
+			var log = new System.Collections.Generic.List<string>();
+			Application.LogCallback logged = (text, stack, type) => log.Add(text);
+			Application.logMessageReceived += logged;
+			Tap(settings.AboutButton);
+			Tap(settings.RestorePurchaseButton);
+			Application.logMessageReceived -= logged;
+			Assert.Contains(log, l => l.Contains("about"));
+			Assert.Contains(log, l => l.Contains("restore_purchase"));
+			Assert.Equal(MenuType.Settings, Active(main));
+			Tap(settings.SettingsCloseButton);
+			Assert.Equal(MenuType.Main, Active(main));
+
+			Tap(Menu<MainMenu>(main).AboutButton);
+			Assert.Equal(MenuType.Credits, Active(main));
+			Assert.True(SceneBuilder.RunUntil(() => Active(main) == MenuType.Main, (int)(31 / SceneBuilder.FrameTime)), "the credits close after their scroll");
+			Assert.Empty(game.errors);
+		}
+
+		// Helpers
+
+		/// <summary>
+		/// A player past the first two stages (so no match starts by itself) with every tutorial
+		/// done, as PlayerUtils.Save writes it; edit changes it before the game starts.
+		/// </summary>
+		static global::Main Launch(GameHarness game, Action<PlayerSaveData> edit = null)
+		{
+			global::Main main = game.Launch(() =>
+			{
+				PlayerSaveData player = new PlayerSaveData
+				{
+					stageLevel = 3, softCurrency = 100, hardCurrency = 20, canSeeAds = true, level = 1,
+					barracksTier = 1, forgeTier = 1, forgeUnitPower = 1, wallTier = 1, wallHealth = 30,
+					units = new[] { new UnitSaveData(UnitType.Frontline, 1), new UnitSaveData(UnitType.Frontline, 1), new UnitSaveData(UnitType.Backside, 1), new UnitSaveData(UnitType.Backside, 1) },
+					tutorials = TutorialFactory.Create().Select(t => new TutorialSaveData(t.id, true)).ToArray(),
+					chests = new ChestSaveData[0],
+				};
+				edit?.Invoke(player);
+				PlayerPrefs.SetString("player", JsonConvert.SerializeObject(player));
+				for (int v = 2; v <= 5; v++) PlayerPrefs.SetInt("didMigrateToV" + v, 1);
+				PlayerPrefs.SetInt("game_index", 1);
+			});
+			return ShowMain(main);
+		}
+
+		/// <summary>
+		/// The app closes and starts again on the same data, which seed may change in between.
+		/// </summary>
+		static global::Main Restart(GameHarness game, Action seed = null) => ShowMain(game.Launch(seed));
+
+		static global::Main ShowMain(global::Main main)
+		{
+			Assert.True(SceneBuilder.RunUntil(() => Menu<MainMenu>(main).gameObject.activeSelf, 60), "the main menu shows");
+			SceneBuilder.Run(2);
+			return main;
+		}
+
+		static T Menu<T>(global::Main main) where T : Menu => main.menuManager.GetComponentsInChildren<T>(true).Single();
+
+		static MenuType Active(global::Main main) => main.menuManager.activeMenu.type;
+
+		/// <summary>
+		/// A tap, then the frames a menu needs to present and start.
+		/// </summary>
+		static void Tap(Button button, int frames = 3)
+		{
+			button.onClick.Invoke();
+			SceneBuilder.Run(frames);
+		}
+
+		static void Back()
+		{
+			UnityHost.PressKey(KeyCode.Escape);
+			SceneBuilder.Run(3);
+		}
+
+		/// <summary>
+		/// A serialized field the scene left to the editor's wiring: its own child, named after it.
+		/// </summary>
+		static T Child<T>(Component menu, string field) where T : Component => menu.transform.Find(field).GetComponent<T>();
+
+		static Button Pack(Transform parent, int index) => parent.GetChild(index).GetComponent<Button>();
+
+		static string WallText(WallMenu wall, string value) => wall.transform.Find(value).GetComponent<TMPro.TextMeshProUGUI>().text;
+
+		static PlayerSaveData Saved() => JsonConvert.DeserializeObject<PlayerSaveData>(PlayerPrefs.GetString("player"));
+
+		static ChestState SavedChestState() => JsonConvert.DeserializeObject<ChestState>(PlayerPrefs.GetString("cheststate"));
+	}
+}
