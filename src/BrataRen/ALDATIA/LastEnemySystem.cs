@@ -86,7 +86,9 @@ namespace BrataRen.ALDATIA {
         }
 
         public void TearDown() {
-           
+            // A match torn down while the key flies (a loss on the last wave) ends the flight here.
+            if (key != null) LeanTween.cancel(key);
+            DestroyKeyAnimation();
         }
     }
 }
