@@ -121,9 +121,8 @@ namespace BrataRen.ALDATIA
                 return this.healthTextSize[0];
             if (type.Equals("strong"))
                 return this.healthTextSize[1];
-            // Superstrong uses the standard text size at index 0, not index 2.
             if (type.Equals("superstrong"))
-                return this.healthTextSize[0];
+                return this.healthTextSize[2];
             return this.healthTextSize[0];
 
         }
