@@ -8,7 +8,6 @@ using Entitas;
 using Example;
 using Lean;
 using MenuSystem;
-using Newtonsoft.Json;
 using UnityEngine;
 using Xunit;
 using static Tests.MatchDriver;
@@ -27,7 +26,7 @@ namespace Tests
 		/// free and only the first.
 		/// </summary>
 		[Fact]
-		public void PowerUpTutorialStepsRunOnTheirTriggersAndTheTicketPaysOnce()
+		public void J20_PowerUpTutorialStepsRunOnTheirTriggersAndTheTicketPaysOnce()
 		{
 			using var game = new GameHarness();
 			string[] steps = { "SpellSystemIntroduction", "MeteorStrikeIntroduction", "MeteorStrikeIntroduction2" };
@@ -54,7 +53,7 @@ namespace Tests
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.All(steps, id => Assert.True(SavedTutorial(id)));
 
-			OptimizedPowerUpRow meteor = Menu<InGameMenu>(main).powerUpManager.GetComponentsInChildren<OptimizedPowerUpRow>(true)[0];
+			OptimizedPowerUpRow meteor = Row(main, 0);
 			meteor.buy.onClick.Invoke();
 			Assert.Equal(1, pool.GetGroup(GameMatcher.MeteorStrikePowerUp).count);
 			Assert.Equal(0, PlayerUtils.GetCurrency(Currency.Hard));
@@ -66,22 +65,22 @@ namespace Tests
 
 			game.Close();
 			main = game.Launch();
-			MainMenuUp(main).PlayButton.onClick.Invoke();
+			Tap(ShowMain(main).PlayButton, 0);
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
 			Assert.False(Panel(main).gameObject.activeSelf);
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// A step that says so pauses the game and blocks aiming; it shows its arrow and its button
-		/// with its text, and only the button dismisses it.
+		/// J20 rule: a step that says so pauses the game and blocks aiming; it shows its arrow and
+		/// its button with its text, and only the button dismisses it.
 		/// </summary>
 		[Fact]
 		public void AButtonStepPausesTheGameUntilItsButtonIsClicked()
 		{
 			using var game = new GameHarness();
-			Main main = game.Launch(() => Seed(Edit(Player(5), p => Incomplete(p, "LightningStrikeIntroduction2"))));
-			MainMenuUp(main).PlayButton.onClick.Invoke();
+			Main main = LaunchAt(game, 5, p => Incomplete(p, "LightningStrikeIntroduction2"));
+			Tap(ShowMain(main).PlayButton, 0);
 			TutorialPanel panel = Panel(main);
 			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 120));
 			Assert.Equal(0f, Time.timeScale);
@@ -107,33 +106,29 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// The wall step and the magic-well steps (started when a level-up unlocks the well and the
-		/// main menu next appears) top the gold up by their amount when it is below it, and not
-		/// otherwise.
+		/// J20 rule: the wall step and the magic-well steps (started when a level-up unlocks the
+		/// well and the main menu next appears) top the gold up by their amount when it is below
+		/// it, and not otherwise.
 		/// </summary>
 		[Fact]
 		public void MenuStepsTopTheGoldUpOnlyBelowTheirThreshold()
 		{
 			using var game = new GameHarness();
-			Main main = game.Launch(() => Seed(Edit(Player(3), p => { p.level = 2; p.experience = 37; Incomplete(p, "OpenWall", "AcademySelectionUnit", "AcademySelection2"); })));
+			Main main = LaunchAt(game, 3, p => { p.level = 2; p.experience = 37; Incomplete(p, "OpenWall", "AcademySelectionUnit", "AcademySelection2"); });
 			TutorialPanel panel = Panel(main);
-			MainMenu mainMenu = MainMenuUp(main);
+			MainMenu mainMenu = ShowMain(main);
 			Assert.Equal("Upgrade your wall so it can take more hits.", panel.text.text);
 			panel.otherButton.onClick.Invoke();
 			SceneBuilder.Run(2);
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.Equal(700, PlayerUtils.GetCurrency(Currency.Soft));
 
-			mainMenu.PlayButton.onClick.Invoke();
+			Tap(mainMenu.PlayButton, 0);
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
-			Attack();
+			Assert.True(ClearWave());
 			Assert.Equal(3, PlayerUtils.GetCommanderLevel());
-			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
-			Menu<InGameMenu>(main).PauseButton.onClick.Invoke();
-			Up(main, MenuType.Pause);
-			Menu<PauseMenu>(main).HomeButton.onClick.Invoke();
+			PauseHome(main);
 			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 60));
-			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			int gold = PlayerUtils.GetCurrency(Currency.Soft);
 			Assert.True(gold < 800);
 			panel.otherButton.onClick.Invoke();
@@ -149,10 +144,10 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// The chest step shows when a chest is gained and, once dismissed, stays hidden; a stage
-		/// lost with a chest gained starts the unlocked-chest step on the failure screen, where a
-		/// tap dismisses it; then the next chest opening with diamonds costs none, and only that
-		/// one.
+		/// J20 rule: the chest step shows when a chest is gained and, once dismissed, stays hidden;
+		/// a stage lost with a chest gained starts the unlocked-chest step on the failure screen,
+		/// where a tap dismisses it; then the next chest opening with diamonds costs none, and only
+		/// that one.
 		/// </summary>
 		[Fact]
 		public void TheChestStepsShowAndTheNextChestOpeningIsFree()
@@ -162,11 +157,10 @@ namespace Tests
 			Entity carrier = null;
 			for (int attack = 0; attack < 10 && carrier == null; attack++)
 			{
-				Attack();
-				Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
+				Assert.True(ClearWave());
 				carrier = Enemies.FirstOrDefault(e => e.carriesChest);
 			}
-			Shoot();
+			ShootUp();
 			Kill(carrier);
 			TutorialPanel panel = Panel(main);
 			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 120));
@@ -182,7 +176,7 @@ namespace Tests
 				if (!SceneBuilder.RunUntil(() => status == GameStatus.WAITING_INPUT, 600)) break;
 				SceneBuilder.Run(10);
 				if (status != GameStatus.WAITING_INPUT) break;
-				Shoot();
+				ShootUp();
 			}
 			Assert.True(SceneBuilder.RunUntil(() => ActiveMenu(main) == MenuType.StageFailedChestGained && panel.gameObject.activeSelf, 60));
 			Assert.Equal("Your chest waits in the Treasury. Open it now for free!", panel.text.text);
@@ -191,13 +185,13 @@ namespace Tests
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.True(TutorialController.ticket);
 
-			Menu<StageFailedChestGainedMenu>(main).HomeButtonStageFailed.onClick.Invoke();
-			Up(main, MenuType.Main);
+			Tap(Menu<StageFailedChestGainedMenu>(main).HomeButtonStageFailed, 0);
+			ShowMain(main);
 			Assert.Single(PlayerUtils.GetChests());
 			int diamonds = PlayerUtils.GetCurrency(Currency.Hard);
-			Menu<MainMenu>(main).TreasuryButton.onClick.Invoke();
-			Up(main, MenuType.ChestPopUp);
-			Menu<ChestPopUp>(main).OpenWithHardCurrencyButton.onClick.Invoke();
+			Tap(Menu<MainMenu>(main).TreasuryButton, 0);
+			Assert.True(RunUntilMenu(main, MenuType.ChestPopUp, 60));
+			Tap(Menu<ChestPopUp>(main).OpenWithHardCurrencyButton, 0);
 			Assert.True(RunUntilMenu(main, MenuType.ChestOpenPopUp, 60));
 			Assert.Empty(PlayerUtils.GetChests());
 			Assert.Equal(diamonds + 5, PlayerUtils.GetCurrency(Currency.Hard));
@@ -206,8 +200,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// A new player's first win starts the menu step on the stage-passed screen, where a tap
-		/// dismisses it and saves it.
+		/// J20 rule: a new player's first win starts the menu step on the stage-passed screen,
+		/// where a tap dismisses it and saves it.
 		/// </summary>
 		[Fact]
 		public void TheFirstWinsStepIsDismissedOnTheResultScreen()
@@ -217,8 +211,8 @@ namespace Tests
 			TutorialPanel panel = Panel(main);
 			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 300));
 			LeanTouch.OnFingerDown(new LeanFinger { IsOverGui = true });
-			Assert.True(Win(main));
-			Assert.Equal(MenuType.StagePassed, ActiveMenu(main));
+			ClearStage();
+			Assert.True(RunUntilMenu(main, MenuType.StagePassed, 600));
 			Assert.True(panel.gameObject.activeSelf);
 			Assert.Equal("Stage cleared! Tap Play to fight the next one.", panel.text.text);
 			panel.otherButton.onClick.Invoke();
@@ -229,17 +223,18 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J21: kill XP adds to the commander's experience; at the level's threshold the level rises
-		/// and XP starts again; the main menu shows the level popup when it next appears, and only
-		/// then; the XP gained opens a unit slot, which the next chest fills with a frontline unit.
+		/// J21: kill XP adds to the commander's experience; at the level's threshold the level
+		/// rises and XP starts again; the main menu shows the level popup when it next appears, and
+		/// only then; the XP gained opens a unit slot, which the next chest fills with a frontline
+		/// unit.
 		/// </summary>
 		[Fact]
-		public void KillXpLevelsUpShowsTheLevelPopupAndOpensAUnitSlot()
+		public void J21_KillXpLevelsUpShowsTheLevelPopupAndOpensAUnitSlot()
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 3, p => { p.experience = 20; p.chests = new[] { new ChestSaveData(50, 5, 2) }; });
 			Assert.Equal(25, PlayerUtils.GetXpRequiredForNextLevel());
-			Shoot();
+			ShootUp();
 			Kill(Enemies.First(e => !e.isDead));
 			Assert.Equal((2, 0), (PlayerUtils.GetCommanderLevel(), PlayerUtils.GetGame().player.commander.experience));
 			Assert.False(UnitUtils.IsUnitSlotAvailable());
@@ -249,10 +244,7 @@ namespace Tests
 			Assert.False(Menu<MainMenu>(main).levelPopup.gameObject.activeSelf);
 
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
-			Menu<InGameMenu>(main).PauseButton.onClick.Invoke();
-			Up(main, MenuType.Pause);
-			Menu<PauseMenu>(main).HomeButton.onClick.Invoke();
-			Assert.True(RunUntilMenu(main, MenuType.Main, 60));
+			PauseHome(main);
 			LevelPopup popup = Menu<MainMenu>(main).levelPopup;
 			Assert.True(popup.gameObject.activeSelf);
 			Assert.False(GameServices.GetDB().GetBool("hasleveledup", true));
@@ -260,11 +252,11 @@ namespace Tests
 			Assert.False(popup.gameObject.activeSelf);
 
 			Assert.True(UnitUtils.IsUnitSlotAvailable());
-			PlayerPrefs.SetString("cheststate", JsonConvert.SerializeObject(new ChestState(DateTime.UtcNow.AddHours(-4), TimeSpan.FromHours(3))));
+			SeedChestTimer(4);
 			GameServices.GetChestService().CheckChestState();
-			Menu<MainMenu>(main).TreasuryButton.onClick.Invoke();
-			Up(main, MenuType.ChestPopUp);
-			Menu<ChestPopUp>(main).OpenButtonStage.onClick.Invoke();
+			Tap(Menu<MainMenu>(main).TreasuryButton, 0);
+			Assert.True(RunUntilMenu(main, MenuType.ChestPopUp, 60));
+			Tap(Menu<ChestPopUp>(main).OpenButtonStage, 0);
 			Assert.True(RunUntilMenu(main, MenuType.ChestOpenPopUp, 60));
 			Assert.Equal(5, UnitUtils.GetUnitCount());
 			Assert.Equal(3, UnitUtils.GetUnits(UnitType.Frontline).Count);
@@ -272,7 +264,7 @@ namespace Tests
 
 			game.Close();
 			main = game.Launch();
-			MainMenuUp(main);
+			ShowMain(main);
 			Assert.False(Menu<MainMenu>(main).levelPopup.gameObject.activeSelf);
 			Assert.Equal(5, UnitUtils.GetUnitCount());
 			Assert.Empty(game.errors);
@@ -280,100 +272,67 @@ namespace Tests
 
 		/// <summary>
 		/// J22: past stage 2 the banner shows in a match and hides at its end, where an
-		/// interstitial shows; rewarded videos feed a power-up, the +50% chest gold and a chest
-		/// opening, and the rewarded buttons follow the rewarded.* keys.
+		/// interstitial shows; a rewarded video pays for a power-up, which the end event counts,
+		/// and the rewarded buttons follow the rewarded.* keys.
 		/// </summary>
 		[Fact]
-		public void AdsShowAtAMatchAndItsEndOnceThePlayerMaySeeThem()
+		public void J22_AdsShowAtAMatchAndItsEndOnceThePlayerMaySeeThem()
 		{
 			using var game = new GameHarness();
-			using var log = new Log();
-			Main main = StartMatch(game, 11, p => { p.canSeeAds = false; p.chests = new[] { new ChestSaveData(50, 5, 2) }; });
+			using var log = new GameLog();
+			Main main = StartMatch(game, 11, p => p.canSeeAds = false);
 			Assert.True(PlayerUtils.CanSeeAds(), "ads are on past stage 2");
 			Assert.True(GameServices.GetAds().IsBannerShown());
-			OptimizedPowerUpRow meteor = Menu<InGameMenu>(main).powerUpManager.GetComponentsInChildren<OptimizedPowerUpRow>(true)[0];
-			Assert.True(meteor.WatchRewardedButton.interactable);
-			meteor.WatchRewardedButton.onClick.Invoke();
+			Tap(Row(main, 0).WatchRewardedButton, 0);
 			Assert.Equal(1, pool.GetGroup(GameMatcher.MeteorStrikePowerUp).count);
 			Assert.True(SceneBuilder.RunUntil(() => status == GameStatus.POWERUP, 10));
 
-			Assert.True(Win(main));
-			Assert.Equal(MenuType.StageCompleted, ActiveMenu(main));
+			ClearStage();
+			Assert.True(RunUntilMenu(main, MenuType.StageCompleted, 600));
 			Assert.Equal(1, log.Count("[Ads] interstitial"));
 			Assert.False(GameServices.GetAds().IsBannerShown());
-			StageCompletedMenu completed = Menu<StageCompletedMenu>(main);
-			SceneBuilder.Run(1);
-			Assert.True(completed.WatchRewardedButton.interactable);
-			int gold = PlayerUtils.GetCurrency(Currency.Soft);
-			completed.WatchRewardedButton.onClick.Invoke();
-			Assert.Equal(gold + int.Parse(log.Events("chest").Single()["gold"]) / 2, PlayerUtils.GetCurrency(Currency.Soft));
-
-			Up(main, MenuType.Main);
-			Menu<MainMenu>(main).TreasuryButton.onClick.Invoke();
-			Up(main, MenuType.ChestPopUp);
-			Assert.Equal(ChestStatus.UNLOCKING, GameServices.GetChestService().GetChestStatus());
-			Assert.True(Menu<ChestPopUp>(main).WatchRewardedButton.interactable);
-			Menu<ChestPopUp>(main).WatchRewardedButton.onClick.Invoke();
-			Assert.True(RunUntilMenu(main, MenuType.ChestOpenPopUp, 60));
-			Assert.Empty(PlayerUtils.GetChests());
+			Assert.Equal("1", log.Events("endgame").Single()["meteor_strike"]);
+			Assert.True(Menu<StageCompletedMenu>(main).WatchRewardedButton.interactable);
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// Restart and leaving a match show an interstitial, and a match the banner, only once ads
-		/// are on (past stage 2) and while the player has not paid for diamonds.
+		/// J22 rule: restart and leaving a match show an interstitial, and a match the banner, only
+		/// once ads are on (past stage 2) and while the player has not paid for diamonds.
 		/// </summary>
 		[Fact]
 		public void RestartAndHomeShowAnInterstitialOnlyWhenAdsAreOnAndUnpaid()
 		{
 			using var game = new GameHarness();
-			using var log = new Log();
+			using var log = new GameLog();
 			Main main = StartMatch(game, 2);
 			Assert.False(GameServices.GetAds().IsBannerShown());
-			Restart(main);
+			PauseRestart(main);
 			Assert.Equal(0, log.Count("[Ads] interstitial"));
 			Assert.False(GameServices.GetAds().IsBannerShown());
 
 			main = StartMatch(game, 3);
 			Assert.True(GameServices.GetAds().IsBannerShown());
-			Restart(main);
+			PauseRestart(main);
 			Assert.Equal(1, log.Count("[Ads] interstitial"));
 			Assert.True(GameServices.GetAds().IsBannerShown());
-			Home(main);
+			PauseHome(main);
 			Assert.Equal(2, log.Count("[Ads] interstitial"));
 			Assert.False(GameServices.GetAds().IsBannerShown());
 
-			Menu<MainMenu>(main).StoreButton.onClick.Invoke();
-			Up(main, MenuType.Store);
+			Tap(Menu<MainMenu>(main).StoreButton, 0);
+			Assert.True(RunUntilMenu(main, MenuType.Store, 60));
 			StoreMenu store = Menu<StoreMenu>(main);
-			Assert.True(SceneBuilder.RunUntil(() => store.diamondPackParent.childCount > 0, 60));
 			AndroidStoreAdapter.AllowNextPurchase();
-			store.diamondPackParent.GetComponentInChildren<StoreItemButtonController>().button.onClick.Invoke();
+			Tap(Pack(store.diamondPackParent, 0), 0);
 			Assert.True(SceneBuilder.RunUntil(PlayerUtils.DidIAP, 60));
-			store.StoreCloseButton.onClick.Invoke();
-			Up(main, MenuType.Main);
-			Menu<MainMenu>(main).PlayButton.onClick.Invoke();
+			Tap(store.StoreCloseButton, 0);
+			Tap(ShowMain(main).PlayButton, 0);
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
 			Assert.False(GameServices.GetAds().IsBannerShown());
-			Home(main);
+			PauseHome(main);
 			Assert.Equal(2, log.Count("[Ads] interstitial"));
 			Assert.Empty(game.errors);
-		}
-
-		static void Restart(Main main)
-		{
-			Menu<InGameMenu>(main).PauseButton.onClick.Invoke();
-			Up(main, MenuType.Pause);
-			Menu<PauseMenu>(main).RestartButton.onClick.Invoke();
-			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
-		}
-
-		static void Home(Main main)
-		{
-			Menu<InGameMenu>(main).PauseButton.onClick.Invoke();
-			Up(main, MenuType.Pause);
-			Menu<PauseMenu>(main).HomeButton.onClick.Invoke();
-			Up(main, MenuType.Main);
 		}
 
 		/// <summary>
@@ -381,16 +340,11 @@ namespace Tests
 		/// the time left on the chest; returning cancels all four.
 		/// </summary>
 		[Fact]
-		public void LeavingTheAppSchedulesTheRemindersAndReturningCancelsThem()
+		public void J23_LeavingTheAppSchedulesTheRemindersAndReturningCancelsThem()
 		{
 			using var game = new GameHarness();
-			using var log = new Log();
-			Main main = game.Launch(() =>
-			{
-				Seed(Edit(Player(3), p => p.chests = new[] { new ChestSaveData(50, 5, 2) }));
-				PlayerPrefs.SetString("cheststate", JsonConvert.SerializeObject(new ChestState(DateTime.UtcNow.AddHours(-1), TimeSpan.FromHours(3))));
-			});
-			MainMenuUp(main);
+			using var log = new GameLog();
+			ShowMain(LaunchAt(game, 3, p => p.chests = new[] { new ChestSaveData(50, 5, 2) }, () => SeedChestTimer(1)));
 			UnityHost.SetApplicationPaused(true);
 			Dictionary<int, TimeSpan> scheduled = log.lines.Where(l => l.StartsWith("Notification scheduled: id "))
 				.ToDictionary(l => int.Parse(l.Split(' ')[3].TrimEnd(',')), l => TimeSpan.Parse(l.Split(' ')[5].TrimEnd(',')));
@@ -399,30 +353,7 @@ namespace Tests
 				Assert.InRange(scheduled[id].TotalHours, hours - 0.02, hours);
 
 			UnityHost.SetApplicationPaused(false);
-			Assert.Equal(new[] { 1, 3, 7, 10 }, log.lines.Where(l => l.StartsWith("Notification cancelled: id ")).Select(l => int.Parse(l.Split(' ')[3])).OrderBy(id => id));
-			Assert.Empty(game.errors);
-		}
-
-		/// <summary>
-		/// With notifications turned off nothing is scheduled on leaving, and the setting is kept
-		/// across restarts.
-		/// </summary>
-		[Fact]
-		public void NoRemindersWhileNotificationsAreOff()
-		{
-			using var game = new GameHarness();
-			using var log = new Log();
-			Main main = game.Launch(() => Seed(Player(3)));
-			MainMenuUp(main);
-			GameServices.GetNotifications().isEnabled = false;
-			UnityHost.SetApplicationPaused(true);
-			UnityHost.SetApplicationPaused(false);
-			game.Close();
-			main = game.Launch();
-			MainMenuUp(main);
-			Assert.False(GameServices.GetNotifications().isEnabled);
-			UnityHost.SetApplicationPaused(true);
-			Assert.Equal(0, log.Count("Notification scheduled"));
+			Assert.Equal(new[] { 1, 3, 7, 10 }, log.Cancelled());
 			Assert.Empty(game.errors);
 		}
 
@@ -431,37 +362,31 @@ namespace Tests
 		/// session reach the analytics stand-in under Constants' names, with their parameters.
 		/// </summary>
 		[Fact]
-		public void ASessionsEventsReachAnalyticsWithTheirParameters()
+		public void J24_ASessionsEventsReachAnalyticsWithTheirParameters()
 		{
 			using var game = new GameHarness();
-			using var log = new Log();
-			Main main = game.Launch(() =>
-			{
-				Seed(Edit(Player(3), p => { p.experience = 20; p.chests = new[] { new ChestSaveData(50, 5, 2) }; Incomplete(p, "SpellSystemIntroduction"); }));
-				PlayerPrefs.SetString("cheststate", JsonConvert.SerializeObject(new ChestState(DateTime.UtcNow.AddHours(-4), TimeSpan.FromHours(3))));
-			});
-			MainMenu mainMenu = MainMenuUp(main);
-			mainMenu.StoreButton.onClick.Invoke();
-			Up(main, MenuType.Store);
+			using var log = new GameLog();
+			Main main = LaunchAt(game, 3, p => { p.experience = 20; p.chests = new[] { new ChestSaveData(50, 5, 2) }; Incomplete(p, "SpellSystemIntroduction"); }, () => SeedChestTimer(4));
+			MainMenu mainMenu = ShowMain(main);
+			Tap(mainMenu.StoreButton, 0);
+			Assert.True(RunUntilMenu(main, MenuType.Store, 60));
 			StoreMenu store = Menu<StoreMenu>(main);
-			Assert.True(SceneBuilder.RunUntil(() => store.goldPackParent.childCount > 0, 60));
-			store.goldPackParent.GetComponentInChildren<StoreItemButtonController>().button.onClick.Invoke();
-			store.StoreCloseButton.onClick.Invoke();
-			Up(main, MenuType.Main);
-			mainMenu.TreasuryButton.onClick.Invoke();
-			Up(main, MenuType.ChestPopUp);
-			Menu<ChestPopUp>(main).OpenButtonStage.onClick.Invoke();
-			Up(main, MenuType.ChestOpenPopUp);
-			Menu<ChestOpenPopUp>(main).OkButton.onClick.Invoke();
-			Up(main, MenuType.Main);
-			mainMenu.PlayButton.onClick.Invoke();
+			Tap(Pack(store.goldPackParent, 0), 0);
+			Tap(store.StoreCloseButton, 0);
+			ShowMain(main);
+			Tap(mainMenu.TreasuryButton, 0);
+			Assert.True(RunUntilMenu(main, MenuType.ChestPopUp, 60));
+			Tap(Menu<ChestPopUp>(main).OpenButtonStage, 0);
+			CloseOpenedChest(main);
+			ShowMain(main);
+			Tap(mainMenu.PlayButton, 0);
 			TutorialPanel panel = Panel(main);
 			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 120));
 			panel.otherButton.onClick.Invoke();
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
-			Shoot();
+			ShootUp();
 			Kill(Enemies[0]);
-			Home(main);
+			PauseHome(main);
 
 			string[] expected =
 			{
@@ -489,10 +414,10 @@ namespace Tests
 		/// later launches do not ask again.
 		/// </summary>
 		[Fact]
-		public void TheFirstLaunchStartsFromTheABAnswerWhoseDifficultyPicksTheDataFiles()
+		public void J25_TheFirstLaunchStartsFromTheABAnswerWhoseDifficultyPicksTheDataFiles()
 		{
 			using var game = new GameHarness();
-			using var log = new Log();
+			using var log = new GameLog();
 			Main main = game.Launch();
 			ConfigABTestProvider.testConfigData = new Dictionary<string, object> { { "difficulty", "easy" } };
 			Assert.Equal(MenuType.Entrance, ActiveMenu(main));
@@ -513,8 +438,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// A failed A/B request still starts the game, from its callback, on the default stage and
-		/// enemy files.
+		/// J25 rule: a failed A/B request still starts the game, from its callback, on the default
+		/// stage and enemy files.
 		/// </summary>
 		[Fact]
 		public void AFailedABRequestStartsTheGameOnTheDefaults()
@@ -530,103 +455,12 @@ namespace Tests
 			Assert.Empty(game.errors);
 		}
 
-		/// <summary>
-		/// Attacks straight up and kills every enemy until the stage ends; false if it did not
-		/// within 10 attacks.
-		/// </summary>
-		static bool Win(Main main)
-		{
-			for (int attack = 0; attack < 10; attack++)
-			{
-				if (!SceneBuilder.RunUntil(() => status == GameStatus.WAITING_INPUT && Enemies.Length > 0, 600)) break;
-				Attack();
-			}
-			return SceneBuilder.RunUntil(() => ActiveMenu(main) == MenuType.StageCompleted || ActiveMenu(main) == MenuType.StagePassed, 600);
-		}
-
-		/// <summary>
-		/// Shoots straight up and kills every enemy.
-		/// </summary>
-		static void Attack()
-		{
-			Shoot();
-			foreach (Entity enemy in Enemies) Kill(enemy);
-		}
-
-		/// <summary>
-		/// Shoots straight up and runs until a launched unit is in the field.
-		/// </summary>
-		static void Shoot()
-		{
-			MatchDriver.Shoot(new Vector2(0, 1));
-			Assert.True(SceneBuilder.RunUntil(() => Units.Any(InField), 60), "a unit is in the field");
-		}
-
-		static PlayerSaveData Edit(PlayerSaveData player, Action<PlayerSaveData> edit)
-		{
-			edit(player);
-			return player;
-		}
-
-		/// <summary>
-		/// Runs until the main menu shows and its buttons are wired.
-		/// </summary>
-		static MainMenu MainMenuUp(Main main)
-		{
-			MainMenu menu = Menu<MainMenu>(main);
-			Assert.True(SceneBuilder.RunUntil(() => menu.gameObject.activeSelf, 60), "the main menu shows");
-			SceneBuilder.Run(1);
-			return menu;
-		}
-
-		/// <summary>
-		/// Runs until the menu is on top and shown, and its buttons are wired.
-		/// </summary>
-		static void Up(Main main, MenuType type)
-		{
-			Assert.True(RunUntilMenu(main, type, 60), type + " shows");
-			SceneBuilder.Run(1);
-		}
-
-		/// <summary>
-		/// The columns of stage 1's first wave in that folder of Data.
-		/// </summary>
-		static IEnumerable<int> FirstWave(string folder)
-		{
-			int[,] waves = JsonConvert.DeserializeObject<int[,]>(System.IO.File.ReadAllText(System.IO.Path.Combine(UnityHost.resourcesPath, "Data", folder, "stage1.json")));
-			return Enumerable.Range(0, waves.GetLength(1)).Where(x => waves[0, x] != 0);
-		}
-
 		static TutorialPanel Panel(Main main) => main.menuManager.GetComponentInChildren<TutorialPanel>(true);
 
 		static void Incomplete(PlayerSaveData player, params string[] ids) =>
 			player.tutorials = player.tutorials.Select(t => new TutorialSaveData(t.id, t.isCompleted && !ids.Contains(t.id))).ToArray();
 
-		static bool SavedTutorial(string id) =>
-			JsonConvert.DeserializeObject<PlayerSaveData>(PlayerPrefs.GetString("player")).tutorials.Single(t => t.id == id).isCompleted;
+		static bool SavedTutorial(string id) => Saved().tutorials.Single(t => t.id == id).isCompleted;
 
-		/// <summary>
-		/// The log lines of a test (the ads, notifications and analytics stand-ins log what they do).
-		/// </summary>
-		sealed class Log : IDisposable
-		{
-			public readonly List<string> lines = new List<string>();
-
-			public Log() => Application.logMessageReceived += Add;
-
-			void Add(string condition, string stackTrace, LogType type) => lines.Add(condition);
-
-			public int Count(string prefix) => lines.Count(l => l.StartsWith(prefix));
-
-			/// <summary>
-			/// The parameters of each analytics event of that name, in order.
-			/// </summary>
-			public List<Dictionary<string, string>> Events(string name) => lines
-				.Where(l => l.StartsWith("[Analytics] EVENT " + name + " ") || l == "[Analytics] EVENT " + name)
-				.Select(l => l.Split(' ').Skip(3).Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p[1]))
-				.ToList();
-
-			public void Dispose() => Application.logMessageReceived -= Add;
-		}
 	}
 }

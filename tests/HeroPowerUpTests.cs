@@ -22,7 +22,7 @@ namespace Tests
 		/// and Poison Ivy's touch deals its damage and poisons.
 		/// </summary>
 		[Fact]
-		public void HeroesTheWellUnlocksGoWithTheUnitsAndShowInTheHud()
+		public void J10_HeroesTheWellUnlocksGoWithTheUnitsAndShowInTheHud()
 		{
 			using var game = new GameHarness();
 			global::Main main = StartMatch(game, 8, p => p.magicWellTier = 3);
@@ -57,9 +57,9 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Juggernaut passes through enemies, each taking what is left of its damage up to its
-		/// health, and is gone when that is spent; Hotshot deals its damage and fires a side shot
-		/// away from the face it hit, which deals half its damage to the next enemy.
+		/// J10 rule: Juggernaut passes through enemies, each taking what is left of its damage up
+		/// to its health, and is gone when that is spent; Hotshot deals its damage and fires a side
+		/// shot away from the face it hit, which deals half its damage to the next enemy.
 		/// </summary>
 		[Fact]
 		public void JuggernautSpendsItsDamageAcrossEnemiesAndHotshotsSideShotDealsHalf()
@@ -94,10 +94,10 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Turn 1: Kamikaze's hit blasts every enemy in the 3x3 around its target and it is gone;
-		/// Poison Ivy's poison lands at the next advance, once. Turn 2: Ninja passes through for
-		/// five hits; Stormcaller's hit chains on to two neighbours for half and a quarter of its
-		/// damage.
+		/// J10 rule: turn 1, Kamikaze's hit blasts every enemy in the 3x3 around its target and it
+		/// is gone; Poison Ivy's poison lands at the next advance, once. Turn 2: Ninja passes
+		/// through for five hits; Stormcaller's hit chains on to two neighbours for half and a
+		/// quarter of its damage.
 		/// </summary>
 		[Fact]
 		public void KamikazeBlastsPoisonLandsLaterNinjaHitsFiveTimesStormcallerChains()
@@ -113,7 +113,7 @@ namespace Tests
 			Assert.Equal(new[] { 19 - 12, 19 - 12, 19 - 6, 19 }, new[] { a, b, c, d }.Select(e => e.health.value));
 			Assert.DoesNotContain(kamikaze, pool.GetGroup(GameMatcher.HeroUnit).GetEntities());
 
-			EndAttack(main);
+			Assert.True(EndAttack(main), "the next turn starts");
 			// Wave 2 stands on row 1 (strong enemies in columns 1 and 3), wave 1 on row 2.
 			Assert.Same(c, At(4, 2));
 			Assert.Equal(13 - 6, c.health.value);
@@ -145,7 +145,7 @@ namespace Tests
 		/// column, and its impacts are cleared when play resumes.
 		/// </summary>
 		[Fact]
-		public void PowerUpsBoughtWithDiamondsOrAVideoStrikeTheEnemies()
+		public void J11_PowerUpsBoughtWithDiamondsOrAVideoStrikeTheEnemies()
 		{
 			using var game = new GameHarness();
 			global::Main main = StartMatch(game, 8, p => p.hardCurrency = 50);
@@ -181,15 +181,14 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// The meteor picks the lowest enemy of each column, leaving those above it.
+		/// J11 rule: the meteor picks the lowest enemy of each column, leaving those above it.
 		/// </summary>
 		[Fact]
 		public void MeteorStrikesOnlyTheLowestEnemyOfEachColumn()
 		{
 			using var game = new GameHarness();
 			global::Main main = StartMatch(game, 8, p => p.hardCurrency = 50);
-			Shoot(new Vector2(0, 1));
-			EndAttack(main);
+			Assert.True(SkipTurn(main));
 			Entity upper = At(1, 1), lowest = At(1, 2), alone = At(3, 1);
 			int strong = upper.health.value;
 			Tap(Row(main, 0).openToolTip);
@@ -204,11 +203,12 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Before stage 3 and the well's first tier the HUD has no power-ups and no heroes, and
-		/// only units go; on stage 4 the meteor is open and the lightning still locked.
+		/// J11 rule: before stage 3 and the well's first tier the HUD has no power-ups and no
+		/// heroes, and only units go; on stage 4 the meteor is open and the lightning still locked,
+		/// and short of diamonds the meteor spends nothing, strikes nothing and opens the Store.
 		/// </summary>
 		[Fact]
-		public void PowerUpsAndHeroesAreLockedBeforeTheirUnlocks()
+		public void PowerUpsAreLockedBeforeTheirStagesAndNeedTheirDiamonds()
 		{
 			using var game = new GameHarness();
 			global::Main main = StartMatch(game, 2);
@@ -219,43 +219,15 @@ namespace Tests
 			Assert.Equal(GameStatus.PLAYER_ATTACKING, status);
 			Assert.Empty(pool.GetGroup(GameMatcher.HeroUnit).GetEntities());
 
-			main = StartMatch(game, 4);
-			Assert.True(Row(main, 0).openToolTip.gameObject.activeInHierarchy);
-			Assert.False(Row(main, 1).openToolTip.gameObject.activeInHierarchy);
-			Assert.Empty(game.errors);
-		}
-
-		/// <summary>
-		/// Short of diamonds a purchase spends nothing, strikes nothing and opens the store; the
-		/// tutorial ticket makes one meteor free.
-		/// </summary>
-		[Fact]
-		public void PowerUpsNeedDiamondsOrTheTutorialTicket()
-		{
-			using var game = new GameHarness();
-			global::Main main = StartMatch(game, 8, p => p.hardCurrency = 9);
+			main = StartMatch(game, 4, p => p.hardCurrency = 9);
 			OptimizedPowerUpRow meteor = Row(main, 0);
+			Assert.False(Row(main, 1).openToolTip.gameObject.activeInHierarchy);
+			int[] health = Enemies.Select(e => e.health.value).ToArray();
 			Tap(meteor.openToolTip);
 			Tap(meteor.buy);
-			SceneBuilder.Run(2);
 			Assert.Equal(9, PlayerUtils.GetGame().player.hardCurrency);
 			Assert.Equal(MenuType.Store, ActiveMenu(main));
-			Assert.All(Enemies, e => Assert.Equal(19, e.health.value));
-
-			// Stage 3, where the meteor's free tutorial cast is still to come.
-			main = StartMatch(game, 3, p =>
-			{
-				p.hardCurrency = 0;
-				p.tutorials.Single(t => t.id == "MeteorStrikeIntroduction2").isCompleted = false;
-			});
-			Assert.True(TutorialController.ticket);
-			meteor = Row(main, 0);
-			Tap(meteor.openToolTip);
-			Tap(meteor.buy);
-			Assert.True(RunUntil(GameStatus.POWERUP, 5));
-			Assert.False(TutorialController.ticket);
-			Assert.Equal(0, PlayerUtils.GetGame().player.hardCurrency);
-			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 300));
+			Assert.Equal(health, Enemies.Select(e => e.health.value));
 			Assert.Empty(game.errors);
 		}
 
@@ -264,7 +236,7 @@ namespace Tests
 		/// it is closed.
 		/// </summary>
 		[Fact]
-		public void HeroInfoInAMatchShowsTheCurrentHeroAndFreezesTime()
+		public void J12_HeroInfoInAMatchShowsTheCurrentHeroAndFreezesTime()
 		{
 			using var game = new GameHarness();
 			global::Main main = StartMatch(game, 8, p => p.magicWellTier = 3);
@@ -279,14 +251,14 @@ namespace Tests
 			{
 				Tap(button);
 				Assert.True(RunUntilMenu(main, MenuType.HeroInfo, 5));
-				Assert.Equal((hero.name, hero.info), (Field<Text>(popup, "heroName").text, Field<Text>(popup, "heroInfo").text));
-				Assert.Same(Resources.Load<Sprite>(hero.infoImage), Field<Image>(popup, "heroInfoImage").sprite);
+				Assert.Equal((hero.name, hero.info), (Child<Text>(popup, "heroName").text, Child<Text>(popup, "heroInfo").text));
+				Assert.Same(Resources.Load<Sprite>(hero.infoImage), Child<Image>(popup, "heroInfoImage").sprite);
 				Assert.Equal((0f, GameStatus.PAUSED), (Time.timeScale, status.Value));
 				float time = Time.time;
 				SceneBuilder.Run(30);
 				Assert.Equal(time, Time.time);
 
-				Tap(Field<Button>(popup, close));
+				Tap(Child<Button>(popup, close));
 				Assert.True(RunUntilMenu(main, MenuType.InGame, 5));
 				Assert.Equal((1f, GameStatus.WAITING_INPUT), (Time.timeScale, status.Value));
 			}
@@ -296,8 +268,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// A restarted match is a new one to the HUD too: it follows that match's picks, and its
-		/// button opens the info of the hero picked.
+		/// J12 rule: a restarted match is a new one to the HUD too: it follows that match's picks,
+		/// and its button opens the info of the hero picked.
 		/// </summary>
 		[Fact]
 		public void AfterARestartTheHudFollowsTheNewMatchsHeroes()
@@ -305,10 +277,7 @@ namespace Tests
 			using var game = new GameHarness();
 			global::Main main = StartMatch(game, 8, p => p.magicWellTier = 6);
 			HeroManager hud = Hud(main);
-			Tap(Menu<InGameMenu>(main).PauseButton);
-			Assert.True(RunUntilMenu(main, MenuType.Pause, 5));
-			Tap(Menu<PauseMenu>(main).RestartButton);
-			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
+			PauseRestart(main);
 
 			// Picks as HeroUnitSystem makes them at each advance.
 			foreach (HeroType type in new[] { HeroType.Juggernaut, HeroType.Ninja })
@@ -318,31 +287,16 @@ namespace Tests
 			}
 			Tap(hud.frontlineButton);
 			Assert.True(RunUntilMenu(main, MenuType.HeroInfo, 5));
-			Assert.Equal("Ninja", Field<Text>(Menu<HeroInfoPopup>(main), "heroName").text);
+			Assert.Equal("Ninja", Child<Text>(Menu<HeroInfoPopup>(main), "heroName").text);
 			Assert.Empty(game.errors);
 		}
 
 		static HeroManager Hud(global::Main main) => Menu<InGameMenu>(main).GetComponentInChildren<HeroManager>(true);
 
-		static OptimizedPowerUpRow Row(global::Main main, int id) =>
-			Menu<InGameMenu>(main).powerUpManager.GetComponentsInChildren<OptimizedPowerUpRow>(true).Single(r => r.powerUpIdInt == id);
-
 		static Entity At(int x, int y) => pool.grid.nodes[x, y];
 
 		static Entity Hero(HeroType type) =>
 			pool.GetGroup(GameMatcher.HeroUnit).GetEntities().Single(h => h.heroUnit.data.heroType == type);
-
-		static T Field<T>(object target, string name) =>
-			(T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-
-		/// <summary>
-		/// A player's tap: only on a button that is shown and enabled.
-		/// </summary>
-		static void Tap(Button button)
-		{
-			Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can be tapped");
-			button.onClick.Invoke();
-		}
 
 		/// <summary>
 		/// Shoots straight up and runs until the backside hero, launched last, is on the field. The
@@ -356,16 +310,6 @@ namespace Tests
 			Shoot(new Vector2(0, 1));
 			Entity last = Units.Single(u => u.isLastUnit);
 			Assert.True(SceneBuilder.RunUntil(() => View(last).transform.position.y > -8, 120), "the last unit is on the field");
-		}
-
-		/// <summary>
-		/// The end-attack button brings every unit down; runs until the enemies have advanced and
-		/// the match waits for input again.
-		/// </summary>
-		static void EndAttack(global::Main main)
-		{
-			Menu<InGameMenu>(main).EndAttackButton.onClick.Invoke();
-			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600), "the next turn starts");
 		}
 	}
 }

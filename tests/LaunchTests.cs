@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using BrataRen.ALDATIA;
 using Entitas;
@@ -20,7 +19,7 @@ namespace Tests
 		/// on the main menu.
 		/// </summary>
 		[Fact]
-		public void NewPlayerStartsStageOneAndPlayerAtStageThreeStaysOnMainMenu()
+		public void J01_NewPlayerStartsStageOneAndPlayerAtStageThreeStaysOnMainMenu()
 		{
 			using var game = new GameHarness();
 			global::Main main = game.Launch();
@@ -39,10 +38,8 @@ namespace Tests
 			Assert.True(SceneBuilder.RunUntil(() => Object.FindObjectOfType<GameController>() != null && pool.GetGroup(GameMatcher.Enemy).count > 0, 120),
 				"a GameController runs its systems and spawns wave 1");
 			Assert.Equal(1, PlayerUtils.GetGame().world.stage.currentWaveIndex);
-			int[,] waves = JsonConvert.DeserializeObject<int[,]>(File.ReadAllText(Path.Combine(UnityHost.resourcesPath, "Data/FixedStages/stage1.json")));
-			int[] expectedColumns = Enumerable.Range(0, 6).Where(x => waves[0, x] != 0).ToArray();
 			Entity[] enemies = pool.GetGroup(GameMatcher.Enemy).GetEntities();
-			Assert.Equal(expectedColumns, enemies.Select(e => e.node.origin.x).OrderBy(x => x).ToArray());
+			Assert.Equal(MatchDriver.FirstWave("FixedStages"), enemies.Select(e => e.node.origin.x).OrderBy(x => x).ToArray());
 			Assert.All(enemies, e => Assert.True(e.view.controller.gameObject.activeInHierarchy));
 			Assert.Empty(game.errors);
 
@@ -66,7 +63,7 @@ namespace Tests
 		/// loads; a save from before the migration flags is migrated as MigrationUtils says.
 		/// </summary>
 		[Fact]
-		public void ProgressSurvivesARestartAndOldSavesAreMigrated()
+		public void J02_ProgressSurvivesARestartAndOldSavesAreMigrated()
 		{
 			using var game = new GameHarness();
 			global::Main main = game.Launch();

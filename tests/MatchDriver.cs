@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BrataRen.ALDATIA;
@@ -9,14 +10,15 @@ using MenuSystem;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
 	/// <summary>
-	/// Drives a match as a player and the physics engine would: starts one from saved data,
-	/// aims and shoots with a Lean Touch finger, delivers contacts, runs frames until a game
-	/// status, and reads the menus.
+	/// Drives the game as a player and the physics engine would: starts it from saved data,
+	/// aims and shoots with a Lean Touch finger, delivers contacts, taps, runs frames until a
+	/// game status or a menu, and reads the menus and the saved data.
 	/// </summary>
 	public static class MatchDriver
 	{
@@ -60,21 +62,41 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// Launches the app on a player at the given stage; edit may change the saved player and
+		/// seed write more saved data first.
+		/// </summary>
+		public static Main LaunchAt(GameHarness game, int stage, Action<PlayerSaveData> edit = null, Action seed = null)
+		{
+			PlayerSaveData player = Player(stage);
+			edit?.Invoke(player);
+			return game.Launch(() =>
+			{
+				Seed(player);
+				seed?.Invoke();
+			});
+		}
+
+		/// <summary>
+		/// Writes the saved timer of the chest in the treasury: started that many hours ago, 3
+		/// hours long.
+		/// </summary>
+		public static void SeedChestTimer(double hoursAgo) =>
+			PlayerPrefs.SetString("cheststate", JsonConvert.SerializeObject(new ChestState(DateTime.UtcNow.AddHours(-hoursAgo), TimeSpan.FromHours(3))));
+
+		/// <summary>
+		/// The player as last saved.
+		/// </summary>
+		public static PlayerSaveData Saved() => JsonConvert.DeserializeObject<PlayerSaveData>(PlayerPrefs.GetString("player"));
+
+		/// <summary>
 		/// Launches the app on a player at the given stage (edit may change the saved data first),
 		/// starts the stage as a player would (stages 1-2 start by themselves, later ones from the
 		/// main menu's Play button) and runs until the match waits for input.
 		/// </summary>
 		public static Main StartMatch(GameHarness game, int stage, Action<PlayerSaveData> edit = null)
 		{
-			PlayerSaveData player = Player(stage);
-			edit?.Invoke(player);
-			Main main = game.Launch(() => Seed(player));
-			if (stage > 2)
-			{
-				MainMenu mainMenu = Menu<MainMenu>(main);
-				Assert.True(RunUntilMenu(main, MenuType.Main, 60), "the main menu shows");
-				mainMenu.PlayButton.onClick.Invoke();
-			}
+			Main main = LaunchAt(game, stage, edit);
+			if (stage > 2) Tap(ShowMain(main).PlayButton, 0);
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600), "the match waits for input");
 			return main;
 		}
@@ -119,15 +141,31 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// A turn that hits nothing: shoots straight up, taps the end-attack button and runs until
-		/// the match waits for input again with the commander alive, or has ended; false if
-		/// neither came within maxFrames.
+		/// Shoots straight up and runs until a launched unit is in the field.
+		/// </summary>
+		public static void ShootUp()
+		{
+			Shoot(new Vector2(0, 1));
+			Assert.True(SceneBuilder.RunUntil(() => Units.Any(InField), 120), "a unit enters the field");
+		}
+
+		/// <summary>
+		/// Taps the end-attack button and runs until the match waits for input again with the
+		/// commander alive, or has ended; false if neither came within maxFrames.
+		/// </summary>
+		public static bool EndAttack(Main main, int maxFrames = 600)
+		{
+			Menu<InGameMenu>(main).EndAttackButton.onClick.Invoke();
+			return SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT && !Commander.isDead, maxFrames);
+		}
+
+		/// <summary>
+		/// A turn that hits nothing: shoots straight up and ends the attack at once.
 		/// </summary>
 		public static bool SkipTurn(Main main, int maxFrames = 600)
 		{
 			Shoot(new Vector2(0, 1));
-			Menu<InGameMenu>(main).EndAttackButton.onClick.Invoke();
-			return SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT && !Commander.isDead, maxFrames);
+			return EndAttack(main, maxFrames);
 		}
 
 		/// <summary>
@@ -137,10 +175,23 @@ namespace Tests
 		/// </summary>
 		public static bool ClearWave(int maxFrames = 600)
 		{
-			Shoot(new Vector2(0, 1));
-			Assert.True(SceneBuilder.RunUntil(() => Units.Any(InField), 120), "a unit enters the field");
+			ShootUp();
 			foreach (Entity enemy in Enemies) Kill(enemy);
 			return SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT, maxFrames);
+		}
+
+		/// <summary>
+		/// Clears every wave until the match ends: whenever it waits for input with enemies on the
+		/// field, shoots straight up and kills them all.
+		/// </summary>
+		public static void ClearStage()
+		{
+			while (SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT && Enemies.Length > 0, 600) && status != null)
+			{
+				ShootUp();
+				foreach (Entity enemy in Enemies) Kill(enemy);
+			}
+			Assert.Null(status);
 		}
 
 		/// <summary>
@@ -189,15 +240,6 @@ namespace Tests
 			Touch(View(unit), enemyObject, point);
 		}
 
-		/// <summary>
-		/// A launched unit bounces off one of the field's walls (LeftWall, RightWall, TopWall).
-		/// </summary>
-		public static void HitWall(Entity unit, string wall)
-		{
-			GameObject wallObject = GameObject.FindWithTag(wall);
-			Touch(View(unit), wallObject, wallObject.GetComponent<Collider2D>().bounds.ClosestPoint(View(unit).transform.position));
-		}
-
 		public static GameObject View(Entity entity) => entity.view.controller.gameObject;
 
 		public static Entity[] Enemies => pool.GetGroup(GameMatcher.Enemy).GetEntities();
@@ -220,6 +262,16 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// The columns of stage 1's first wave in that folder of Data (FixedStages, FixedStages-
+		/// easy).
+		/// </summary>
+		public static int[] FirstWave(string folder)
+		{
+			int[,] waves = JsonConvert.DeserializeObject<int[,]>(File.ReadAllText(Path.Combine(UnityHost.resourcesPath, "Data", folder, "stage1.json")));
+			return Enumerable.Range(0, waves.GetLength(1)).Where(x => waves[0, x] != 0).ToArray();
+		}
+
+		/// <summary>
 		/// The menu the menu manager shows on top.
 		/// </summary>
 		public static MenuType ActiveMenu(Main main) => main.menuManager.activeMenu.type;
@@ -235,6 +287,111 @@ namespace Tests
 			return shown;
 		}
 
+		/// <summary>
+		/// Runs until the main menu shows and answers taps.
+		/// </summary>
+		public static MainMenu ShowMain(Main main)
+		{
+			Assert.True(RunUntilMenu(main, MenuType.Main, 60), "the main menu shows");
+			return Menu<MainMenu>(main);
+		}
+
 		public static T Menu<T>(Main main) where T : MenuSystem.Menu => main.menuManager.GetComponentInChildren<T>(true);
+
+		/// <summary>
+		/// A player's tap, only on a button that is shown and enabled, then the frames a menu needs
+		/// to present and start.
+		/// </summary>
+		public static void Tap(Button button, int frames = 3)
+		{
+			Assert.True(button.gameObject.activeInHierarchy && button.interactable, button.name + " can be tapped");
+			button.onClick.Invoke();
+			SceneBuilder.Run(frames);
+		}
+
+		/// <summary>
+		/// Opens Pause from a match.
+		/// </summary>
+		public static PauseMenu Pause(Main main)
+		{
+			Tap(Menu<InGameMenu>(main).PauseButton, 0);
+			Assert.True(RunUntilMenu(main, MenuType.Pause, 10), "Pause shows");
+			return Menu<PauseMenu>(main);
+		}
+
+		/// <summary>
+		/// Pause, then Home: runs until the main menu shows.
+		/// </summary>
+		public static void PauseHome(Main main)
+		{
+			Tap(Pause(main).HomeButton, 0);
+			ShowMain(main);
+		}
+
+		/// <summary>
+		/// Pause, then Restart: runs until the rebuilt match waits for input.
+		/// </summary>
+		public static void PauseRestart(Main main)
+		{
+			Tap(Pause(main).RestartButton, 0);
+			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600), "the match is rebuilt");
+		}
+
+		/// <summary>
+		/// Waits for the opened chest's OK, shown once its contents have flown, and taps it.
+		/// </summary>
+		public static void CloseOpenedChest(Main main)
+		{
+			Button ok = Menu<ChestOpenPopUp>(main).OkButton;
+			Assert.True(SceneBuilder.RunUntil(() => ok.gameObject.activeInHierarchy && ok.interactable, 300), "the opened chest's OK shows");
+			Tap(ok);
+		}
+
+		/// <summary>
+		/// A serialized field the scene left to the editor's wiring: its own child, named after it.
+		/// </summary>
+		public static T Child<T>(Component owner, string field) where T : Component => owner.transform.Find(field).GetComponent<T>();
+
+		/// <summary>
+		/// A pack button the Store laid out under parent.
+		/// </summary>
+		public static Button Pack(Transform parent, int index) => parent.GetChild(index).GetComponent<Button>();
+
+		/// <summary>
+		/// A power-up row of the in-game HUD: 0 the meteor, 1 the lightning.
+		/// </summary>
+		public static OptimizedPowerUpRow Row(Main main, int id) =>
+			Menu<InGameMenu>(main).powerUpManager.GetComponentsInChildren<OptimizedPowerUpRow>(true).Single(r => r.powerUpIdInt == id);
+	}
+
+	/// <summary>
+	/// The log lines of a test (the ads, notifications, A/B and analytics stand-ins log what they
+	/// do).
+	/// </summary>
+	public sealed class GameLog : IDisposable
+	{
+		public readonly List<string> lines = new List<string>();
+
+		public GameLog() => Application.logMessageReceived += Add;
+
+		void Add(string condition, string stackTrace, LogType type) => lines.Add(condition);
+
+		public int Count(string prefix) => lines.Count(l => l.StartsWith(prefix));
+
+		/// <summary>
+		/// The parameters of each analytics event of that name, in order.
+		/// </summary>
+		public List<Dictionary<string, string>> Events(string name) => lines
+			.Where(l => l.StartsWith("[Analytics] EVENT " + name + " ") || l == "[Analytics] EVENT " + name)
+			.Select(l => l.Split(' ').Skip(3).Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p[1]))
+			.ToList();
+
+		/// <summary>
+		/// The ids of the notifications cancelled, in order.
+		/// </summary>
+		public int[] Cancelled() =>
+			lines.Where(l => l.StartsWith("Notification cancelled: id ")).Select(l => int.Parse(l.Split(' ')[3])).OrderBy(id => id).ToArray();
+
+		public void Dispose() => Application.logMessageReceived -= Add;
 	}
 }

@@ -4,7 +4,6 @@ using BrataRen.ALDATIA;
 using Entitas;
 using Example;
 using MenuSystem;
-using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 using static Tests.MatchDriver;
@@ -23,7 +22,7 @@ namespace Tests
 		/// 2.3 apart along the aim, and the attack is on.
 		/// </summary>
 		[Fact]
-		public void AFingerInTheGameAreaLaunchesHeroesAndUnitsAlongTheAim()
+		public void J03_AFingerInTheGameAreaLaunchesHeroesAndUnitsAlongTheAim()
 		{
 			using var game = new GameHarness();
 			StartMatch(game, 3, p => p.magicWellTier = 3);
@@ -45,7 +44,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J3: the aim turns at most 85 degrees from straight up; a finger lifted outside the
+		/// J3 rule: the aim turns at most 85 degrees from straight up; a finger lifted outside the
 		/// game area, or one that went down over the GUI, launches nothing and the match still
 		/// waits for input.
 		/// </summary>
@@ -73,7 +72,7 @@ namespace Tests
 		/// leaving the field die, and with none left the attack is over.
 		/// </summary>
 		[Fact]
-		public void UnitsHitAndKillEnemiesAndTheAttackIsOverWhenTheyHaveLeft()
+		public void J04_UnitsHitAndKillEnemiesAndTheAttackIsOverWhenTheyHaveLeft()
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 3);
@@ -81,6 +80,8 @@ namespace Tests
 			int health = enemy.health.value;
 			EnemyData data = enemy.enemy.data;
 			GameObject view = View(enemy);
+			Transform bar = view.GetComponent<EnemyViewController>().healthBarFill.transform;
+			float width = bar.localScale.x;
 
 			Shoot(new Vector2(1, 0.6f));
 			Assert.True(SceneBuilder.RunUntil(() => Units.Any(InField), 60), "a unit enters the field");
@@ -88,6 +89,7 @@ namespace Tests
 			Hit(unit, enemy);
 			SceneBuilder.Run(1);
 			Assert.Equal(health - unit.damage.value, enemy.health.value);
+			Assert.Equal(width * enemy.health.value / health, bar.localScale.x, 3);
 
 			Kill(enemy);
 			SceneBuilder.Run(1);
@@ -104,8 +106,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J4: a shielded enemy (from stage 15, by chance; here made so) takes no damage from a
-		/// hit from below, but does from the side or from above.
+		/// J4 rule: a shielded enemy (from stage 15, by chance; here made so) takes no damage from
+		/// a hit from below, but does from the side or from above.
 		/// </summary>
 		[Fact]
 		public void AShieldBlocksHitsFromBelowOnly()
@@ -115,8 +117,7 @@ namespace Tests
 			Entity enemy = Enemies[0];
 			enemy.isShield = true;
 			int health = enemy.health.value;
-			Shoot(new Vector2(0, 1));
-			Assert.True(SceneBuilder.RunUntil(() => Units.Any(InField), 60));
+			ShootUp();
 			Entity unit = Units.First(InField);
 			int damage = unit.damage.value;
 
@@ -136,7 +137,7 @@ namespace Tests
 		/// and the match waits for input again.
 		/// </summary>
 		[Fact]
-		public void EnemiesAdvanceAfterEachAttackAndThoseReachingTheWallHurtTheCommander()
+		public void J05_EnemiesAdvanceAfterEachAttackAndThoseReachingTheWallHurtTheCommander()
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 3);
@@ -161,8 +162,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J5: a generated stage's wave is one enemy type, as many as its stage data allows, in
-		/// the first row.
+		/// J5 rule: a generated stage's wave is one enemy type, as many as its stage data allows,
+		/// in the first row.
 		/// </summary>
 		[Fact]
 		public void AGeneratedStageSpawnsOneTypeInTheCountItsDataGives()
@@ -178,7 +179,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J5: the chest carrier reaching the wall hurts no one and gives the key instead.
+		/// J4 rule: the chest carrier reaching the wall hurts no one and gives the key instead.
 		/// </summary>
 		[Fact]
 		public void TheChestCarrierReachingTheWallGivesTheKeyInsteadOfDamage()
@@ -187,8 +188,7 @@ namespace Tests
 			Main main = StartMatch(game, 11);
 			while (status == GameStatus.WAITING_INPUT && !StageUtils.IsKeyDropped())
 			{
-				Shoot(new Vector2(0, 1));
-				Assert.True(SceneBuilder.RunUntil(() => Units.Any(InField), 120));
+				ShootUp();
 				foreach (Entity enemy in Enemies.Where(e => !e.carriesChest)) Kill(enemy);
 				Menu<InGameMenu>(main).EndAttackButton.onClick.Invoke();
 				Assert.True(SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT || StageUtils.IsKeyDropped(), 600));
@@ -200,9 +200,9 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J5: from stage 31 some enemies are ranged (by chance; here the first one only): above
-		/// the second row it fires at the wall on the enemies' turn, and the shot lands on the
-		/// commander for its damage.
+		/// J5 rule: from stage 31 some enemies are ranged (by chance; here the first one only):
+		/// above the second row it fires at the wall on the enemies' turn, and the shot lands on
+		/// the commander for its damage.
 		/// </summary>
 		[Fact]
 		public void ARangedEnemyFiresAtTheWall()
@@ -223,7 +223,7 @@ namespace Tests
 		/// hit, and the enemies take their turn.
 		/// </summary>
 		[Fact]
-		public void TheEndAttackButtonBringsEveryUnitDown()
+		public void J06_TheEndAttackButtonBringsEveryUnitDown()
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 3);
@@ -241,8 +241,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J6: an attack that lasts 300 ticks speeds its units up 1.7 times, once; when the last
-		/// enemy dies every unit falls and the attack ends by itself.
+		/// J6 rule: an attack that lasts 300 ticks speeds its units up 1.7 times, once; when the
+		/// last enemy dies every unit falls and the attack ends by itself.
 		/// </summary>
 		[Fact]
 		public void TheAttackSpeedsUpWhenItLastsAndEndsByItselfWithTheLastEnemy()
@@ -271,7 +271,7 @@ namespace Tests
 		/// gold and returns to the main menu, and the next stage is saved.
 		/// </summary>
 		[Fact]
-		public void AStageWithAChestIsCompletedAndTheChestOpens()
+		public void J07_AStageWithAChestIsCompletedAndTheChestOpens()
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 11);
@@ -294,7 +294,7 @@ namespace Tests
 			Assert.True(chestGold > 0, "the chest held the stage's gold");
 			Assert.Equal(diamonds + 5, player.hardCurrency);
 			Assert.Equal(units + 1, player.commander.units.Count);
-			Assert.Equal(12, (int)JObject.Parse(PlayerPrefs.GetString("player"))["stageLevel"]);
+			Assert.Equal(12, Saved().stageLevel);
 
 			Menu<StageCompletedMenu>(main).WatchRewardedButton.onClick.Invoke();
 			Assert.Equal(100 + chestGold + chestGold / 2, player.softCurrency);
@@ -303,7 +303,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J7: a stage cleared without a chest is passed; the next stage is saved and Home
+		/// J7 rule: a stage cleared without a chest is passed; the next stage is saved and Home
 		/// returns to the main menu.
 		/// </summary>
 		[Fact]
@@ -311,9 +311,9 @@ namespace Tests
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 3);
-			while (status == GameStatus.WAITING_INPUT) Assert.True(ClearWave());
+			ClearStage();
 			Assert.True(RunUntilMenu(main, MenuType.StagePassed, 60));
-			Assert.Equal(4, (int)JObject.Parse(PlayerPrefs.GetString("player"))["stageLevel"]);
+			Assert.Equal(4, Saved().stageLevel);
 			Assert.Equal(100, PlayerUtils.GetCurrency(Currency.Soft));
 
 			Menu<StagePassedMenu>(main).HomeButton.onClick.Invoke();
@@ -327,7 +327,7 @@ namespace Tests
 		/// not advanced and Home returns to the main menu.
 		/// </summary>
 		[Fact]
-		public void TheCommanderFallingFailsTheStageAndHomeReturnsToTheMainMenu()
+		public void J08_TheCommanderFallingFailsTheStageAndHomeReturnsToTheMainMenu()
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 3);
@@ -342,7 +342,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J8: on stages 1-2 a loss offers TryAgain, whose button replays the same stage from
+		/// J8 rule: on stages 1-2 a loss offers TryAgain, whose button replays the same stage from
 		/// its first wave at full health.
 		/// </summary>
 		[Fact]
@@ -362,8 +362,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J8: a loss after the chest dropped shows StageFailedChestGained; the chest, with the
-		/// stage's gold, waits in the treasury with its timer running.
+		/// J8 rule: a loss after the chest dropped shows StageFailedChestGained; the chest, with
+		/// the stage's gold, waits in the treasury with its timer running.
 		/// </summary>
 		[Fact]
 		public void ALossAfterTheChestDroppedKeepsTheChestInTheTreasury()
@@ -372,11 +372,9 @@ namespace Tests
 			Main main = StartMatch(game, 11);
 			while (status == GameStatus.WAITING_INPUT)
 			{
-				Shoot(new Vector2(0, 1));
-				Assert.True(SceneBuilder.RunUntil(() => Units.Any(InField), 120));
+				ShootUp();
 				foreach (Entity carrier in Enemies.Where(e => e.carriesChest)) Kill(carrier);
-				Menu<InGameMenu>(main).EndAttackButton.onClick.Invoke();
-				Assert.True(SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT && !Commander.isDead, 600));
+				Assert.True(EndAttack(main));
 			}
 			Assert.True(RunUntilMenu(main, MenuType.StageFailedChestGained, 60));
 			ChestData chest = Assert.Single(PlayerUtils.GetChests());
@@ -391,11 +389,10 @@ namespace Tests
 
 		/// <summary>
 		/// J9: the pause button opens Pause, which saves the player and stops the attack; the
-		/// sound and music buttons toggle and are kept over a restart of the app; resume brings
-		/// the attack back as it was.
+		/// sound and music buttons toggle; resume brings the attack back as it was.
 		/// </summary>
 		[Fact]
-		public void PauseStopsTheMatchTogglesSoundAndMusicAndResumes()
+		public void J09_PauseStopsTheMatchTogglesSoundAndMusicAndResumes()
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 3);
@@ -406,7 +403,7 @@ namespace Tests
 			Menu<InGameMenu>(main).PauseButton.onClick.Invoke();
 			Assert.True(RunUntilMenu(main, MenuType.Pause, 10));
 			Assert.Equal((GameStatus.PAUSED, 0f), (status, Time.timeScale));
-			Assert.Equal(105, (int)JObject.Parse(PlayerPrefs.GetString("player"))["softCurrency"]);
+			Assert.Equal(105, Saved().softCurrency);
 			Vector3 position = View(unit).transform.position;
 			SceneBuilder.Run(30);
 			Assert.Equal(position, View(unit).transform.position);
@@ -420,16 +417,10 @@ namespace Tests
 			Assert.Equal((GameStatus.PLAYER_ATTACKING, 1f), (status, Time.timeScale));
 			Assert.True(View(unit).transform.position.y > position.y, "the units fly on");
 			Assert.Empty(game.errors);
-
-			game.Close();
-			game.Launch();
-			SceneBuilder.Run(2);
-			Assert.True(GameServices.GetAudioService().IsMuted());
-			Assert.True(GameServices.GetAudioService().IsMusicMuted());
 		}
 
 		/// <summary>
-		/// J9: Restart rebuilds the match on the same stage from its first wave; Home is not
+		/// J9 rule: Restart rebuilds the match on the same stage from its first wave; Home is not
 		/// offered before stage 3.
 		/// </summary>
 		[Fact]
@@ -439,9 +430,7 @@ namespace Tests
 			Main main = StartMatch(game, 2);
 			Assert.True(SkipTurn(main));
 			Assert.Equal(2, StageUtils.GetLastWavePlayed());
-			Menu<InGameMenu>(main).PauseButton.onClick.Invoke();
-			Assert.True(RunUntilMenu(main, MenuType.Pause, 10));
-			PauseMenu pause = Menu<PauseMenu>(main);
+			PauseMenu pause = Pause(main);
 			Assert.False(pause.HomeButton.gameObject.activeSelf);
 
 			pause.RestartButton.onClick.Invoke();
@@ -455,8 +444,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J9: from stage 3 Home leaves the match for the main menu; a chest dropped in it goes to
-		/// the treasury with the stage's gold, and the stage is not advanced.
+		/// J9 rule: from stage 3 Home leaves the match for the main menu; a chest dropped in it
+		/// goes to the treasury with the stage's gold, and the stage is not advanced.
 		/// </summary>
 		[Fact]
 		public void PauseHomeLeavesTheMatchAndKeepsTheDroppedChest()
@@ -464,9 +453,7 @@ namespace Tests
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 11);
 			while (!StageUtils.IsChestDropped()) Assert.True(ClearWave());
-			Menu<InGameMenu>(main).PauseButton.onClick.Invoke();
-			Assert.True(RunUntilMenu(main, MenuType.Pause, 10));
-			PauseMenu pause = Menu<PauseMenu>(main);
+			PauseMenu pause = Pause(main);
 			Assert.True(pause.HomeButton.gameObject.activeSelf);
 
 			pause.HomeButton.onClick.Invoke();

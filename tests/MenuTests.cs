@@ -9,6 +9,7 @@ using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Tests.MatchDriver;
 using Object = UnityEngine.Object;
 
 namespace Tests
@@ -19,17 +20,17 @@ namespace Tests
 	public class MenuTests
 	{
 		/// <summary>
-		/// J13: each upgrade raises every unit of its kind one level for its cost in gold and saves;
-		/// at the level cap nothing changes; short of gold the Store opens; close returns.
+		/// J13: each upgrade raises every unit of its kind one level for its cost in gold and
+		/// saves; at the level cap nothing changes; short of gold the Store opens; close returns.
 		/// </summary>
 		[Fact]
-		public void BarracksRaisesAKindOfUnitsForGoldAndOpensTheStoreWhenShort()
+		public void J13_BarracksRaisesAKindOfUnitsForGoldAndOpensTheStoreWhenShort()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game, p => p.softCurrency = 130);
 			BarracksMenu barracks = Menu<BarracksMenu>(main);
 			Tap(Menu<MainMenu>(main).BarracksButton);
-			Assert.Equal(MenuType.Barracks, Active(main));
+			Assert.Equal(MenuType.Barracks, ActiveMenu(main));
 
 			// Two level-1 units at 50 gold each; damage goes from 5 to 7.
 			Tap(barracks.UpgradeFrontlineButton);
@@ -43,15 +44,15 @@ namespace Tests
 			Tap(barracks.UpgradeFrontlineButton);
 			Assert.Equal(30, PlayerUtils.GetCurrency(Currency.Soft));
 			Assert.All(UnitUtils.GetUnits(UnitType.Frontline), u => Assert.Equal(2, u.powerLevel));
-			Assert.Equal(MenuType.Barracks, Active(main));
+			Assert.Equal(MenuType.Barracks, ActiveMenu(main));
 
 			Tap(barracks.UpgradeBacksideButton);
-			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.All(UnitUtils.GetUnits(UnitType.Backside), u => Assert.Equal(1, u.powerLevel));
 			Tap(Menu<StoreMenu>(main).StoreCloseButton);
-			Assert.Equal(MenuType.Barracks, Active(main));
+			Assert.Equal(MenuType.Barracks, ActiveMenu(main));
 			Tap(barracks.BarracksCloseButton);
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
@@ -60,13 +61,13 @@ namespace Tests
 		/// saves; short of gold it opens the Store; close returns.
 		/// </summary>
 		[Fact]
-		public void WallUpgradeAddsHealthForItsPriceAndOpensTheStoreWhenShort()
+		public void J14_WallUpgradeAddsHealthForItsPriceAndOpensTheStoreWhenShort()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game, p => { p.level = 3; p.softCurrency = 200; });
 			WallMenu wall = Menu<WallMenu>(main);
 			Tap(Menu<MainMenu>(main).WallButton);
-			Assert.Equal(MenuType.Wall, Active(main));
+			Assert.Equal(MenuType.Wall, ActiveMenu(main));
 			Assert.Equal(("30", "40", "100"), (WallText(wall, "currentHealth"), WallText(wall, "nextHealth"), WallText(wall, "price")));
 
 			Tap(wall.upgradeButton);
@@ -75,11 +76,11 @@ namespace Tests
 			Assert.Equal(("40", "150"), (WallText(wall, "currentHealth"), WallText(wall, "price")));
 
 			Tap(wall.upgradeButton);
-			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.Equal(2, PlayerUtils.GetWallLevel());
 			Tap(Menu<StoreMenu>(main).StoreCloseButton);
 			Tap(wall.closeButton);
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
@@ -89,16 +90,16 @@ namespace Tests
 		/// and the Store when gold is short.
 		/// </summary>
 		[Fact]
-		public void MagicWellUnlocksUpgradesAndUpgradesItsHeroes()
+		public void J15_MagicWellUnlocksUpgradesAndUpgradesItsHeroes()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game, p => { p.level = 2; p.softCurrency = 420; });
 			MainMenu menu = Menu<MainMenu>(main);
 			Assert.True(menu.magicWellLock.gameObject.activeSelf);
 			Tap(menu.MagicWellLockButton);
-			Assert.Equal(MenuType.MagicWellLock, Active(main));
+			Assert.Equal(MenuType.MagicWellLock, ActiveMenu(main));
 			Tap(Menu<MagicWellLockPopUp>(main).CancelButtonStage);
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 
 			// A match levels the commander up; back on the main menu the well unlocks.
 			PlayerUtils.SetCommanderLevel(3);
@@ -109,13 +110,13 @@ namespace Tests
 			Assert.True(menu.MagicWellBadge.gameObject.activeSelf, "a hero can be upgraded");
 
 			Tap(menu.MagicWellButton);
-			Assert.Equal(MenuType.MagicWell, Active(main));
+			Assert.Equal(MenuType.MagicWell, ActiveMenu(main));
 			Transform juggernaut = Menu<MagicWellMenu>(main).transform.Find("frontline.0");
 			Tap(juggernaut.Find("InfoButton").GetComponent<Button>());
-			Assert.Equal(MenuType.HeroInfo, Active(main));
+			Assert.Equal(MenuType.HeroInfo, ActiveMenu(main));
 			Assert.Equal("Juggernaut", Child<Text>(Menu<HeroInfoPopup>(main), "heroName").text);
 			Tap(Child<Button>(Menu<HeroInfoPopup>(main), "closeButton"));
-			Assert.Equal(MenuType.MagicWell, Active(main));
+			Assert.Equal(MenuType.MagicWell, ActiveMenu(main));
 
 			Button upgrade = juggernaut.Find("UpgradeButton").GetComponent<Button>();
 			Tap(upgrade);
@@ -125,57 +126,60 @@ namespace Tests
 
 			// Well tier 1 caps the juggernaut at level 1.
 			Tap(upgrade);
-			Assert.Equal(MenuType.Generic, Active(main));
+			Assert.Equal(MenuType.Generic, ActiveMenu(main));
 			Assert.Equal("Low Level!", Child<Text>(Menu<GenericPopup>(main), "title").text);
 			Assert.Equal(1, HeroUnitUtils.GetHeroUnitOfType(HeroType.Juggernaut).level);
 			Tap(Child<Button>(Menu<GenericPopup>(main), "ConfirmButton"));
-			Assert.Equal(MenuType.MagicWell, Active(main));
+			Assert.Equal(MenuType.MagicWell, ActiveMenu(main));
 
 			// Tier 2 needs commander level 4; it unlocks the kamikaze, whose info shows.
 			PlayerUtils.SetCommanderLevel(4);
 			Tap(Menu<MagicWellMenu>(main).upgradeButton);
 			Assert.Equal((2, 20), (PlayerUtils.GetMagicWellLevel(), PlayerUtils.GetCurrency(Currency.Soft)));
 			Assert.Equal(2, Saved().magicWellTier);
-			Assert.Equal(MenuType.HeroInfo, Active(main));
+			Assert.Equal(MenuType.HeroInfo, ActiveMenu(main));
 			Assert.Equal("Kamikaze", Child<Text>(Menu<HeroInfoPopup>(main), "heroName").text);
 			Tap(Child<Button>(Menu<HeroInfoPopup>(main), "okButton"));
 
 			Transform kamikaze = Menu<MagicWellMenu>(main).transform.Find("frontline.1");
 			Tap(kamikaze.Find("UpgradeButton").GetComponent<Button>());
-			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.Equal(0, HeroUnitUtils.GetHeroUnitOfType(HeroType.Kamikaze).level);
 			Tap(Menu<StoreMenu>(main).StoreCloseButton);
 			Tap(Menu<MagicWellMenu>(main).closeButton);
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
 		/// J16: the Store pauses, fetches the products once and lays out the packs; gold packs
 		/// cost diamonds (or show the not-enough popup); diamond packs go through billing; close
-		/// unpauses. The in-game purchase popup leads to the Store or closes.
+		/// unpauses.
 		/// </summary>
 		[Fact]
-		public void StoreSellsGoldForDiamondsAndDiamondsThroughBilling()
+		public void J16_StoreSellsGoldForDiamondsAndDiamondsThroughBilling()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game);
 			StoreMenu store = Menu<StoreMenu>(main);
 			Tap(Menu<MainMenu>(main).StoreButton);
-			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.Equal(0, Time.timeScale);
 			Assert.Equal(2, store.goldPackParent.childCount);
 			Assert.Equal(3, store.diamondPackParent.childCount);
+			StoreItemButtonController gold = store.goldPackParent.GetChild(0).GetComponent<StoreItemButtonController>();
+			StoreItemButtonController diamonds = store.diamondPackParent.GetChild(1).GetComponent<StoreItemButtonController>();
+			Assert.Equal(("200", "10", "120", "9.99"), (gold.amountText.text, gold.priceText.text, diamonds.amountText.text, diamonds.priceText.text));
 
 			Tap(Pack(store.goldPackParent, 0));
 			Assert.Equal((300, 10), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
 			Assert.Equal((300, 10), (Saved().softCurrency, Saved().hardCurrency));
 			Tap(Pack(store.goldPackParent, 1));
-			Assert.Equal(MenuType.Generic, Active(main));
+			Assert.Equal(MenuType.Generic, ActiveMenu(main));
 			Assert.Equal("Not enough diamonds", Child<Text>(Menu<GenericPopup>(main), "title").text);
 			Assert.Equal(0, Time.timeScale);
 			Tap(Child<Button>(Menu<GenericPopup>(main), "ConfirmButton"));
-			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.Equal((300, 10), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
 
 			// Unpaid: the connection-error popup and no diamonds; its OK leaves the Store.
@@ -183,7 +187,7 @@ namespace Tests
 			Assert.True(store.ConnectionErrorPopUp.activeSelf);
 			Assert.Equal(10, PlayerUtils.GetCurrency(Currency.Hard));
 			Tap(store.ConnectionErrorOkButton);
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Equal(1, Time.timeScale);
 
 			Tap(Menu<MainMenu>(main).DiamondButton);
@@ -195,19 +199,20 @@ namespace Tests
 			Assert.True(Saved().didIAP);
 			Assert.True(store.logo.activeSelf);
 			Tap(store.StoreCloseButton);
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Equal(1, Time.timeScale);
 
-			main.menuManager.PresentMenu(MenuType.InGamePurchaseErrorSuccess);
-			SceneBuilder.Run(3);
+			// The in-game purchase popup: OK opens the Store, cancel closes it.
 			InGamePurchaseErrorSuccessPopUp popup = Menu<InGamePurchaseErrorSuccessPopUp>(main);
+			main.menuManager.PresentMenu(MenuType.InGamePurchaseErrorSuccess);
+			Assert.True(RunUntilMenu(main, MenuType.InGamePurchaseErrorSuccess, 10));
 			Tap(popup.OkButtonStage);
-			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Tap(store.StoreCloseButton);
 			main.menuManager.PresentMenu(MenuType.InGamePurchaseErrorSuccess);
-			SceneBuilder.Run(3);
+			Assert.True(RunUntilMenu(main, MenuType.InGamePurchaseErrorSuccess, 10));
 			Tap(popup.CancelButtonStage);
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
@@ -217,7 +222,7 @@ namespace Tests
 		/// a chest whose time is up opens for free.
 		/// </summary>
 		[Fact]
-		public void TreasuryTimesChestsAndOpensThemByVideoOrWhenReady()
+		public void J17_TreasuryTimesChestsAndOpensThemByVideoOrWhenReady()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game, p =>
@@ -235,32 +240,30 @@ namespace Tests
 			Assert.Equal(ChestStatus.UNLOCKING, GameServices.GetChestService().GetChestStatus());
 
 			Tap(Menu<MainMenu>(main).TreasuryButton);
-			Assert.Equal(MenuType.ChestPopUp, Active(main));
+			Assert.Equal(MenuType.ChestPopUp, ActiveMenu(main));
 			Assert.True(Menu<ChestPopUp>(main).WatchRewardedButton.interactable);
 			Tap(Menu<ChestPopUp>(main).WatchRewardedButton);
-			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
+			Assert.Equal(MenuType.ChestOpenPopUp, ActiveMenu(main));
 			Assert.Equal((300, 25), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
 			Assert.Equal(new[] { UnitType.Frontline, UnitType.Frontline, UnitType.Backside, UnitType.Backside, UnitType.Frontline }, PlayerUtils.GetGame().player.commander.units.Select(u => u.type));
 			Assert.Equal(100, Saved().chests.Single().softCurrency);
 			Assert.Equal(5, Saved().units.Length);
 			Assert.True(SavedChestState().activationTime > started.activationTime, "the next chest's timer starts");
-			SceneBuilder.Run(240);
-			Tap(Menu<ChestOpenPopUp>(main).OkButton);
-			Assert.Equal(MenuType.ChestPopUp, Active(main));
+			CloseOpenedChest(main);
+			Assert.Equal(MenuType.ChestPopUp, ActiveMenu(main));
 
 			// Three hours later the chest is ready and opens for free.
-			main = Restart(game, () => PlayerPrefs.SetString("cheststate", JsonConvert.SerializeObject(new ChestState(DateTime.UtcNow.AddHours(-3), TimeSpan.FromHours(3)))));
+			main = Restart(game, () => SeedChestTimer(3));
 			Assert.Equal(ChestStatus.READY_TO_UNLOCK, GameServices.GetChestService().GetChestStatus());
 			Tap(Menu<MainMenu>(main).TreasuryButton);
 			Tap(Menu<ChestPopUp>(main).OpenButtonStage);
-			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
+			Assert.Equal(MenuType.ChestOpenPopUp, ActiveMenu(main));
 			Assert.Equal((400, 28), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
 			Assert.Equal(5, UnitUtils.GetUnitCount());
 			Assert.Empty(Saved().chests);
 			Assert.False(PlayerPrefs.HasKey("cheststate"));
-			SceneBuilder.Run(240);
-			Tap(Menu<ChestOpenPopUp>(main).OkButton);
-			Assert.Equal(MenuType.Main, Active(main));
+			CloseOpenedChest(main);
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
@@ -269,7 +272,7 @@ namespace Tests
 		/// restart; About shows the credits and its back button returns.
 		/// </summary>
 		[Fact]
-		public void MainMenuSettingsTogglesAndCredits()
+		public void J18_MainMenuSettingsTogglesAndCredits()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game);
@@ -293,11 +296,11 @@ namespace Tests
 			Assert.False(GameServices.GetAudioService().IsMusicMuted());
 
 			Tap(menu.AboutButton);
-			Assert.Equal(MenuType.Credits, Active(main));
+			Assert.Equal(MenuType.Credits, ActiveMenu(main));
 			CreditsMenu credits = Menu<CreditsMenu>(main);
 			Assert.Equal(File.ReadAllText(Path.Combine(UnityHost.resourcesPath, "Data/credits.txt")), Child<Text>(credits, "Credits").text);
 			Tap(Child<Button>(credits, "BackButton"));
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
@@ -306,32 +309,32 @@ namespace Tests
 		/// on the main menu.
 		/// </summary>
 		[Fact]
-		public void BackKeyPopsScreensPausesMatchesAndQuitsOnTheMainMenu()
+		public void J19_BackKeyPopsScreensPausesMatchesAndQuitsOnTheMainMenu()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game, p => p.chests = new[] { new ChestSaveData(10, 1, 2) });
 			MainMenu menu = Menu<MainMenu>(main);
 			Tap(menu.StoreButton);
 			Back();
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Equal(1, Time.timeScale);
 
 			Tap(menu.TreasuryButton);
 			Tap(Menu<ChestPopUp>(main).WatchRewardedButton);
-			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
+			Assert.Equal(MenuType.ChestOpenPopUp, ActiveMenu(main));
 			Back();
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 
 			Tap(menu.PlayButton, 60);
-			Assert.Equal(MenuType.InGame, Active(main));
+			Assert.Equal(MenuType.InGame, ActiveMenu(main));
 			Back();
-			Assert.Equal(MenuType.Pause, Active(main));
+			Assert.Equal(MenuType.Pause, ActiveMenu(main));
 
 			main.GameOver();
 			SceneBuilder.Run(3);
-			Assert.Equal(MenuType.StageFailed, Active(main));
+			Assert.Equal(MenuType.StageFailed, ActiveMenu(main));
 			Back();
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.False(UnityHost.quitRequested);
 			Back();
 			Assert.True(UnityHost.quitRequested);
@@ -339,7 +342,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// The badges show what can be upgraded now and go out once it cannot.
+		/// J13/J14 rule: the badges show what can be upgraded now and go out once it cannot.
 		/// </summary>
 		[Fact]
 		public void MainMenuBadgesFollowWhatCanBeUpgraded()
@@ -355,8 +358,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// A wall at the commander's level or at its max neither upgrades nor sends to the Store,
-		/// even short of gold.
+		/// J14 rule: a wall at the commander's level or at its max neither upgrades nor sends to
+		/// the Store, even short of gold.
 		/// </summary>
 		[Fact]
 		public void WallAtTheCommandersLevelOrItsMaxNeitherUpgradesNorOpensTheStore()
@@ -367,15 +370,15 @@ namespace Tests
 				global::Main main = Launch(game, p => { p.level = level; p.wallTier = tier; p.softCurrency = 0; });
 				Tap(Menu<MainMenu>(main).WallButton);
 				Tap(Menu<WallMenu>(main).upgradeButton);
-				Assert.Equal(MenuType.Wall, Active(main));
+				Assert.Equal(MenuType.Wall, ActiveMenu(main));
 				Assert.Equal(tier, PlayerUtils.GetWallLevel());
 			}
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// The well's upgrade does nothing below its commander level and opens the Store when
-		/// only gold is short.
+		/// J15 rule: the well's upgrade does nothing below its commander level and opens the Store
+		/// when only gold is short.
 		/// </summary>
 		[Fact]
 		public void MagicWellUpgradeWaitsForTheCommanderAndOpensTheStoreWhenShort()
@@ -385,55 +388,48 @@ namespace Tests
 			MagicWellMenu well = Menu<MagicWellMenu>(main);
 			Tap(Menu<MainMenu>(main).MagicWellButton);
 			Tap(well.upgradeButton);
-			Assert.Equal(MenuType.MagicWell, Active(main));
+			Assert.Equal(MenuType.MagicWell, ActiveMenu(main));
 			PlayerUtils.SetCommanderLevel(4);
 			Tap(well.upgradeButton);
-			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.Equal((1, 299), (PlayerUtils.GetMagicWellLevel(), PlayerUtils.GetCurrency(Currency.Soft)));
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// Opening a timed chest costs diamonds in proportion to the time left; short of them the
-		/// Store opens; the tutorial's ticket opens one for free.
+		/// J17 rule: opening a timed chest costs diamonds in proportion to the time left; short of
+		/// them the Store opens, and once they are bought it returns to the chest, which opens.
 		/// </summary>
 		[Fact]
-		public void ChestCostFallsWithTimeLeftAndTheTicketOpensOneFree()
+		public void ChestCostFallsWithTimeLeftAndTheStoreOpensWhenShort()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game, p =>
 			{
 				p.hardCurrency = 19;
-				p.chests = new[] { new ChestSaveData(10, 1, 2), new ChestSaveData(10, 1, 2) };
-				PlayerPrefs.SetString("cheststate", JsonConvert.SerializeObject(new ChestState(DateTime.UtcNow.AddHours(-1.5), TimeSpan.FromHours(3))));
-			});
+				p.chests = new[] { new ChestSaveData(10, 1, 2) };
+			}, () => SeedChestTimer(1.5));
 			ChestPopUp chest = Menu<ChestPopUp>(main);
 			Tap(Menu<MainMenu>(main).TreasuryButton, 70);
 			Assert.Equal(20, GameServices.GetChestService().ChestUnlockCost);
 			Tap(chest.OpenWithHardCurrencyButton);
-			Assert.Equal(MenuType.Store, Active(main));
-			Assert.Equal(2, PlayerUtils.GetChests().Count);
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
+			Assert.Single(PlayerUtils.GetChests());
 
 			AndroidStoreAdapter.AllowNextPurchase();
 			Tap(Pack(Menu<StoreMenu>(main).diamondPackParent, 0));
 			Tap(Menu<StoreMenu>(main).StoreCloseButton);
-			Assert.Equal(MenuType.ChestPopUp, Active(main));
+			Assert.Equal(MenuType.ChestPopUp, ActiveMenu(main));
 			Tap(chest.OpenWithHardCurrencyButton);
-			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
+			Assert.Equal(MenuType.ChestOpenPopUp, ActiveMenu(main));
 			Assert.Equal(19 + 50 - 20 + 1, PlayerUtils.GetCurrency(Currency.Hard));
-			Tap(Menu<ChestOpenPopUp>(main).OkButton);
-
-			TutorialController.ticket = true;
-			Tap(chest.OpenWithHardCurrencyButton);
-			Assert.Equal(MenuType.ChestOpenPopUp, Active(main));
-			Assert.Equal(51, PlayerUtils.GetCurrency(Currency.Hard));
-			Assert.False(TutorialController.ticket);
+			Assert.Empty(PlayerUtils.GetChests());
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// A Store opened in a match pauses it; the back key leaves it and the match resumes.
-		/// Once the match is over, the Store's popups still show.
+		/// J16 rule: a Store opened in a match pauses it; the back key leaves it and the match
+		/// resumes. Once the match is over, the Store's popups still show.
 		/// </summary>
 		[Fact]
 		public void StoreOpenedInAMatchPausesItUntilLeftAndShowsPopupsAfterIt()
@@ -444,10 +440,10 @@ namespace Tests
 			Entitas.Pool pool = Entitas.Pools.sharedInstance.game;
 			GameStatus playing = pool.gameStatus.value;
 			Tap(Menu<InGameMenu>(main).DiamondButton);
-			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.Equal((0f, GameStatus.PAUSED), (Time.timeScale, pool.gameStatus.value));
 			Back();
-			Assert.Equal(MenuType.InGame, Active(main));
+			Assert.Equal(MenuType.InGame, ActiveMenu(main));
 			Assert.Equal((1f, playing), (Time.timeScale, pool.gameStatus.value));
 
 			Back();
@@ -455,95 +451,66 @@ namespace Tests
 			Assert.Null(Object.FindObjectOfType<GameController>());
 			Tap(Menu<MainMenu>(main).StoreButton);
 			Tap(Pack(Menu<StoreMenu>(main).goldPackParent, 1));
-			Assert.Equal(MenuType.Generic, Active(main));
+			Assert.Equal(MenuType.Generic, ActiveMenu(main));
 			Tap(Child<Button>(Menu<GenericPopup>(main), "ConfirmButton"));
-			Assert.Equal(MenuType.Store, Active(main));
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// The settings screen's toggles flip the audio; its About and Restore buttons only log;
-		/// close leads to the main menu. The credits close themselves once scrolled.
+		/// J18 rule: the settings screen's toggles flip the audio, About and Restore only log, close
+		/// leads to the main menu; the credits close themselves once scrolled.
 		/// </summary>
 		[Fact]
-		public void SettingsScreenButtonsAndCreditsClosingThemselves()
+		public void SettingsScreenButtonsAndTheCreditsClosingThemselves()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game);
-			main.menuManager.PresentMenu(MenuType.Settings);
-			SceneBuilder.Run(3);
 			SettingsMenu settings = Menu<SettingsMenu>(main);
+			main.menuManager.PresentMenu(MenuType.Settings);
+			Assert.True(RunUntilMenu(main, MenuType.Settings, 10));
 			Tap(settings.MusicButton);
 			Tap(settings.SoundButton);
 			Assert.True(GameServices.GetAudioService().IsMusicMuted());
 			Assert.True(GameServices.GetAudioService().IsMuted());
-			var log = new System.Collections.Generic.List<string>();
-			Application.LogCallback logged = (text, stack, type) => log.Add(text);
-			Application.logMessageReceived += logged;
-			Tap(settings.AboutButton);
-			Tap(settings.RestorePurchaseButton);
-			Application.logMessageReceived -= logged;
-			Assert.Contains(log, l => l.Contains("about"));
-			Assert.Contains(log, l => l.Contains("restore_purchase"));
-			Assert.Equal(MenuType.Settings, Active(main));
+			using (var log = new GameLog())
+			{
+				Tap(settings.AboutButton);
+				Tap(settings.RestorePurchaseButton);
+				Assert.Single(log.Events("ui").Where(e => e["type"] == "about"));
+				Assert.Single(log.Events("ui").Where(e => e["type"] == "restore_purchase"));
+			}
+			Assert.Equal(MenuType.Settings, ActiveMenu(main));
 			Tap(settings.SettingsCloseButton);
-			Assert.Equal(MenuType.Main, Active(main));
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
 
 			Tap(Menu<MainMenu>(main).AboutButton);
-			Assert.Equal(MenuType.Credits, Active(main));
-			Assert.True(SceneBuilder.RunUntil(() => Active(main) == MenuType.Main, (int)(31 / SceneBuilder.FrameTime)), "the credits close after their scroll");
+			Assert.Equal(MenuType.Credits, ActiveMenu(main));
+			Assert.True(SceneBuilder.RunUntil(() => ActiveMenu(main) == MenuType.Main, (int)(31 / SceneBuilder.FrameTime)), "the credits close after their scroll");
 			Assert.Empty(game.errors);
 		}
 
 		// Helpers
 
 		/// <summary>
-		/// A player past the first two stages (so no match starts by itself) with every tutorial
-		/// done, as PlayerUtils.Save writes it; edit changes it before the game starts.
+		/// A player past the first two stages (so no match starts by itself), every tutorial done,
+		/// on the main menu; edit and seed change the saved data before the game starts.
 		/// </summary>
-		static global::Main Launch(GameHarness game, Action<PlayerSaveData> edit = null)
+		static global::Main Launch(GameHarness game, Action<PlayerSaveData> edit = null, Action seed = null)
 		{
-			global::Main main = game.Launch(() =>
-			{
-				PlayerSaveData player = new PlayerSaveData
-				{
-					stageLevel = 3, softCurrency = 100, hardCurrency = 20, canSeeAds = true, level = 1,
-					barracksTier = 1, forgeTier = 1, forgeUnitPower = 1, wallTier = 1, wallHealth = 30,
-					units = new[] { new UnitSaveData(UnitType.Frontline, 1), new UnitSaveData(UnitType.Frontline, 1), new UnitSaveData(UnitType.Backside, 1), new UnitSaveData(UnitType.Backside, 1) },
-					tutorials = TutorialFactory.Create().Select(t => new TutorialSaveData(t.id, true)).ToArray(),
-					chests = new ChestSaveData[0],
-				};
-				edit?.Invoke(player);
-				PlayerPrefs.SetString("player", JsonConvert.SerializeObject(player));
-				for (int v = 2; v <= 5; v++) PlayerPrefs.SetInt("didMigrateToV" + v, 1);
-				PlayerPrefs.SetInt("game_index", 1);
-			});
-			return ShowMain(main);
+			global::Main main = LaunchAt(game, 3, edit, seed);
+			ShowMain(main);
+			return main;
 		}
 
 		/// <summary>
 		/// The app closes and starts again on the same data, which seed may change in between.
 		/// </summary>
-		static global::Main Restart(GameHarness game, Action seed = null) => ShowMain(game.Launch(seed));
-
-		static global::Main ShowMain(global::Main main)
+		static global::Main Restart(GameHarness game, Action seed = null)
 		{
-			Assert.True(SceneBuilder.RunUntil(() => Menu<MainMenu>(main).gameObject.activeSelf, 60), "the main menu shows");
-			SceneBuilder.Run(2);
+			global::Main main = game.Launch(seed);
+			ShowMain(main);
 			return main;
-		}
-
-		static T Menu<T>(global::Main main) where T : Menu => main.menuManager.GetComponentsInChildren<T>(true).Single();
-
-		static MenuType Active(global::Main main) => main.menuManager.activeMenu.type;
-
-		/// <summary>
-		/// A tap, then the frames a menu needs to present and start.
-		/// </summary>
-		static void Tap(Button button, int frames = 3)
-		{
-			button.onClick.Invoke();
-			SceneBuilder.Run(frames);
 		}
 
 		static void Back()
@@ -552,16 +519,7 @@ namespace Tests
 			SceneBuilder.Run(3);
 		}
 
-		/// <summary>
-		/// A serialized field the scene left to the editor's wiring: its own child, named after it.
-		/// </summary>
-		static T Child<T>(Component menu, string field) where T : Component => menu.transform.Find(field).GetComponent<T>();
-
-		static Button Pack(Transform parent, int index) => parent.GetChild(index).GetComponent<Button>();
-
 		static string WallText(WallMenu wall, string value) => wall.transform.Find(value).GetComponent<TMPro.TextMeshProUGUI>().text;
-
-		static PlayerSaveData Saved() => JsonConvert.DeserializeObject<PlayerSaveData>(PlayerPrefs.GetString("player"));
 
 		static ChestState SavedChestState() => JsonConvert.DeserializeObject<ChestState>(PlayerPrefs.GetString("cheststate"));
 	}

@@ -7,11 +7,8 @@ namespace MenuSystem
     {
         Menu rootMenu { get; }
         Menu activeMenu { get; }
-        bool isPresenting { get; }
 
         void Pop();
-        void PopToRoot();
         Menu PresentMenu(MenuType type);
-        bool HandleBackButton();
     }
 }

@@ -4,12 +4,10 @@ using System.Collections.Generic;
 
 namespace Entitas {
     public delegate void GroupChanged(Group group, Entity entity, int index, IComponent component);
-    public delegate void GroupUpdated(Group group, Entity entity, int index, IComponent previousComponent, IComponent newComponent);
 
     public class Group {
         public event GroupChanged OnEntityAdded;
         public event GroupChanged OnEntityRemoved;
-        public event GroupUpdated OnEntityUpdated;
 
         readonly IMatcher _matcher;
         readonly HashSet<Entity> _entities = new HashSet<Entity>();
@@ -77,7 +75,7 @@ namespace Entitas {
         }
 
         /// <summary>
-        /// A replaced component is reported as removed (old), added (new), then updated.
+        /// A replaced component is reported as removed (old), then added (new).
         /// </summary>
         internal void UpdateEntity(Entity entity, int index, IComponent previousComponent, IComponent newComponent) {
             if (!_entities.Contains(entity)) {
@@ -94,17 +92,11 @@ namespace Entitas {
             if (added != null && _entities.Contains(entity)) {
                 added(this, entity, index, newComponent);
             }
-
-            var updated = OnEntityUpdated;
-            if (updated != null && _entities.Contains(entity)) {
-                updated(this, entity, index, previousComponent, newComponent);
-            }
         }
 
         internal void RemoveAllEventHandlers() {
             OnEntityAdded = null;
             OnEntityRemoved = null;
-            OnEntityUpdated = null;
         }
 
         public override string ToString() {

@@ -25,11 +25,6 @@ namespace Entitas {
                 return new ReactiveSystem(pool, multiReactive);
             }
 
-            var collectorSystem = system as IEntityCollectorSystem;
-            if (collectorSystem != null) {
-                return new ReactiveSystem(collectorSystem);
-            }
-
             return system;
         }
     }

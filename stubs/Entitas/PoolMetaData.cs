@@ -4,13 +4,9 @@ using System;
 namespace Entitas {
     public class PoolMetaData {
         public readonly string poolName;
-        public readonly string[] componentNames;
-        public readonly Type[] componentTypes;
 
         public PoolMetaData(string poolName, string[] componentNames, Type[] componentTypes) {
             this.poolName = poolName;
-            this.componentNames = componentNames;
-            this.componentTypes = componentTypes;
         }
     }
 }

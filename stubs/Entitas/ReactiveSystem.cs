@@ -6,7 +6,6 @@ namespace Entitas {
         readonly IReactiveExecuteSystem _subsystem;
         readonly EntityCollector _collector;
         readonly IMatcher _ensureComponents;
-        readonly IMatcher _excludeComponents;
 
         public ReactiveSystem(Pool pool, IReactiveSystem subSystem)
             : this(subSystem, createCollector(pool, new[] { subSystem.trigger })) {
@@ -16,21 +15,12 @@ namespace Entitas {
             : this(subSystem, createCollector(pool, subSystem.triggers)) {
         }
 
-        public ReactiveSystem(IEntityCollectorSystem subSystem)
-            : this(subSystem, subSystem.entityCollector) {
-        }
-
         ReactiveSystem(IReactiveExecuteSystem subSystem, EntityCollector collector) {
             _subsystem = subSystem;
             _collector = collector;
             var ensure = subSystem as IEnsureComponents;
             if (ensure != null) {
                 _ensureComponents = ensure.ensureComponents;
-            }
-
-            var exclude = subSystem as IExcludeComponents;
-            if (exclude != null) {
-                _excludeComponents = exclude.excludeComponents;
             }
         }
 
@@ -47,8 +37,7 @@ namespace Entitas {
 
             var entities = new List<Entity>();
             foreach (var entity in _collector.collectedEntities) {
-                if ((_ensureComponents == null || _ensureComponents.Matches(entity))
-                    && (_excludeComponents == null || !_excludeComponents.Matches(entity))) {
+                if (_ensureComponents == null || _ensureComponents.Matches(entity)) {
                     entities.Add(entity);
                 }
             }

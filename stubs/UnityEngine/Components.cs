@@ -10,8 +10,8 @@ namespace UnityEngine
     {
         public Vector2 velocity { get; set; }
 
-        // Mass 1.
-        public void AddForce(Vector2 force) => velocity += force * Time.fixedDeltaTime;
+        // Mass 1, over one physics step of 0.02 s.
+        public void AddForce(Vector2 force) => velocity += force * 0.02f;
     }
 
     public class Collider2D : Behaviour
@@ -93,10 +93,7 @@ namespace UnityEngine
         public void SetTrigger(string name) => triggers.Add(name);
     }
 
-    public struct AnimatorStateInfo
-    {
-        public float normalizedTime { get; set; }
-    }
+    public struct AnimatorStateInfo { }
 
     public class StateMachineBehaviour : ScriptableObject
     {
@@ -115,7 +112,7 @@ namespace UnityEngine
         {
             readonly ParticleSystem system;
             internal MainModule(ParticleSystem system) { this.system = system; }
-            public float duration { get => system.duration; set => system.duration = value; }
+            public float duration => system.duration;
         }
 
         public struct ColorOverLifetimeModule
@@ -151,21 +148,9 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        Vector3[] positions = new Vector3[2];
+        readonly Vector3[] positions = new Vector3[2];
 
-        public int positionCount
-        {
-            get => positions.Length;
-            set => Array.Resize(ref positions, value);
-        }
-
-        public void SetPosition(int index, Vector3 position)
-        {
-            if (index >= positions.Length) Array.Resize(ref positions, index + 1);
-            positions[index] = position;
-        }
-
-        public Vector3 GetPosition(int index) => positions[index];
+        public void SetPosition(int index, Vector3 position) => positions[index] = position;
     }
 
     // Plain playback state; nothing is heard.
@@ -175,16 +160,12 @@ namespace UnityEngine
         public float volume { get; set; } = 1;
         public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public bool isPlaying { get; private set; }
-        public AudioClip lastOneShot { get; private set; }
 
         public void Play() => isPlaying = clip is not null;
         public void Stop() => isPlaying = false;
         public void Pause() => isPlaying = false;
         public void UnPause() => isPlaying = clip is not null;
-        public void PlayOneShot(AudioClip clip) => lastOneShot = clip;
-        public void PlayOneShot(AudioClip clip, float volumeScale) => lastOneShot = clip;
     }
 
     public class AudioClip : Object { }
@@ -247,16 +228,14 @@ namespace UnityEngine
     }
 
     // No network here: done at once, with an error.
-    public class WWW : CustomYieldInstruction, IDisposable
+    public class WWW : IDisposable
     {
-        public WWW(string url) { this.url = url; }
-        public WWW(string url, byte[] postData) { this.url = url; }
+        public WWW(string url) { }
+        public WWW(string url, byte[] postData) { }
 
-        public string url { get; }
         public bool isDone => true;
         public string error => "No network here.";
         public string text => "";
-        public override bool keepWaiting => false;
 
         public void Dispose() { }
     }

@@ -282,70 +282,38 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
-
-    // A running coroutine: an iterator stack (nested IEnumerators) advanced once per frame.
-    public sealed class Coroutine : YieldInstruction
+    // A running coroutine: its iterator is advanced to the next yield once per frame.
+    public sealed class Coroutine
     {
         readonly MonoBehaviour owner;
-        readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-        object waitingFor;
+        readonly IEnumerator routine;
         internal bool done;
         internal int yieldedFrame = -1;
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
-            stack.Push(routine);
+            this.routine = routine;
         }
 
-        // Runs until the next yield that waits for a later frame (or to the end).
         internal void Advance()
         {
-            while (!done)
+            bool more;
+            try
             {
-                if (waitingFor is Coroutine c && !c.done) break;
-                if (waitingFor is CustomYieldInstruction y && y.keepWaiting) break;
-                waitingFor = null;
-
-                IEnumerator top = stack.Peek();
-                bool more;
-                try
-                {
-                    more = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    Finish();
-                    break;
-                }
-                if (!more)
-                {
-                    stack.Pop();
-                    if (stack.Count == 0) Finish();
-                    continue;
-                }
-                object current = top.Current;
-                if (current is CustomYieldInstruction || current is Coroutine) waitingFor = current;
-                else if (current is IEnumerator nested) stack.Push(nested);
-                else break;
+                more = routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
+            }
+            if (!more)
+            {
+                done = true;
+                owner.coroutines.Remove(this);
             }
             yieldedFrame = UnityHost.frameCount;
-        }
-
-        void Finish()
-        {
-            done = true;
-            owner.coroutines.Remove(this);
         }
     }
 
@@ -354,24 +322,19 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float timeScale { get; set; } = 1;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static int frameCount => UnityHost.frameCount;
 
         internal static void Advance(float delta)
         {
             unscaledDeltaTime = delta;
             deltaTime = delta * timeScale;
-            unscaledTime += delta;
             time += deltaTime;
         }
 
         internal static void Reset()
         {
-            deltaTime = unscaledDeltaTime = time = unscaledTime = 0;
+            deltaTime = unscaledDeltaTime = time = 0;
             timeScale = 1;
-            fixedDeltaTime = 0.02f;
         }
     }
 
@@ -394,15 +357,11 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
         Escape = 27,
-        Space = 32,
     }
 
     public enum RuntimePlatform
     {
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
         IPhonePlayer = 8,
         Android = 11,
         LinuxPlayer = 13,
@@ -411,14 +370,11 @@ namespace UnityEngine
     public enum NetworkReachability
     {
         NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork,
     }
 
     public enum LogType
     {
         Error,
-        Assert,
         Warning,
         Log,
         Exception,
@@ -454,11 +410,8 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Write(message, LogType.Log);
-        public static void Log(object message, Object context) => Write(message, LogType.Log);
         public static void LogWarning(object message) => Write(message, LogType.Warning);
-        public static void LogWarning(object message, Object context) => Write(message, LogType.Warning);
         public static void LogError(object message) => Write(message, LogType.Error);
-        public static void LogError(object message, Object context) => Write(message, LogType.Error);
 
         public static void LogException(Exception exception)
         {
@@ -502,9 +455,7 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { DeleteKey(key); Data.floats[key] = value; }
         public static void SetString(string key, string value) { DeleteKey(key); Data.strings[key] = value; }
 
-        public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0);
         public static float GetFloat(string key, float defaultValue) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;

@@ -7,10 +7,8 @@ using UnityEngine.UI;
 
 public enum LeanTweenType
 {
-    notUsed,
     linear,
     easeInQuad,
-    easeOutQuad,
     easeInOutQuad,
 }
 
@@ -99,7 +97,6 @@ public class LTDescr
         switch (ease)
         {
             case LeanTweenType.easeInQuad: return t * t;
-            case LeanTweenType.easeOutQuad: return -t * (t - 2);
             case LeanTweenType.easeInOutQuad: return t < 0.5f ? 2 * t * t : -1 + (4 - 2 * t) * t;
             default: return t;
         }
@@ -282,8 +279,6 @@ public static class LeanTween
     {
         foreach (LTDescr tween in tweens.Where(t => t.ltRect == ltRect && t.uniqueId == uniqueId).ToList()) Remove(tween);
     }
-
-    public static void cancelAll() => cancelAll(false);
 
     public static void cancelAll(bool callComplete)
     {

@@ -1,6 +1,5 @@
 // Stands in for the plug-ins Lean Touch (Lean), Area730 Android notifications, Prime31 Google billing info and RSG promises.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Lean
@@ -23,7 +22,6 @@ namespace Lean
 
     public class LeanFinger
     {
-        public int Index;
         public Vector2 ScreenPosition;
         public bool IsOverGui;
 
@@ -48,18 +46,13 @@ namespace Area730.Notifications
         public static void clearAll() => Debug.Log("Notifications cleared");
     }
 
+    // What the log shows of a notification; the builder's other settings change nothing here.
     public class NotificationInstance
     {
         public int id;
         public string title;
         public string body;
-        public string ticker;
-        public string smallIcon;
-        public string largeIcon;
         public TimeSpan delay;
-        public int defaults;
-        public bool autoCancel;
-        public bool alertOnlyOnce;
     }
 
     public class NotificationBuilder
@@ -71,13 +64,13 @@ namespace Area730.Notifications
             notification = new NotificationInstance { id = id, title = title, body = body };
         }
 
-        public NotificationBuilder setDefaults(int defaults) { notification.defaults = defaults; return this; }
-        public NotificationBuilder setAlertOnlyOnce(bool alertOnlyOnce) { notification.alertOnlyOnce = alertOnlyOnce; return this; }
-        public NotificationBuilder setAutoCancel(bool autoCancel) { notification.autoCancel = autoCancel; return this; }
         public NotificationBuilder setDelay(TimeSpan delay) { notification.delay = delay; return this; }
-        public NotificationBuilder setTicker(string ticker) { notification.ticker = ticker; return this; }
-        public NotificationBuilder setLargeIcon(string icon) { notification.largeIcon = icon; return this; }
-        public NotificationBuilder setSmallIcon(string icon) { notification.smallIcon = icon; return this; }
+        public NotificationBuilder setDefaults(int defaults) => this;
+        public NotificationBuilder setAlertOnlyOnce(bool alertOnlyOnce) => this;
+        public NotificationBuilder setAutoCancel(bool autoCancel) => this;
+        public NotificationBuilder setTicker(string ticker) => this;
+        public NotificationBuilder setLargeIcon(string icon) => this;
+        public NotificationBuilder setSmallIcon(string icon) => this;
 
         public NotificationInstance build() => notification;
     }
@@ -95,60 +88,11 @@ namespace Prime31
 
 namespace RSG
 {
-    public interface IPromise<PromisedT>
-    {
-        IPromise<PromisedT> Then(Action<PromisedT> onResolved);
-        IPromise<PromisedT> Catch(Action<Exception> onRejected);
-    }
+    public interface IPromise<PromisedT> { }
 
+    // Runs its resolver at once; nothing here asks for the outcome.
     public class Promise<PromisedT> : IPromise<PromisedT>
     {
-        readonly List<Action<PromisedT>> resolveHandlers = new List<Action<PromisedT>>();
-        readonly List<Action<Exception>> rejectHandlers = new List<Action<Exception>>();
-        bool resolved, rejected;
-        PromisedT value;
-        Exception error;
-
-        public Promise(Action<Action<PromisedT>, Action<Exception>> resolver)
-        {
-            try
-            {
-                resolver(Resolve, Reject);
-            }
-            catch (Exception e)
-            {
-                Reject(e);
-            }
-        }
-
-        void Resolve(PromisedT result)
-        {
-            if (resolved || rejected) return;
-            resolved = true;
-            value = result;
-            foreach (Action<PromisedT> handler in resolveHandlers) handler(result);
-        }
-
-        void Reject(Exception e)
-        {
-            if (resolved || rejected) return;
-            rejected = true;
-            error = e;
-            foreach (Action<Exception> handler in rejectHandlers) handler(e);
-        }
-
-        public IPromise<PromisedT> Then(Action<PromisedT> onResolved)
-        {
-            if (resolved) onResolved(value);
-            else if (!rejected) resolveHandlers.Add(onResolved);
-            return this;
-        }
-
-        public IPromise<PromisedT> Catch(Action<Exception> onRejected)
-        {
-            if (rejected) onRejected(error);
-            else if (!resolved) rejectHandlers.Add(onRejected);
-            return this;
-        }
+        public Promise(Action<Action<PromisedT>, Action<Exception>> resolver) => resolver(value => { }, error => { });
     }
 }

@@ -26,8 +26,6 @@ namespace UnityEngine
             Object result;
             if (type == typeof(GameObject))
                 result = Engine.LoadPrefab(path);
-            else if (typeof(Component).IsAssignableFrom(type))
-                result = Load<GameObject>(path)?.GetComponent(type);
             else if (type == typeof(TextAsset))
             {
                 string text = ReadText(path, ".json") ?? ReadText(path, ".txt");
@@ -122,10 +120,8 @@ namespace UnityEngine
         {
             var go = new GameObject((string)node["name"] ?? "GameObject");
             go.tag = (string)node["tag"] ?? "Untagged";
-            JToken layer = node["layer"];
-            if (layer is not null) go.layer = layer.Type == JTokenType.String ? LayerMask.NameToLayer((string)layer) : (int)layer;
+            if (node["layer"] is JToken layer) go.layer = LayerMask.NameToLayer((string)layer);
             if (node["position"] is JToken position) go.transform.localPosition = position.ToObject<Vector3>(serializer);
-            if (node["rotation"] is JToken rotation) go.transform.localEulerAngles = rotation.ToObject<Vector3>(serializer);
             if (node["scale"] is JToken scale) go.transform.localScale = scale.ToObject<Vector3>(serializer);
             foreach (JObject entry in node["components"] ?? new JArray())
             {
@@ -175,19 +171,11 @@ namespace UnityEngine
             }
         }
 
-        // "@" is the prefab root, "@A/B" a descendant; a plain string names a prefab to load.
+        // "@" is the prefab root, "@A/B" a descendant.
         internal static object ResolveReference(string text, Type type)
         {
-            GameObject go;
-            if (text.StartsWith("@"))
-            {
-                if (prefabRoot is null) return null;
-                go = text.Length == 1 ? prefabRoot : prefabRoot.transform.Find(text.Substring(1))?.gameObject;
-            }
-            else
-            {
-                go = Resources.Load<GameObject>(text);
-            }
+            if (prefabRoot is null || !text.StartsWith("@")) return null;
+            GameObject go = text.Length == 1 ? prefabRoot : prefabRoot.transform.Find(text.Substring(1))?.gameObject;
             if (go is null || type == typeof(GameObject)) return go;
             return go.GetComponent(type);
         }
@@ -269,13 +257,7 @@ namespace UnityEngine
         internal static Object Instantiate(Object original, Transform parent, bool worldPositionStays)
         {
             if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
-            GameObject source = original as GameObject ?? (original as Component)?.gameObject;
-            if (source is null)
-            {
-                Object copy = original.CloneAsset();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
+            GameObject source = original as GameObject ?? ((Component)original).gameObject;
 
             var map = new Dictionary<Object, Object>();
             bool oldMode = templateMode;
@@ -400,15 +382,15 @@ namespace UnityEngine
         }
     }
 
-    // Reads Unity values from asset JSON: vectors as [x,y(,z)] or {x,y,z}, colours as {r,g,b,a},
-    // asset names as blank assets, "@" references inside a prefab, any Gradient as a blank one.
+    // Reads Unity values from asset JSON: vectors as [x,y(,z)], colours as {r,g,b,a}, asset names
+    // as blank assets, "@" references inside a prefab, any Gradient as a blank one.
     internal class UnityValueConverter : JsonConverter
     {
         public override bool CanWrite => false;
 
         public override bool CanConvert(Type t) =>
-            t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color) || t == typeof(Rect) ||
-            t == typeof(Gradient) || typeof(Object).IsAssignableFrom(t);
+            t == typeof(Vector2) || t == typeof(Vector3) || t == typeof(Color) || t == typeof(Gradient) ||
+            typeof(Object).IsAssignableFrom(t);
 
         public override object ReadJson(JsonReader reader, Type t, object existingValue, JsonSerializer serializer)
         {
@@ -417,19 +399,12 @@ namespace UnityEngine
             if (token.Type == JTokenType.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
             if (t == typeof(Vector2) || t == typeof(Vector3))
             {
-                float[] v = token is JArray array
-                    ? array.Select(x => (float)x).ToArray()
-                    : new[] { (float?)token["x"] ?? 0, (float?)token["y"] ?? 0, (float?)token["z"] ?? 0 };
+                float[] v = token.Select(x => (float)x).ToArray();
                 var vector = new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
                 return t == typeof(Vector2) ? (Vector2)vector : vector;
             }
             if (t == typeof(Color))
-            {
-                if (token is JArray c) return new Color((float)c[0], (float)c[1], (float)c[2], c.Count > 3 ? (float)c[3] : 1);
                 return new Color((float?)token["r"] ?? 0, (float?)token["g"] ?? 0, (float?)token["b"] ?? 0, (float?)token["a"] ?? 1);
-            }
-            if (t == typeof(Rect))
-                return new Rect((float?)token["x"] ?? 0, (float?)token["y"] ?? 0, (float?)token["width"] ?? 0, (float?)token["height"] ?? 0);
             if (token.Type != JTokenType.String) return null;
             string text = (string)token;
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) return Engine.ResolveReference(text, t);

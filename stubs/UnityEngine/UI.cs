@@ -7,18 +7,13 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
 
-    public abstract class UnityEventBase
-    {
-        public abstract void RemoveAllListeners();
-    }
-
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
 
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
-        public override void RemoveAllListeners() => listeners.Clear();
+        public void RemoveAllListeners() => listeners.Clear();
 
         public void Invoke()
         {
@@ -41,16 +36,14 @@ namespace UnityEngine.UI
         public virtual Color color { get; set; } = Color.white;
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text { get; set; } = "";
         public int fontSize { get; set; } = 14;
         public TextAnchor alignment { get; set; }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite { get; set; }
         public float fillAmount { get; set; } = 1;
@@ -97,7 +90,7 @@ namespace TMPro
     using UnityEngine;
     using UnityEngine.UI;
 
-    public class TMP_Text : MaskableGraphic
+    public class TMP_Text : Graphic
     {
         public string text { get; set; } = "";
         public float fontSize { get; set; } = 36;

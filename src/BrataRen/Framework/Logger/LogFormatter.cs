@@ -1,18 +1,7 @@
 namespace BrataRen.Framework.Logger {
   /// <summary>
-  /// One message on its way to the plugins, with its level; ToString gives the line to write.
+  /// The message IPlugin.Write receives; no plugin exists, so no member is called.
   /// </summary>
   public class LogFormatter {
-    public readonly LogLevel level;
-    public readonly string message;
-
-    public LogFormatter (LogLevel level, string message) {
-      this.level = level;
-      this.message = message;
-    }
-
-    public override string ToString () {
-      return "[" + level + "] " + message;
-    }
   }
 }

@@ -1,9 +1,8 @@
 namespace BrataRen.Framework.Services.ABTesting {
   /// <summary>
-  /// The A/B test a user has entered: the test's key and the key of the variant given to them.
+  /// The A/B test a user has entered, as IABTesting names it; nothing implements IABTesting, so no
+  /// member is called.
   /// </summary>
   public struct GABTest {
-    public string testKey;
-    public string variantKey;
   }
 }
