@@ -28,9 +28,18 @@ public class InGameMenu : Menu
         UiUtils.OnOpenAttackContainerStatus += OpenAttackContainer;
         UiUtils.OnCloseAttackContainerStatus += CloseAttackContainer;
 
-        Pools.sharedInstance.game.GetGroup(GameMatcher.GameStatus).OnEntityAdded += OnGameStatusChange;
+        ListenToGameStatus();
+        // Each match's teardown clears the groups, so its systems come with a new one.
+        GameController.OnSystemsCreated += ListenToGameStatus;
 
 	}
+
+    void ListenToGameStatus()
+    {
+        Group status = Pools.sharedInstance.game.GetGroup(GameMatcher.GameStatus);
+        status.OnEntityAdded -= OnGameStatusChange;
+        status.OnEntityAdded += OnGameStatusChange;
+    }
 	void Awake(){
 		// Set in Awake so GetInstance works from other scripts' Start calls.
 		instance = this;
@@ -203,6 +212,7 @@ public class InGameMenu : Menu
         UiUtils.OnOpenAttackContainerStatus -= OpenAttackContainer;
         UiUtils.OnCloseAttackContainerStatus -= CloseAttackContainer;
         Pools.sharedInstance.game.GetGroup(GameMatcher.GameStatus).OnEntityAdded -= OnGameStatusChange;
+        GameController.OnSystemsCreated -= ListenToGameStatus;
     }
 
     void OnGameStatusChange(Group group, Entity entity, int index, IComponent component)
@@ -220,7 +230,7 @@ public class InGameMenu : Menu
     {
         // Backgrounding the app opens the pause menu only when this menu is the active one, no
         // TutorialPanel sits under the same parent, and the game has a status.
-        if (isPaused && _menuManager.activeMenu.Equals(gameObject.GetComponent<Menu>()) && transform.parent.GetComponentInChildren<TutorialPanel>() == null && Pools.sharedInstance != null && Pools.sharedInstance.game != null && Pools.sharedInstance.game.gameStatus != null) {
+        if (isPaused && _menuManager.activeMenu.Equals(gameObject.GetComponent<Menu>()) && transform.parent.GetComponentInChildren<TutorialPanel>() == null && Pools.sharedInstance != null && Pools.sharedInstance.game != null && Pools.sharedInstance.game.hasGameStatus) {
             onPauseButtonClicked();   
         }
     }   

@@ -271,10 +271,13 @@ public class StoreMenu : MenuSystem.Menu
 	internal override void OnMenuWillDisappear()
 	{
 		base.OnMenuWillDisappear ();
-		// The back key pops the store without its close buttons, so leaving it unpauses; an
-		// overlay on top leaves it open.
-		if (isPaused && (presentedMenu == null || !presentedMenu.isOverlay)) {
-			TogglePause (false);
+		// The back key pops the store without its close buttons, so leaving it unpauses and
+		// hides the error popup; an overlay on top leaves it open.
+		if (presentedMenu == null || !presentedMenu.isOverlay) {
+			ConnectionErrorPopUp.SetActive (false);
+			if (isPaused) {
+				TogglePause (false);
+			}
 		}
 	}
 

@@ -336,15 +336,18 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J23: leaving the app schedules the 1-, 3- and 7-day reminders and the chest-ready one at
-		/// the time left on the chest; returning cancels all four.
+		/// J23: leaving the app, here as a match starts, schedules the 1-, 3- and 7-day reminders
+		/// and the chest-ready one at the time left on the chest; returning cancels all four.
 		/// </summary>
 		[Fact]
 		public void J23_LeavingTheAppSchedulesTheRemindersAndReturningCancelsThem()
 		{
 			using var game = new GameHarness();
 			using var log = new GameLog();
-			ShowMain(LaunchAt(game, 3, p => p.chests = new[] { new ChestSaveData(50, 5, 2) }, () => SeedChestTimer(1)));
+			global::Main main = LaunchAt(game, 3, p => p.chests = new[] { new ChestSaveData(50, 5, 2) }, () => SeedChestTimer(1));
+			// It leaves in the half second between Play and the match's first status.
+			Tap(ShowMain(main).PlayButton);
+			Assert.Equal((MenuType.InGame, null), (ActiveMenu(main), status));
 			UnityHost.SetApplicationPaused(true);
 			Dictionary<int, TimeSpan> scheduled = log.lines.Where(l => l.StartsWith("Notification scheduled: id "))
 				.ToDictionary(l => int.Parse(l.Split(' ')[3].TrimEnd(',')), l => TimeSpan.Parse(l.Split(' ')[5].TrimEnd(',')));

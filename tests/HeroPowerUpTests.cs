@@ -181,19 +181,22 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J11 rule: the meteor picks the lowest enemy of each column, leaving those above it.
+		/// J11 rule: the meteor picks the lowest enemy of each column, leaving those above it; in a
+		/// restarted match too, the store button is off while it strikes.
 		/// </summary>
 		[Fact]
 		public void MeteorStrikesOnlyTheLowestEnemyOfEachColumn()
 		{
 			using var game = new GameHarness();
 			global::Main main = StartMatch(game, 8, p => p.hardCurrency = 50);
+			PauseRestart(main);
 			Assert.True(SkipTurn(main));
 			Entity upper = At(1, 1), lowest = At(1, 2), alone = At(3, 1);
 			int strong = upper.health.value;
 			Tap(Row(main, 0).openToolTip);
 			Tap(Row(main, 0).buy);
 			Assert.True(RunUntil(GameStatus.POWERUP, 5));
+			Assert.False(Menu<InGameMenu>(main).DiamondButton.enabled, "a second match's store button waits for the strike too");
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 300));
 			Assert.Equal(40, PlayerUtils.GetGame().player.hardCurrency);
 			Assert.Equal(strong, upper.health.value);

@@ -116,9 +116,11 @@ namespace Tests
 			player = PlayerUtils.GetGame().player;
 			for (int v = 2; v <= 5; v++) Assert.Equal(1, PlayerPrefs.GetInt("didMigrateToV" + v, 0));
 			// V2 dropped the tutorials, V4 re-saved in the current format, V5 rebuilt the army and
-			// cleared the chests.
+			// cleared the chests, and stored that.
 			Assert.DoesNotContain(player.tutorials, t => t.isCompleted);
-			Assert.Null(JObject.Parse(PlayerPrefs.GetString("player"))["commander"]);
+			JObject stored = JObject.Parse(PlayerPrefs.GetString("player", ""));
+			Assert.Null(stored["commander"]);
+			Assert.Empty(stored["chests"]);
 			Assert.Empty(player.chests);
 			PlayerSaveData before = new PlayerSaveData
 			{

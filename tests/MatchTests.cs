@@ -179,15 +179,18 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J4 rule: the chest carrier reaching the wall hurts no one and gives the key instead.
+		/// J4 rule: the chest carrier, marked by its effect, reaching the wall hurts no one and gives
+		/// the key instead.
 		/// </summary>
 		[Fact]
 		public void TheChestCarrierReachingTheWallGivesTheKeyInsteadOfDamage()
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 11);
+			Transform chestFx = null;
 			while (status == GameStatus.WAITING_INPUT && !StageUtils.IsKeyDropped())
 			{
+				chestFx ??= Enemies.Where(e => e.carriesChest).SelectMany(e => View(e).GetComponentsInChildren<Transform>(false)).FirstOrDefault(t => t.name.StartsWith("EnemyChestFX"));
 				ShootUp();
 				foreach (Entity enemy in Enemies.Where(e => !e.carriesChest)) Kill(enemy);
 				Menu<InGameMenu>(main).EndAttackButton.onClick.Invoke();
@@ -196,6 +199,8 @@ namespace Tests
 			Assert.True(StageUtils.IsKeyDropped());
 			Assert.False(StageUtils.IsChestDropped());
 			Assert.Equal(30, Commander.health.value);
+			Assert.NotNull(chestFx);
+			Assert.True(SceneBuilder.RunUntil(() => !chestFx.gameObject.activeSelf, 60), "the carrier's fx goes back with it");
 			Assert.Empty(game.errors);
 		}
 
@@ -342,7 +347,7 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J8 rule: on stages 1-2 a loss offers TryAgain, whose button replays the same stage from
+		/// J8 rule: on stages 1-2 a loss offers TryAgain, whose button or the back key replays the same stage from
 		/// its first wave at full health.
 		/// </summary>
 		[Fact]
@@ -350,14 +355,18 @@ namespace Tests
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 1);
-			while (status == GameStatus.WAITING_INPUT) Assert.True(SkipTurn(main));
-			Assert.True(RunUntilMenu(main, MenuType.TryAgain, 60));
-			Assert.Equal(0, PlayerUtils.GetGame().player.commander.experience);
+			// Its OK, then the back key, replay the stage.
+			foreach (Action again in new Action[] { Menu<TryAgainPopUp>(main).OkButtonStage.onClick.Invoke, () => UnityHost.PressKey(KeyCode.Escape) })
+			{
+				while (status == GameStatus.WAITING_INPUT) Assert.True(SkipTurn(main));
+				Assert.True(RunUntilMenu(main, MenuType.TryAgain, 60));
+				Assert.Equal(0, PlayerUtils.GetGame().player.commander.experience);
 
-			Menu<TryAgainPopUp>(main).OkButtonStage.onClick.Invoke();
-			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 300), "the stage starts again");
-			Assert.Equal(MenuType.InGame, ActiveMenu(main));
-			Assert.Equal((1, 1, 30), (StageUtils.GetStage(), StageUtils.GetLastWavePlayed(), Commander.health.value));
+				again();
+				Assert.True(RunUntil(GameStatus.WAITING_INPUT, 300), "the stage starts again");
+				Assert.Equal(MenuType.InGame, ActiveMenu(main));
+				Assert.Equal((1, 1, 30), (StageUtils.GetStage(), StageUtils.GetLastWavePlayed(), Commander.health.value));
+			}
 			Assert.Empty(game.errors);
 		}
 

@@ -410,7 +410,7 @@ namespace Tests
 				p.chests = new[] { new ChestSaveData(10, 1, 2) };
 			}, () => SeedChestTimer(1.5));
 			ChestPopUp chest = Menu<ChestPopUp>(main);
-			Tap(Menu<MainMenu>(main).TreasuryButton, 70);
+			Tap(Menu<MainMenu>(main).TreasuryButton);
 			Assert.Equal(20, GameServices.GetChestService().ChestUnlockCost);
 			Tap(chest.OpenWithHardCurrencyButton);
 			Assert.Equal(MenuType.Store, ActiveMenu(main));
@@ -429,7 +429,8 @@ namespace Tests
 
 		/// <summary>
 		/// J16 rule: a Store opened in a match pauses it; the back key leaves it and the match
-		/// resumes. Once the match is over, the Store's popups still show.
+		/// resumes. Once the match is over, the Store's popups still show, and the back key hides its
+		/// error popup with it.
 		/// </summary>
 		[Fact]
 		public void StoreOpenedInAMatchPausesItUntilLeftAndShowsPopupsAfterIt()
@@ -449,11 +450,20 @@ namespace Tests
 			Back();
 			Tap(Menu<PauseMenu>(main).HomeButton, 60);
 			Assert.Null(Object.FindObjectOfType<GameController>());
+			StoreMenu store = Menu<StoreMenu>(main);
 			Tap(Menu<MainMenu>(main).StoreButton);
-			Tap(Pack(Menu<StoreMenu>(main).goldPackParent, 1));
+			Tap(Pack(store.goldPackParent, 1));
 			Assert.Equal(MenuType.Generic, ActiveMenu(main));
 			Tap(Child<Button>(Menu<GenericPopup>(main), "ConfirmButton"));
 			Assert.Equal(MenuType.Store, ActiveMenu(main));
+
+			// An unpaid purchase's connection-error popup goes with the Store the back key leaves.
+			Tap(Pack(store.diamondPackParent, 0));
+			Assert.True(store.ConnectionErrorPopUp.activeSelf);
+			Back();
+			Tap(Menu<MainMenu>(main).StoreButton);
+			Assert.Equal(MenuType.Store, ActiveMenu(main));
+			Assert.False(store.ConnectionErrorPopUp.activeSelf);
 			Assert.Empty(game.errors);
 		}
 

@@ -49,6 +49,9 @@ namespace BrataRen.ALDATIA {
                         e.view.controller.gameObject.GetComponent<EnemyViewController>().AddShield();
                     }
                 }
+                if (e.carriesChest) {
+                    e.view.controller.gameObject.GetComponent<EnemyViewController>().AddChestFx();
+                }
                 // View starts hidden; showing it is left to other code.
                 e.view.controller.Show (false);
             }

@@ -36,6 +36,8 @@ namespace BrataRen.ALDATIA
             PersistChestState(chestState);
             UiUtils.UpdateTimeContainerContext(true);
             UiUtils.UpdateRemainingTimeContext((int)chestState.remainingTime);
+            chestUnlockCost = Mathf.CeilToInt(chestState.remainingTime / 10800f * 40f);
+            UiUtils.UpdateChestUnlockCostContext(chestUnlockCost);
             Debug.Log(chestState.remainingTime);
             if( !status.Equals(ChestStatus.UNLOCKING) )
             {

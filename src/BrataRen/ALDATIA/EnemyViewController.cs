@@ -127,6 +127,7 @@ namespace BrataRen.ALDATIA
             if (chestFx != null)
             {
                 ObjectPool.GetInstance().ReturnObject(chestFx);
+                chestFx = null;
             }
         }
 

@@ -180,9 +180,9 @@ namespace BrataRen.ALDATIA
 
                 GameServices.GetDB().SetBool("didMigrateToV5", true, true);
 
-                // The V5 result is only re-serialised for PlayerFactory.LoadFromSavedData; this
-                // block writes nothing back to the "player" key.
+                // The V5 result is stored under the "player" key, as the V4 step's Save does.
                 savedValue = JsonConvert.SerializeObject(data); 
+                GameServices.GetDB().SetString("player", savedValue, true);
             }
 
             return PlayerFactory.LoadFromSavedData(savedValue);

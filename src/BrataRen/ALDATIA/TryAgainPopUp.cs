@@ -27,6 +27,13 @@ namespace BrataRen.ALDATIA
             Main.GetInstance().Play(false);
         }
 
+        internal override bool HandleBackButton()
+        {
+            // Back restarts the stage, as OK does.
+            onOkButtonClicked();
+            return true;
+        }
+
         internal override void OnMenuDidDisappear()
         {
             base.OnMenuDidDisappear();
