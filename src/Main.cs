@@ -77,7 +77,7 @@ public class Main : MonoBehaviour {
         UiUtils.UpdateGrids();
         var pools = Pools.sharedInstance;
         pools.SetAllPools();
-        menuManager.GetComponentInChildren<GenericPopup>(true).ListenForRequests();
+        menuManager.GetComponentInChildren<GenericPopup>(true).OnSystemsCreated();
         // Seeds the meta pool with a gold entity starting at zero.
         pools.meta.CreateEntity().AddGold(0);
 

@@ -57,11 +57,7 @@ public class ObjectPool
 		if (go == null) return;
 		go.SetActive(false);
 		go.transform.SetParent(root, false);
-		Queue<GameObject> free = freeObjects[keys[go]];
-		if (!free.Contains(go))
-		{
-			free.Enqueue(go);
-		}
+		freeObjects[keys[go]].Enqueue(go);
 	}
 
 	GameObject Create(string key)

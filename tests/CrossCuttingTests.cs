@@ -82,7 +82,7 @@ namespace Tests
 			Main main = LaunchAt(game, 5, p => Incomplete(p, "LightningStrikeIntroduction2"));
 			Tap(ShowMain(main).PlayButton, 0);
 			TutorialPanel panel = Panel(main);
-			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 120));
+			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 120));
 			Assert.Equal(0f, Time.timeScale);
 			Assert.True(panel.arrow.gameObject.activeSelf);
 			Assert.Equal(Vector2.zero, panel.arrow.anchoredPosition);
@@ -128,7 +128,7 @@ namespace Tests
 			Assert.True(ClearWave());
 			Assert.Equal(3, PlayerUtils.GetCommanderLevel());
 			PauseHome(main);
-			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 60));
+			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 60));
 			int gold = PlayerUtils.GetCurrency(Currency.Soft);
 			Assert.True(gold < 800);
 			panel.otherButton.onClick.Invoke();
@@ -163,7 +163,7 @@ namespace Tests
 			ShootUp();
 			Kill(carrier);
 			TutorialPanel panel = Panel(main);
-			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 120));
+			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 120));
 			Assert.Equal("You got a chest! Clear the stage to earn its key.", panel.text.text);
 			panel.otherButton.onClick.Invoke();
 			SceneBuilder.Run(180);
@@ -173,12 +173,12 @@ namespace Tests
 			for (int turn = 0; turn < 20; turn++)
 			{
 				Menu<InGameMenu>(main).EndAttackButton.onClick.Invoke();
-				if (!SceneBuilder.RunUntil(() => status == GameStatus.WAITING_INPUT, 600)) break;
+				if (!MatchDriver.RunUntil(() => status == GameStatus.WAITING_INPUT, 600)) break;
 				SceneBuilder.Run(10);
 				if (status != GameStatus.WAITING_INPUT) break;
 				ShootUp();
 			}
-			Assert.True(SceneBuilder.RunUntil(() => ActiveMenu(main) == MenuType.StageFailedChestGained && panel.gameObject.activeSelf, 60));
+			Assert.True(MatchDriver.RunUntil(() => ActiveMenu(main) == MenuType.StageFailedChestGained && panel.gameObject.activeSelf, 60));
 			Assert.Equal("Your chest waits in the Treasury. Open it now for free!", panel.text.text);
 			panel.otherButton.onClick.Invoke();
 			SceneBuilder.Run(2);
@@ -209,7 +209,7 @@ namespace Tests
 			using var game = new GameHarness();
 			Main main = game.Launch();
 			TutorialPanel panel = Panel(main);
-			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 300));
+			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 300));
 			LeanTouch.OnFingerDown(new LeanFinger { IsOverGui = true });
 			ClearStage();
 			Assert.True(RunUntilMenu(main, MenuType.StagePassed, 600));
@@ -285,7 +285,7 @@ namespace Tests
 			Assert.True(GameServices.GetAds().IsBannerShown());
 			Tap(Row(main, 0).WatchRewardedButton, 0);
 			Assert.Equal(1, pool.GetGroup(GameMatcher.MeteorStrikePowerUp).count);
-			Assert.True(SceneBuilder.RunUntil(() => status == GameStatus.POWERUP, 10));
+			Assert.True(MatchDriver.RunUntil(() => status == GameStatus.POWERUP, 10));
 
 			ClearStage();
 			Assert.True(RunUntilMenu(main, MenuType.StageCompleted, 600));
@@ -325,7 +325,7 @@ namespace Tests
 			StoreMenu store = Menu<StoreMenu>(main);
 			AndroidStoreAdapter.AllowNextPurchase();
 			Tap(Pack(store.diamondPackParent, 0), 0);
-			Assert.True(SceneBuilder.RunUntil(PlayerUtils.DidIAP, 60));
+			Assert.True(MatchDriver.RunUntil(PlayerUtils.DidIAP, 60));
 			Tap(store.StoreCloseButton, 0);
 			Tap(ShowMain(main).PlayButton, 0);
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
@@ -384,7 +384,7 @@ namespace Tests
 			ShowMain(main);
 			Tap(mainMenu.PlayButton, 0);
 			TutorialPanel panel = Panel(main);
-			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 120));
+			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 120));
 			panel.otherButton.onClick.Invoke();
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
 			ShootUp();
@@ -423,11 +423,12 @@ namespace Tests
 			using var log = new GameLog();
 			Main main = game.Launch();
 			ConfigABTestProvider.testConfigData = new Dictionary<string, object> { { "difficulty", "easy" } };
+			(ConfigABTestProvider.testKey, ConfigABTestProvider.testVariantKey) = ("first_stages", "easy_start");
 			Assert.Equal(MenuType.Entrance, ActiveMenu(main));
 			Assert.Null(BrataRen.Framework.Context.Context.GetInstance().GetData("game_context", "game_data"));
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
 			Assert.Equal(1, log.Count("[ABTest]"));
-			Assert.Equal(("easy", "test", "variant"), (GameServices.GetDB().GetString("difficulty"), GameServices.GetDB().GetString("abtestkey"), GameServices.GetDB().GetString("abtestvariantkey")));
+			Assert.Equal(("easy", "first_stages", "easy_start"), (GameServices.GetDB().GetString("difficulty"), GameServices.GetDB().GetString("abtestkey"), GameServices.GetDB().GetString("abtestvariantkey")));
 			Assert.Equal(FirstWave("FixedStages-easy"), Enemies.Select(e => e.node.origin.x).OrderBy(x => x));
 			Assert.All(Enemies, e => Assert.Equal(8, e.health.value));
 

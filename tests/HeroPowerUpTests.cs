@@ -312,7 +312,7 @@ namespace Tests
 			if (back != null) pool.ReplaceBacksideHeroUnit(HeroUnitUtils.GetHeroUnitOfType(back.Value));
 			Shoot(new Vector2(0, 1));
 			Entity last = Units.Single(u => u.isLastUnit);
-			Assert.True(SceneBuilder.RunUntil(() => View(last).transform.position.y > -8, 120), "the last unit is on the field");
+			Assert.True(MatchDriver.RunUntil(() => View(last).transform.position.y > -8, 120), "the last unit is on the field");
 		}
 	}
 }

@@ -26,16 +26,16 @@ namespace Tests
 			GameObject mainMenu = MenuObject(main, MenuType.Main);
 			GameObject inGame = MenuObject(main, MenuType.InGame);
 
-			Assert.True(SceneBuilder.RunUntil(() => mainMenu.activeSelf, 60), "the main menu shows");
+			Assert.True(MatchDriver.RunUntil(() => mainMenu.activeSelf, 60), "the main menu shows");
 			Assert.Equal(1, PlayerUtils.GetCurrentStage());
 			int mainMenuFrame = UnityHost.frameCount;
-			Assert.True(SceneBuilder.RunUntil(() => inGame.activeSelf, 10), "stage 1 starts by itself");
+			Assert.True(MatchDriver.RunUntil(() => inGame.activeSelf, 10), "stage 1 starts by itself");
 			Assert.Equal(2, UnityHost.frameCount - mainMenuFrame);
 			Assert.Equal(MenuType.InGame, main.menuManager.activeMenu.type);
 			Assert.False(mainMenu.activeSelf);
 
 			Pool pool = Pools.sharedInstance.game;
-			Assert.True(SceneBuilder.RunUntil(() => Object.FindObjectOfType<GameController>() != null && pool.GetGroup(GameMatcher.Enemy).count > 0, 120),
+			Assert.True(MatchDriver.RunUntil(() => Object.FindObjectOfType<GameController>() != null && pool.GetGroup(GameMatcher.Enemy).count > 0, 120),
 				"a GameController runs its systems and spawns wave 1");
 			Assert.Equal(1, PlayerUtils.GetGame().world.stage.currentWaveIndex);
 			Entity[] enemies = pool.GetGroup(GameMatcher.Enemy).GetEntities();
@@ -69,7 +69,7 @@ namespace Tests
 			global::Main main = game.Launch();
 			TutorialPanel panel = main.menuManager.GetComponentInChildren<TutorialPanel>(true);
 			// Stage 1 starts by itself; its first step (aim and shoot) is dismissed by a finger.
-			Assert.True(SceneBuilder.RunUntil(() => panel.gameObject.activeSelf, 300), "the first tutorial step shows");
+			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 300), "the first tutorial step shows");
 			LeanTouch.OnFingerDown(new LeanFinger { IsOverGui = true });
 			SceneBuilder.Run(2);
 			Assert.False(panel.gameObject.activeSelf);

@@ -86,7 +86,7 @@ namespace Tests
 		/// <summary>
 		/// The player as last saved.
 		/// </summary>
-		public static PlayerSaveData Saved() => JsonConvert.DeserializeObject<PlayerSaveData>(PlayerPrefs.GetString("player"));
+		public static PlayerSaveData Saved() => JsonConvert.DeserializeObject<PlayerSaveData>(PlayerPrefs.GetString("player", ""));
 
 		/// <summary>
 		/// Launches the app on a player at the given stage (edit may change the saved data first),
@@ -102,11 +102,25 @@ namespace Tests
 		}
 
 		/// <summary>
+		/// Runs frames until done holds (checked after each frame), the game quits, or maxFrames
+		/// have run; returns whether done held.
+		/// </summary>
+		public static bool RunUntil(Func<bool> done, int maxFrames)
+		{
+			for (int i = 0; i < maxFrames && !UnityHost.quitRequested; i++)
+			{
+				SceneBuilder.Run(1);
+				if (done()) return true;
+			}
+			return done();
+		}
+
+		/// <summary>
 		/// Runs frames until the match has the status (checked after each frame); false if it did
 		/// not within maxFrames.
 		/// </summary>
 		public static bool RunUntil(GameStatus wanted, int maxFrames) =>
-			SceneBuilder.RunUntil(() => status == wanted, maxFrames);
+			RunUntil(() => status == wanted, maxFrames);
 
 		/// <summary>
 		/// The aiming ball the shots start from.
@@ -146,7 +160,7 @@ namespace Tests
 		public static void ShootUp()
 		{
 			Shoot(new Vector2(0, 1));
-			Assert.True(SceneBuilder.RunUntil(() => Units.Any(InField), 120), "a unit enters the field");
+			Assert.True(RunUntil(() => Units.Any(InField), 120), "a unit enters the field");
 		}
 
 		/// <summary>
@@ -156,7 +170,7 @@ namespace Tests
 		public static bool EndAttack(Main main, int maxFrames = 600)
 		{
 			Menu<InGameMenu>(main).EndAttackButton.onClick.Invoke();
-			return SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT && !Commander.isDead, maxFrames);
+			return RunUntil(() => status == null || status == GameStatus.WAITING_INPUT && !Commander.isDead, maxFrames);
 		}
 
 		/// <summary>
@@ -177,7 +191,7 @@ namespace Tests
 		{
 			ShootUp();
 			foreach (Entity enemy in Enemies) Kill(enemy);
-			return SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT, maxFrames);
+			return RunUntil(() => status == null || status == GameStatus.WAITING_INPUT, maxFrames);
 		}
 
 		/// <summary>
@@ -186,7 +200,7 @@ namespace Tests
 		/// </summary>
 		public static void ClearStage()
 		{
-			while (SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT && Enemies.Length > 0, 600) && status != null)
+			while (RunUntil(() => status == null || status == GameStatus.WAITING_INPUT && Enemies.Length > 0, 600) && status != null)
 			{
 				ShootUp();
 				foreach (Entity enemy in Enemies) Kill(enemy);
@@ -282,7 +296,7 @@ namespace Tests
 		/// </summary>
 		public static bool RunUntilMenu(Main main, MenuType type, int maxFrames)
 		{
-			bool shown = SceneBuilder.RunUntil(() => ActiveMenu(main) == type && main.menuManager.activeMenu.gameObject.activeSelf, maxFrames);
+			bool shown = RunUntil(() => ActiveMenu(main) == type && main.menuManager.activeMenu.gameObject.activeSelf, maxFrames);
 			SceneBuilder.Run(1);
 			return shown;
 		}
@@ -343,7 +357,7 @@ namespace Tests
 		public static void CloseOpenedChest(Main main)
 		{
 			Button ok = Menu<ChestOpenPopUp>(main).OkButton;
-			Assert.True(SceneBuilder.RunUntil(() => ok.gameObject.activeInHierarchy && ok.interactable, 300), "the opened chest's OK shows");
+			Assert.True(RunUntil(() => ok.gameObject.activeInHierarchy && ok.interactable, 300), "the opened chest's OK shows");
 			Tap(ok);
 		}
 

@@ -84,7 +84,7 @@ namespace Tests
 			float width = bar.localScale.x;
 
 			Shoot(new Vector2(1, 0.6f));
-			Assert.True(SceneBuilder.RunUntil(() => Units.Any(InField), 60), "a unit enters the field");
+			Assert.True(MatchDriver.RunUntil(() => Units.Any(InField), 60), "a unit enters the field");
 			Entity unit = Units.First(InField);
 			Hit(unit, enemy);
 			SceneBuilder.Run(1);
@@ -99,7 +99,7 @@ namespace Tests
 			Assert.Equal((data.xpReward, data.currencyReward), (StageUtils.GetXpEarned(), StageUtils.GetGoldEarned()));
 			Assert.Equal(data.xpReward, PlayerUtils.GetGame().player.commander.experience);
 
-			Assert.True(SceneBuilder.RunUntil(() => status != GameStatus.PLAYER_ATTACKING, 120), "the units leave the field");
+			Assert.True(MatchDriver.RunUntil(() => status != GameStatus.PLAYER_ATTACKING, 120), "the units leave the field");
 			Assert.Empty(Units);
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 120));
 			Assert.Empty(game.errors);
@@ -194,13 +194,13 @@ namespace Tests
 				ShootUp();
 				foreach (Entity enemy in Enemies.Where(e => !e.carriesChest)) Kill(enemy);
 				Menu<InGameMenu>(main).EndAttackButton.onClick.Invoke();
-				Assert.True(SceneBuilder.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT || StageUtils.IsKeyDropped(), 600));
+				Assert.True(MatchDriver.RunUntil(() => status == null || status == GameStatus.WAITING_INPUT || StageUtils.IsKeyDropped(), 600));
 			}
 			Assert.True(StageUtils.IsKeyDropped());
 			Assert.False(StageUtils.IsChestDropped());
 			Assert.Equal(30, Commander.health.value);
 			Assert.NotNull(chestFx);
-			Assert.True(SceneBuilder.RunUntil(() => !chestFx.gameObject.activeSelf, 60), "the carrier's fx goes back with it");
+			Assert.True(MatchDriver.RunUntil(() => !chestFx.gameObject.activeSelf, 60), "the carrier's fx goes back with it");
 			Assert.Empty(game.errors);
 		}
 
@@ -443,7 +443,7 @@ namespace Tests
 			Assert.False(pause.HomeButton.gameObject.activeSelf);
 
 			pause.RestartButton.onClick.Invoke();
-			Assert.True(SceneBuilder.RunUntil(() => status == null, 10), "the old match is gone");
+			Assert.True(MatchDriver.RunUntil(() => status == null, 10), "the old match is gone");
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 120), "the match is rebuilt");
 			Assert.Equal((MenuType.InGame, 2, 1, 30, 1f), (ActiveMenu(main), StageUtils.GetStage(), StageUtils.GetLastWavePlayed(), Commander.health.value, Time.timeScale));
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<GameController>());

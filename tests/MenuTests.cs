@@ -122,7 +122,7 @@ namespace Tests
 			Tap(upgrade);
 			Assert.Equal(1, HeroUnitUtils.GetHeroUnitOfType(HeroType.Juggernaut).level);
 			Assert.Equal(320, PlayerUtils.GetCurrency(Currency.Soft));
-			Assert.Equal(1, JsonConvert.DeserializeObject<HeroUnitData[]>(PlayerPrefs.GetString("heroUnits")).Single(h => h.heroType == HeroType.Juggernaut).level);
+			Assert.Equal(1, JsonConvert.DeserializeObject<HeroUnitData[]>(PlayerPrefs.GetString("heroUnits", "")).Single(h => h.heroType == HeroType.Juggernaut).level);
 
 			// Well tier 1 caps the juggernaut at level 1.
 			Tap(upgrade);
@@ -496,7 +496,7 @@ namespace Tests
 
 			Tap(Menu<MainMenu>(main).AboutButton);
 			Assert.Equal(MenuType.Credits, ActiveMenu(main));
-			Assert.True(SceneBuilder.RunUntil(() => ActiveMenu(main) == MenuType.Main, (int)(31 / SceneBuilder.FrameTime)), "the credits close after their scroll");
+			Assert.True(MatchDriver.RunUntil(() => ActiveMenu(main) == MenuType.Main, (int)(31 / SceneBuilder.FrameTime)), "the credits close after their scroll");
 			Assert.Empty(game.errors);
 		}
 
@@ -531,6 +531,6 @@ namespace Tests
 
 		static string WallText(WallMenu wall, string value) => wall.transform.Find(value).GetComponent<TMPro.TextMeshProUGUI>().text;
 
-		static ChestState SavedChestState() => JsonConvert.DeserializeObject<ChestState>(PlayerPrefs.GetString("cheststate"));
+		static ChestState SavedChestState() => JsonConvert.DeserializeObject<ChestState>(PlayerPrefs.GetString("cheststate", ""));
 	}
 }

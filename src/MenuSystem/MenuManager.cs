@@ -49,10 +49,7 @@ namespace MenuSystem
 
         public void PopToRoot()
         {
-            while (activeMenu != rootMenu && activeMenu.presentingMenu != null)
-            {
-                Pop();
-            }
+
         }
 
         public Menu PresentMenu(MenuType type)

@@ -37,10 +37,6 @@ namespace Entitas {
             return new Matcher(mergeIndices(matchers), NoIndices, NoIndices, namesOf(matchers));
         }
 
-        public static IAnyOfMatcher AnyOf(params int[] indices) {
-            return new Matcher(NoIndices, indices, NoIndices, null);
-        }
-
         public static IAnyOfMatcher AnyOf(params IMatcher[] matchers) {
             return new Matcher(NoIndices, mergeIndices(matchers), NoIndices, namesOf(matchers));
         }

@@ -18,9 +18,5 @@ namespace Entitas {
         public static TriggerOnEvent OnEntityRemoved(this IMatcher matcher) {
             return new TriggerOnEvent(matcher, GroupEventType.OnEntityRemoved);
         }
-
-        public static TriggerOnEvent OnEntityAddedOrRemoved(this IMatcher matcher) {
-            return new TriggerOnEvent(matcher, GroupEventType.OnEntityAddedOrRemoved);
-        }
     }
 }

@@ -16,9 +16,10 @@ namespace BrataRen.Framework.ConfigABTest {
   public class ConfigABTestProvider {
     /// <summary>
     /// For tests only, read when the answer comes: config data makes it a running test with that
-    /// data, an error makes it a failure.
+    /// data, under the test's key and variant key; an error makes it a failure.
     /// </summary>
     public static Dictionary<string, object> testConfigData;
+    public static string testKey, testVariantKey;
     public static Exception testError;
 
     public ConfigABTestProvider (ConfigABTestConfig config, IUserService userService, IDataStore dataStore, Action onSuccess, Action<Exception> onFail, Action<float> onProgress) {
@@ -33,7 +34,7 @@ namespace BrataRen.Framework.ConfigABTest {
       }
       bool testing = testConfigData != null;
       Debug.Log("[ABTest] " + config.requestType + " for user " + userId + " of " + config.appId + (testing ? ": test running" : ": no test running"));
-      ConfigABTestUtil.SetResult(testing, testing ? testConfigData : new Dictionary<string, object>(), testing ? "test" : null, testing ? "variant" : null);
+      ConfigABTestUtil.SetResult(testing, testing ? testConfigData : new Dictionary<string, object>(), testing ? testKey : null, testing ? testVariantKey : null);
       onProgress(1f);
       onSuccess();
     }

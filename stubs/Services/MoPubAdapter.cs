@@ -25,7 +25,6 @@ namespace BrataRen.Framework.Services.Advertising {
     readonly bool testMode;
     readonly Dictionary<AdEvent, List<Listener>> listeners = new Dictionary<AdEvent, List<Listener>>();
 
-    IAnalytics analytics;
     bool bannerShown;
     MoPubAdPosition bannerPosition;
 
@@ -79,7 +78,6 @@ namespace BrataRen.Framework.Services.Advertising {
     }
 
     public void RegisterProvider (IAnalytics provider) {
-      analytics = provider;
     }
 
     public bool IsBannerShown () {

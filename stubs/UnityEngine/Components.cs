@@ -53,7 +53,7 @@ namespace UnityEngine
         public Vector2 centroid { get; set; }
     }
 
-    public enum CapsuleDirection2D { Vertical, Horizontal }
+    public enum CapsuleDirection2D { Vertical }
 
     public static class Physics2D
     {
@@ -77,7 +77,6 @@ namespace UnityEngine
     {
         public float alpha { get; set; } = 1;
         public bool blocksRaycasts { get; set; } = true;
-        public bool interactable { get; set; } = true;
     }
 
     // Records what was played and set, for whoever drives the run to read.
@@ -191,21 +190,14 @@ namespace UnityEngine
     [Serializable]
     public class Gradient { }
 
-    public enum TextAnchor
-    {
-        UpperLeft, UpperCenter, UpperRight,
-        MiddleLeft, MiddleCenter, MiddleRight,
-        LowerLeft, LowerCenter, LowerRight,
-    }
+    public enum TextAnchor { MiddleCenter }
 
     // No Android here: calls are logged and answer a default.
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         readonly string className;
 
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
-
-        public void Call(string methodName, params object[] args) => Debug.Log($"AndroidJavaObject {className}.{methodName}");
 
         public T Call<T>(string methodName, params object[] args)
         {
@@ -218,8 +210,6 @@ namespace UnityEngine
             Debug.Log($"AndroidJavaObject {className}.{fieldName}");
             return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(fieldName) : default;
         }
-
-        public void Dispose() { }
     }
 
     public class AndroidJavaClass : AndroidJavaObject

@@ -100,10 +100,8 @@ namespace UnityEngine
         }
 
         public static void PressKey(KeyCode key) => Input.keysDown.Add(key);
-        public static void PressMouseButton(int button) => Input.mouseButtonsDown.Add(button);
 
         public static void SetApplicationPaused(bool paused) => SendToAll("OnApplicationPause", paused);
-        public static void SetApplicationFocus(bool focus) => SendToAll("OnApplicationFocus", focus);
 
         public static void Quit()
         {
@@ -457,7 +455,6 @@ namespace UnityEngine
 
         public static int GetInt(string key, int defaultValue) => Data.ints.TryGetValue(key, out int v) ? v : defaultValue;
         public static float GetFloat(string key, float defaultValue) => Data.floats.TryGetValue(key, out float v) ? v : defaultValue;
-        public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => Data.strings.TryGetValue(key, out string v) ? v : defaultValue;
 
         public static bool HasKey(string key) => Data.ints.ContainsKey(key) || Data.floats.ContainsKey(key) || Data.strings.ContainsKey(key);

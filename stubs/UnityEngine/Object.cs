@@ -27,7 +27,6 @@ namespace UnityEngine
             return xNull || yNull ? xNull && yNull : ReferenceEquals(x, y);
         }
         public static bool operator !=(Object x, Object y) => !(x == y);
-        public static implicit operator bool(Object o) => !IsNull(o);
 
         public override bool Equals(object other) => other is Object o ? this == o : other is null && IsNull(this);
         public override int GetHashCode() => base.GetHashCode();

@@ -24,10 +24,10 @@ namespace BrataRen.ALDATIA
 		{
 			base.Init(menuManager);
 
-			GameController.OnSystemsCreated += ListenForRequests;
+			GameController.OnSystemsCreated += OnSystemsCreated;
 		}
 
-		internal void ListenForRequests()
+		internal void OnSystemsCreated()
 		{
 			var ai = Pools.sharedInstance.ui.GetGroup(UiMatcher.GenericPopup);
 			ai.OnEntityAdded -= OnGenericPopupRequested;

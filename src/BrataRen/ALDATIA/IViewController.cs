@@ -1,4 +1,3 @@
-using Entitas;
 using UnityEngine;
 
 namespace BrataRen.ALDATIA
@@ -9,12 +8,9 @@ namespace BrataRen.ALDATIA
     public interface IViewController
     {
         Vector3 position { get; set; }
-        Vector3 scale { get; set; }
         GameObject gameObject { get; }
 
-        void Link(Entity entity, Pool pool);
         void Show(bool animated);
-        void Hide(bool animated);
         void Reset();
     }
 }

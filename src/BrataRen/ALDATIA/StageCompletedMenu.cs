@@ -273,7 +273,6 @@ namespace BrataRen.ALDATIA
 		private void DestroyGold(GameObject go)
 		{
 			ObjectPool.GetInstance ().ReturnObject (go);
-			ObjectPool.GetInstance ().ReturnObject (go);
 
 			StartUiAnimation (goldIcon);
 		}

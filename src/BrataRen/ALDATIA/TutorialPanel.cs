@@ -135,17 +135,17 @@ namespace BrataRen.ALDATIA
         /// <summary>
         /// A tap outside the highlight (the full-screen button).
         /// </summary>
-        public void ClickOther()
+        void ClickOther()
         {
             if (OnClickOther != null) OnClickOther();
         }
 
-        public void ClickHighlight()
+        void ClickHighlight()
         {
             if (OnClickHighlight != null) OnClickHighlight();
         }
 
-        public void ClickButton()
+        void ClickButton()
         {
             if (OnButtonClick != null) OnButtonClick();
         }
