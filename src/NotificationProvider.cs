@@ -36,7 +36,6 @@ internal class NotificationProvider : INotification, IProvider
     private long day1timestamp;
     private long day3timestamp;
     private long day7timestamp;
-    private long chesttimestamp;
 
    
     /// <summary>
@@ -131,15 +130,15 @@ internal class NotificationProvider : INotification, IProvider
     }
 
     /// <summary>
-    /// Schedules a fresh set of reminders, while notifications are on, and saves their fire times
-    /// so the next Init can cancel them.
+    /// Schedules a fresh set of reminders and saves their fire times so the next Init can cancel
+    /// them. Unlike OnPause, it does not check isEnabled.
     /// </summary>
     public void Destroy()
     {
         SceneAttachment.RemovePauseListener(OnPause);
 
         CancelAll();
-        if (isEnabled) SetNotifications();
+        SetNotifications();
 
         GameServices.GetDB().SetLong(KEY_D1_TIMESTAMP, day1timestamp, true);
         GameServices.GetDB().SetLong(KEY_D3_TIMESTAMP, day3timestamp, true);
@@ -188,7 +187,6 @@ internal class NotificationProvider : INotification, IProvider
             // Get the correct time and string
             string strToUse = "Your Chest is ready to open. Come collect your reward!";
             System.DateTime targetTime = System.DateTime.Now.AddSeconds(GameServices.GetChestService().chestState.remainingTime);
-            chesttimestamp = Util.GetTimestampFromDateTime(targetTime);
 
             //Send notification
             SendTimedNotification(targetTime, strToUse, ID_CHEST_NOTIFICATION);
@@ -213,8 +211,8 @@ internal class NotificationProvider : INotification, IProvider
 
     /// <summary>
     /// A notification counts as active only while its stored fire time is still in the future.
-    /// Timestamps that are past or zero are left alone. The daily-level id is never cancelled
-    /// here.
+    /// Timestamps that are past or zero are left alone. The chest and daily-level ids are never
+    /// cancelled here.
     /// </summary>
     private void CancelAll()
     {
@@ -233,11 +231,6 @@ internal class NotificationProvider : INotification, IProvider
         {
             AndroidNotifications.cancelNotification(ID_7D_NOTIFICATION);
             day7timestamp = 0;
-        }
-        if (chesttimestamp > Util.GetTime())
-        {
-            AndroidNotifications.cancelNotification(ID_CHEST_NOTIFICATION);
-            chesttimestamp = 0;
         }
     }
 

@@ -145,9 +145,9 @@ namespace Tests
 
 		/// <summary>
 		/// J20 rule: the chest step shows when a chest is gained and, once dismissed, stays hidden;
-		/// a stage lost with a chest gained starts the unlocked-chest step on the failure screen,
-		/// where a tap dismisses it; then the next chest opening with diamonds costs none, and only
-		/// that one.
+		/// a stage lost with a chest gained starts the unlocked-chest step once the main menu shows
+		/// after the failure screen, where a tap dismisses it; then the next chest opening with
+		/// diamonds costs none, and only that one.
 		/// </summary>
 		[Fact]
 		public void TheChestStepsShowAndTheNextChestOpeningIsFree()
@@ -178,15 +178,17 @@ namespace Tests
 				if (status != GameStatus.WAITING_INPUT) break;
 				ShootUp();
 			}
-			Assert.True(MatchDriver.RunUntil(() => ActiveMenu(main) == MenuType.StageFailedChestGained && panel.gameObject.activeSelf, 60));
+			Assert.True(RunUntilMenu(main, MenuType.StageFailedChestGained, 60));
+			SceneBuilder.Run(60);
+			Assert.False(panel.gameObject.activeSelf, "the step waits for the main menu");
+			Tap(Menu<StageFailedChestGainedMenu>(main).HomeButtonStageFailed, 0);
+			ShowMain(main);
+			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 60));
 			Assert.Equal("Your chest waits in the Treasury. Open it now for free!", panel.text.text);
 			panel.otherButton.onClick.Invoke();
 			SceneBuilder.Run(2);
 			Assert.False(panel.gameObject.activeSelf);
 			Assert.True(TutorialController.ticket);
-
-			Tap(Menu<StageFailedChestGainedMenu>(main).HomeButtonStageFailed, 0);
-			ShowMain(main);
 			Assert.Single(PlayerUtils.GetChests());
 			int diamonds = PlayerUtils.GetCurrency(Currency.Hard);
 			Tap(Menu<MainMenu>(main).TreasuryButton, 0);
@@ -200,11 +202,11 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J20 rule: a new player's first win starts the menu step on the stage-passed screen,
-		/// where a tap dismisses it and saves it.
+		/// J20 rule: a new player's first win starts the menu step once the main menu shows after
+		/// the stage-passed screen; a tap dismisses it and saves it.
 		/// </summary>
 		[Fact]
-		public void TheFirstWinsStepIsDismissedOnTheResultScreen()
+		public void TheFirstWinsStepShowsOnTheMainMenuAfterTheResultScreen()
 		{
 			using var game = new GameHarness();
 			Main main = game.Launch();
@@ -213,7 +215,11 @@ namespace Tests
 			LeanTouch.OnFingerDown(new LeanFinger { IsOverGui = true });
 			ClearStage();
 			Assert.True(RunUntilMenu(main, MenuType.StagePassed, 600));
-			Assert.True(panel.gameObject.activeSelf);
+			SceneBuilder.Run(60);
+			Assert.False(panel.gameObject.activeSelf, "the step waits for the main menu");
+			Tap(Menu<StagePassedMenu>(main).HomeButton, 0);
+			ShowMain(main);
+			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 60));
 			Assert.Equal("Stage cleared! Tap Play to fight the next one.", panel.text.text);
 			panel.otherButton.onClick.Invoke();
 			SceneBuilder.Run(2);
@@ -337,7 +343,8 @@ namespace Tests
 
 		/// <summary>
 		/// J23: leaving the app, here as a match starts, schedules the 1-, 3- and 7-day reminders
-		/// and the chest-ready one at the time left on the chest; returning cancels all four.
+		/// and the chest-ready one at the time left on the chest; returning cancels the three
+		/// reminders.
 		/// </summary>
 		[Fact]
 		public void J23_LeavingTheAppSchedulesTheRemindersAndReturningCancelsThem()
@@ -356,7 +363,7 @@ namespace Tests
 				Assert.InRange(scheduled[id].TotalHours, hours - 0.02, hours);
 
 			UnityHost.SetApplicationPaused(false);
-			Assert.Equal(new[] { 1, 3, 7, 10 }, log.Cancelled());
+			Assert.Equal(new[] { 1, 3, 7 }, log.Cancelled());
 			Assert.Empty(game.errors);
 		}
 

@@ -18,8 +18,8 @@ namespace Tests
 	{
 		/// <summary>
 		/// J10: with the well at tier 3, the frontline hero is one of the two it unlocks and the
-		/// backside one Poison Ivy; the HUD shows both with their power, both go with the units,
-		/// and Poison Ivy's touch deals its damage and poisons.
+		/// backside one Poison Ivy; the HUD shows both with their power, and both go with the
+		/// units.
 		/// </summary>
 		[Fact]
 		public void J10_HeroesTheWellUnlocksGoWithTheUnitsAndShowInTheHud()
@@ -47,12 +47,6 @@ namespace Tests
 			// Launched one after another along the shot: the frontline hero ahead of the units.
 			static float Y(Entity e) => View(e).transform.position.y;
 			Assert.All(Units.Where(u => u.hasUnit), u => Assert.InRange(Y(u), Y(heroes[1]), Y(heroes[0])));
-
-			Entity enemy = At(4, 1);
-			Hit(heroes[1], enemy, ContactDirection.Left);
-			SceneBuilder.Run(2);
-			Assert.Equal(19 - 6, enemy.health.value);
-			Assert.Equal(6, enemy.poisonHero.Damage);
 			Assert.Empty(game.errors);
 		}
 

@@ -19,14 +19,6 @@ namespace BrataRen.ALDATIA
             CancelButtonStageFailed.onClick.AddListener(this.onHomeButtonClicked);
         }
 
-        /// <summary>
-        /// A menu tutorial step that starts on this screen is run from here, as on the main menu.
-        /// </summary>
-        void Update()
-        {
-            if (MainMenu.tutorialController != null) MainMenu.tutorialController.Update(Time.deltaTime);
-        }
-
         public void onHomeButtonClicked()
         {
             GameServices.GetAudioService().PlayEffect("uitap");
