@@ -179,15 +179,7 @@ namespace Tests
 				ShootUp();
 			}
 			Assert.True(RunUntilMenu(main, MenuType.StageFailedChestGained, 60));
-			SceneBuilder.Run(60);
-			Assert.False(panel.gameObject.activeSelf, "the step waits for the main menu");
-			Tap(Menu<StageFailedChestGainedMenu>(main).HomeButtonStageFailed, 0);
-			ShowMain(main);
-			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 60));
-			Assert.Equal("Your chest waits in the Treasury. Open it now for free!", panel.text.text);
-			panel.otherButton.onClick.Invoke();
-			SceneBuilder.Run(2);
-			Assert.False(panel.gameObject.activeSelf);
+			StepShowsOnTheMainMenuAfter(main, Menu<StageFailedChestGainedMenu>(main).HomeButtonStageFailed, "Your chest waits in the Treasury. Open it now for free!");
 			Assert.True(TutorialController.ticket);
 			Assert.Single(PlayerUtils.GetChests());
 			int diamonds = PlayerUtils.GetCurrency(Currency.Hard);
@@ -215,15 +207,7 @@ namespace Tests
 			LeanTouch.OnFingerDown(new LeanFinger { IsOverGui = true });
 			ClearStage();
 			Assert.True(RunUntilMenu(main, MenuType.StagePassed, 600));
-			SceneBuilder.Run(60);
-			Assert.False(panel.gameObject.activeSelf, "the step waits for the main menu");
-			Tap(Menu<StagePassedMenu>(main).HomeButton, 0);
-			ShowMain(main);
-			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 60));
-			Assert.Equal("Stage cleared! Tap Play to fight the next one.", panel.text.text);
-			panel.otherButton.onClick.Invoke();
-			SceneBuilder.Run(2);
-			Assert.False(panel.gameObject.activeSelf);
+			StepShowsOnTheMainMenuAfter(main, Menu<StagePassedMenu>(main).HomeButton, "Stage cleared! Tap Play to fight the next one.");
 			Assert.True(SavedTutorial("PlayEnd"));
 			Assert.Empty(game.errors);
 		}
@@ -467,6 +451,24 @@ namespace Tests
 		}
 
 		static TutorialPanel Panel(Main main) => main.menuManager.GetComponentInChildren<TutorialPanel>(true);
+
+		/// <summary>
+		/// A menu step waits through the result screen; its home button leads to the main menu,
+		/// where the step shows with that text and a tap dismisses it.
+		/// </summary>
+		static void StepShowsOnTheMainMenuAfter(Main main, UnityEngine.UI.Button home, string text)
+		{
+			TutorialPanel panel = Panel(main);
+			SceneBuilder.Run(60);
+			Assert.False(panel.gameObject.activeSelf, "the step waits for the main menu");
+			Tap(home, 0);
+			ShowMain(main);
+			Assert.True(MatchDriver.RunUntil(() => panel.gameObject.activeSelf, 60));
+			Assert.Equal(text, panel.text.text);
+			panel.otherButton.onClick.Invoke();
+			SceneBuilder.Run(2);
+			Assert.False(panel.gameObject.activeSelf);
+		}
 
 		static void Incomplete(PlayerSaveData player, params string[] ids) =>
 			player.tutorials = player.tutorials.Select(t => new TutorialSaveData(t.id, t.isCompleted && !ids.Contains(t.id))).ToArray();
