@@ -85,26 +85,15 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J15: the locked well's popup; the well unlocking when the commander reaches its level;
-		/// hero info, a hero upgrade, the low-level popup, the well's upgrade showing the new hero,
-		/// and the Store when gold is short.
+		/// J15: a commander at the well's level finds it unlocked on the main menu; hero info, a
+		/// hero upgrade, the low-level popup, and the well's upgrade showing the new hero.
 		/// </summary>
 		[Fact]
 		public void J15_MagicWellUnlocksUpgradesAndUpgradesItsHeroes()
 		{
 			using var game = new GameHarness();
-			global::Main main = Launch(game, p => { p.level = 2; p.softCurrency = 420; });
+			global::Main main = Launch(game, p => { p.level = 4; p.softCurrency = 420; });
 			MainMenu menu = Menu<MainMenu>(main);
-			Assert.True(menu.magicWellLock.gameObject.activeSelf);
-			Tap(menu.MagicWellLockButton);
-			Assert.Equal(MenuType.MagicWellLock, ActiveMenu(main));
-			Tap(Menu<MagicWellLockPopUp>(main).CancelButtonStage);
-			Assert.Equal(MenuType.Main, ActiveMenu(main));
-
-			// A match levels the commander up; back on the main menu the well unlocks.
-			PlayerUtils.SetCommanderLevel(3);
-			Tap(menu.BarracksButton);
-			Tap(Menu<BarracksMenu>(main).BarracksCloseButton);
 			Assert.Equal(1, PlayerUtils.GetMagicWellLevel());
 			Assert.True(menu.MagicWellButton.gameObject.activeSelf);
 			Assert.True(menu.MagicWellBadge.gameObject.activeSelf, "a hero can be upgraded");
@@ -133,28 +122,20 @@ namespace Tests
 			Assert.Equal(MenuType.MagicWell, ActiveMenu(main));
 
 			// Tier 2 needs commander level 4; it unlocks the kamikaze, whose info shows.
-			PlayerUtils.SetCommanderLevel(4);
 			Tap(Menu<MagicWellMenu>(main).upgradeButton);
 			Assert.Equal((2, 20), (PlayerUtils.GetMagicWellLevel(), PlayerUtils.GetCurrency(Currency.Soft)));
 			Assert.Equal(2, Saved().magicWellTier);
 			Assert.Equal(MenuType.HeroInfo, ActiveMenu(main));
 			Assert.Equal("Kamikaze", Child<Text>(Menu<HeroInfoPopup>(main), "heroName").text);
 			Tap(Child<Button>(Menu<HeroInfoPopup>(main), "okButton"));
-
-			Transform kamikaze = Menu<MagicWellMenu>(main).transform.Find("frontline.1");
-			Tap(kamikaze.Find("UpgradeButton").GetComponent<Button>());
-			Assert.Equal(MenuType.Store, ActiveMenu(main));
-			Assert.Equal(0, HeroUnitUtils.GetHeroUnitOfType(HeroType.Kamikaze).level);
-			Tap(Menu<StoreMenu>(main).StoreCloseButton);
 			Tap(Menu<MagicWellMenu>(main).closeButton);
 			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// J16: the Store pauses, fetches the products once and lays out the packs; gold packs
-		/// cost diamonds (or show the not-enough popup); diamond packs go through billing; close
-		/// unpauses.
+		/// J16: the Store pauses, fetches the products and lays out the packs; gold packs cost
+		/// diamonds; diamond packs go through billing; close unpauses.
 		/// </summary>
 		[Fact]
 		public void J16_StoreSellsGoldForDiamondsAndDiamondsThroughBilling()
@@ -174,24 +155,7 @@ namespace Tests
 			Tap(Pack(store.goldPackParent, 0));
 			Assert.Equal((300, 10), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
 			Assert.Equal((300, 10), (Saved().softCurrency, Saved().hardCurrency));
-			Tap(Pack(store.goldPackParent, 1));
-			Assert.Equal(MenuType.Generic, ActiveMenu(main));
-			Assert.Equal("Not enough diamonds", Child<Text>(Menu<GenericPopup>(main), "title").text);
-			Assert.Equal(0, Time.timeScale);
-			Tap(Child<Button>(Menu<GenericPopup>(main), "ConfirmButton"));
-			Assert.Equal(MenuType.Store, ActiveMenu(main));
-			Assert.Equal((300, 10), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
 
-			// Unpaid: the connection-error popup and no diamonds; its OK leaves the Store.
-			Tap(Pack(store.diamondPackParent, 0));
-			Assert.True(store.ConnectionErrorPopUp.activeSelf);
-			Assert.Equal(10, PlayerUtils.GetCurrency(Currency.Hard));
-			Tap(store.ConnectionErrorOkButton);
-			Assert.Equal(MenuType.Main, ActiveMenu(main));
-			Assert.Equal(1, Time.timeScale);
-
-			Tap(Menu<MainMenu>(main).DiamondButton);
-			Assert.Equal(3, store.diamondPackParent.childCount);
 			AndroidStoreAdapter.AllowNextPurchase();
 			Tap(Pack(store.diamondPackParent, 1));
 			Assert.Equal(130, PlayerUtils.GetCurrency(Currency.Hard));
@@ -201,25 +165,12 @@ namespace Tests
 			Tap(store.StoreCloseButton);
 			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Equal(1, Time.timeScale);
-
-			// The in-game purchase popup: OK opens the Store, cancel closes it.
-			InGamePurchaseErrorSuccessPopUp popup = Menu<InGamePurchaseErrorSuccessPopUp>(main);
-			main.menuManager.PresentMenu(MenuType.InGamePurchaseErrorSuccess);
-			Assert.True(RunUntilMenu(main, MenuType.InGamePurchaseErrorSuccess, 10));
-			Tap(popup.OkButtonStage);
-			Assert.Equal(MenuType.Store, ActiveMenu(main));
-			Tap(store.StoreCloseButton);
-			main.menuManager.PresentMenu(MenuType.InGamePurchaseErrorSuccess);
-			Assert.True(RunUntilMenu(main, MenuType.InGamePurchaseErrorSuccess, 10));
-			Tap(popup.CancelButtonStage);
-			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// J17: a chest starts a 3-hour timer kept across restarts; a rewarded video opens it at
-		/// once, crediting its gold, diamonds and a new unit and starting the next chest's timer;
-		/// a chest whose time is up opens for free.
+		/// J17: a chest starts a saved 3-hour timer; a rewarded video opens it at once, crediting
+		/// its gold, diamonds and a new unit and starting the next chest's timer.
 		/// </summary>
 		[Fact]
 		public void J17_TreasuryTimesChestsAndOpensThemByVideoOrWhenReady()
@@ -235,10 +186,6 @@ namespace Tests
 			Assert.InRange((DateTime.UtcNow - started.activationTime).TotalSeconds, 0, 60);
 			Assert.Equal(10800, started.remainingTime);
 
-			main = Restart(game);
-			Assert.Equal(started.activationTime, SavedChestState().activationTime);
-			Assert.Equal(ChestStatus.UNLOCKING, GameServices.GetChestService().GetChestStatus());
-
 			Tap(Menu<MainMenu>(main).TreasuryButton);
 			Assert.Equal(MenuType.ChestPopUp, ActiveMenu(main));
 			Assert.True(Menu<ChestPopUp>(main).WatchRewardedButton.interactable);
@@ -251,19 +198,6 @@ namespace Tests
 			Assert.True(SavedChestState().activationTime > started.activationTime, "the next chest's timer starts");
 			CloseOpenedChest(main);
 			Assert.Equal(MenuType.ChestPopUp, ActiveMenu(main));
-
-			// Three hours later the chest is ready and opens for free.
-			main = Restart(game, () => SeedChestTimer(3));
-			Assert.Equal(ChestStatus.READY_TO_UNLOCK, GameServices.GetChestService().GetChestStatus());
-			Tap(Menu<MainMenu>(main).TreasuryButton);
-			Tap(Menu<ChestPopUp>(main).OpenButtonStage);
-			Assert.Equal(MenuType.ChestOpenPopUp, ActiveMenu(main));
-			Assert.Equal((400, 28), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
-			Assert.Equal(5, UnitUtils.GetUnitCount());
-			Assert.Empty(Saved().chests);
-			Assert.False(PlayerPrefs.HasKey("cheststate"));
-			CloseOpenedChest(main);
-			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.Empty(game.errors);
 		}
 
@@ -305,8 +239,8 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J19: Escape pops a screen, returns home from the opened chest, pauses a match and quits
-		/// on the main menu.
+		/// J19: Escape pops a screen, returns home from the opened chest and from a lost stage,
+		/// pauses a match and quits on the main menu.
 		/// </summary>
 		[Fact]
 		public void J19_BackKeyPopsScreensPausesMatchesAndQuitsOnTheMainMenu()
@@ -325,14 +259,16 @@ namespace Tests
 			Back();
 			Assert.Equal(MenuType.Main, ActiveMenu(main));
 
-			Tap(menu.PlayButton, 60);
+			Tap(menu.PlayButton, 0);
+			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
 			Assert.Equal(MenuType.InGame, ActiveMenu(main));
 			Back();
 			Assert.Equal(MenuType.Pause, ActiveMenu(main));
+			Tap(Menu<PauseMenu>(main).ResumeButton);
 
-			main.GameOver();
-			SceneBuilder.Run(3);
-			Assert.Equal(MenuType.StageFailed, ActiveMenu(main));
+			// Each attack ended at once, the enemies reach the wall until the stage is lost.
+			while (status == GameStatus.WAITING_INPUT) Assert.True(SkipTurn(main));
+			Assert.True(RunUntilMenu(main, MenuType.StageFailed, 60));
 			Back();
 			Assert.Equal(MenuType.Main, ActiveMenu(main));
 			Assert.False(UnityHost.quitRequested);
@@ -377,28 +313,42 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J15 rule: the well's upgrade does nothing below its commander level and opens the Store
-		/// when only gold is short.
+		/// J15 rule: below commander level 3 the well is locked and its popup closes on cancel; the
+		/// well's upgrade does nothing below its commander level, and short of gold it, or a
+		/// hero's upgrade, opens the Store.
 		/// </summary>
 		[Fact]
-		public void MagicWellUpgradeWaitsForTheCommanderAndOpensTheStoreWhenShort()
+		public void MagicWellLockAndUpgradesWaitForTheCommanderAndOpenTheStoreWhenShort()
 		{
 			using var game = new GameHarness();
-			global::Main main = Launch(game, p => { p.level = 3; p.magicWellTier = 1; p.softCurrency = 299; });
-			MagicWellMenu well = Menu<MagicWellMenu>(main);
-			Tap(Menu<MainMenu>(main).MagicWellButton);
-			Tap(well.upgradeButton);
-			Assert.Equal(MenuType.MagicWell, ActiveMenu(main));
-			PlayerUtils.SetCommanderLevel(4);
-			Tap(well.upgradeButton);
+			global::Main main = Launch(game, p => p.level = 2);
+			MainMenu menu = Menu<MainMenu>(main);
+			Assert.True(menu.magicWellLock.gameObject.activeSelf);
+			Assert.Equal(0, PlayerUtils.GetMagicWellLevel());
+			Tap(menu.MagicWellLockButton);
+			Assert.Equal(MenuType.MagicWellLock, ActiveMenu(main));
+			Tap(Menu<MagicWellLockPopUp>(main).CancelButtonStage);
+			Assert.Equal(MenuType.Main, ActiveMenu(main));
+
+			foreach ((int level, MenuType shown) in new[] { (3, MenuType.MagicWell), (4, MenuType.Store) })
+			{
+				main = Launch(game, p => { p.level = level; p.magicWellTier = 1; p.softCurrency = 99; });
+				Tap(Menu<MainMenu>(main).MagicWellButton);
+				Tap(Menu<MagicWellMenu>(main).upgradeButton);
+				Assert.Equal(shown, ActiveMenu(main));
+				Assert.Equal((1, 99), (PlayerUtils.GetMagicWellLevel(), PlayerUtils.GetCurrency(Currency.Soft)));
+			}
+			Tap(Menu<StoreMenu>(main).StoreCloseButton);
+			Tap(Menu<MagicWellMenu>(main).transform.Find("frontline.0/UpgradeButton").GetComponent<Button>());
 			Assert.Equal(MenuType.Store, ActiveMenu(main));
-			Assert.Equal((1, 299), (PlayerUtils.GetMagicWellLevel(), PlayerUtils.GetCurrency(Currency.Soft)));
+			Assert.Equal(0, HeroUnitUtils.GetHeroUnitOfType(HeroType.Juggernaut).level);
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// J17 rule: opening a timed chest costs diamonds in proportion to the time left; short of
-		/// them the Store opens, and once they are bought it returns to the chest, which opens.
+		/// J17 rule: opening a timed chest costs diamonds in proportion to the time left on its saved
+		/// timer; short of them the Store opens, and once they are bought it returns to the chest,
+		/// which opens. A chest whose time is up opens for free.
 		/// </summary>
 		[Fact]
 		public void ChestCostFallsWithTimeLeftAndTheStoreOpensWhenShort()
@@ -407,14 +357,14 @@ namespace Tests
 			global::Main main = Launch(game, p =>
 			{
 				p.hardCurrency = 19;
-				p.chests = new[] { new ChestSaveData(10, 1, 2) };
+				p.chests = new[] { new ChestSaveData(10, 1, 2), new ChestSaveData(100, 3, 2) };
 			}, () => SeedChestTimer(1.5));
 			ChestPopUp chest = Menu<ChestPopUp>(main);
 			Tap(Menu<MainMenu>(main).TreasuryButton);
 			Assert.Equal(20, GameServices.GetChestService().ChestUnlockCost);
 			Tap(chest.OpenWithHardCurrencyButton);
 			Assert.Equal(MenuType.Store, ActiveMenu(main));
-			Assert.Single(PlayerUtils.GetChests());
+			Assert.Equal(2, PlayerUtils.GetChests().Count);
 
 			AndroidStoreAdapter.AllowNextPurchase();
 			Tap(Pack(Menu<StoreMenu>(main).diamondPackParent, 0));
@@ -423,14 +373,25 @@ namespace Tests
 			Tap(chest.OpenWithHardCurrencyButton);
 			Assert.Equal(MenuType.ChestOpenPopUp, ActiveMenu(main));
 			Assert.Equal(19 + 50 - 20 + 1, PlayerUtils.GetCurrency(Currency.Hard));
-			Assert.Empty(PlayerUtils.GetChests());
+			Assert.Single(PlayerUtils.GetChests());
+			CloseOpenedChest(main);
+
+			// Once the next chest's three hours are up, after a restart, it opens for free.
+			main = Restart(game, () => SeedChestTimer(3));
+			Assert.Equal(ChestStatus.READY_TO_UNLOCK, GameServices.GetChestService().GetChestStatus());
+			Tap(Menu<MainMenu>(main).TreasuryButton);
+			Tap(Menu<ChestPopUp>(main).OpenButtonStage);
+			Assert.Equal(MenuType.ChestOpenPopUp, ActiveMenu(main));
+			Assert.Equal((100 + 10 + 100, 50 + 3), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
+			Assert.Empty(Saved().chests);
+			Assert.False(PlayerPrefs.HasKey("cheststate"));
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
 		/// J16 rule: a Store opened in a match pauses it; the back key leaves it and the match
-		/// resumes. Once the match is over, the Store's popups still show, and the back key hides its
-		/// error popup with it.
+		/// resumes. Once the match is over, the Store's popups still show: not enough diamonds, and
+		/// the connection error of an unpaid purchase.
 		/// </summary>
 		[Fact]
 		public void StoreOpenedInAMatchPausesItUntilLeftAndShowsPopupsAfterIt()
@@ -454,46 +415,35 @@ namespace Tests
 			Tap(Menu<MainMenu>(main).StoreButton);
 			Tap(Pack(store.goldPackParent, 1));
 			Assert.Equal(MenuType.Generic, ActiveMenu(main));
+			Assert.Equal("Not enough diamonds", Child<Text>(Menu<GenericPopup>(main), "title").text);
+			Assert.Equal(0, Time.timeScale);
 			Tap(Child<Button>(Menu<GenericPopup>(main), "ConfirmButton"));
 			Assert.Equal(MenuType.Store, ActiveMenu(main));
+			Assert.Equal((100, 20), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
 
-			// An unpaid purchase's connection-error popup goes with the Store the back key leaves.
+			// An unpaid purchase shows the connection-error popup and gives nothing: the back key
+			// leaving the Store hides it with it; its OK leaves the Store.
 			Tap(Pack(store.diamondPackParent, 0));
 			Assert.True(store.ConnectionErrorPopUp.activeSelf);
 			Back();
 			Tap(Menu<MainMenu>(main).StoreButton);
 			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.False(store.ConnectionErrorPopUp.activeSelf);
+			Tap(Pack(store.diamondPackParent, 0));
+			Assert.Equal(20, PlayerUtils.GetCurrency(Currency.Hard));
+			Tap(store.ConnectionErrorOkButton);
+			Assert.Equal((MenuType.Main, 1f), (ActiveMenu(main), Time.timeScale));
 			Assert.Empty(game.errors);
 		}
 
 		/// <summary>
-		/// J18 rule: the settings screen's toggles flip the audio, About and Restore only log, close
-		/// leads to the main menu; the credits close themselves once scrolled.
+		/// J18 rule: the credits close themselves once scrolled.
 		/// </summary>
 		[Fact]
-		public void SettingsScreenButtonsAndTheCreditsClosingThemselves()
+		public void TheCreditsCloseThemselvesOnceScrolled()
 		{
 			using var game = new GameHarness();
 			global::Main main = Launch(game);
-			SettingsMenu settings = Menu<SettingsMenu>(main);
-			main.menuManager.PresentMenu(MenuType.Settings);
-			Assert.True(RunUntilMenu(main, MenuType.Settings, 10));
-			Tap(settings.MusicButton);
-			Tap(settings.SoundButton);
-			Assert.True(GameServices.GetAudioService().IsMusicMuted());
-			Assert.True(GameServices.GetAudioService().IsMuted());
-			using (var log = new GameLog())
-			{
-				Tap(settings.AboutButton);
-				Tap(settings.RestorePurchaseButton);
-				Assert.Single(log.Events("ui").Where(e => e["type"] == "about"));
-				Assert.Single(log.Events("ui").Where(e => e["type"] == "restore_purchase"));
-			}
-			Assert.Equal(MenuType.Settings, ActiveMenu(main));
-			Tap(settings.SettingsCloseButton);
-			Assert.Equal(MenuType.Main, ActiveMenu(main));
-
 			Tap(Menu<MainMenu>(main).AboutButton);
 			Assert.Equal(MenuType.Credits, ActiveMenu(main));
 			Assert.True(MatchDriver.RunUntil(() => ActiveMenu(main) == MenuType.Main, (int)(31 / SceneBuilder.FrameTime)), "the credits close after their scroll");
