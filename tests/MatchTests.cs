@@ -272,8 +272,9 @@ namespace Tests
 		/// <summary>
 		/// J7: a stage whose chest carrier was killed ends, once every wave is cleared and the
 		/// key has flown to the chest panel, in StageCompleted: the chest opens at once (its gold
-		/// and 5 diamonds, and a new unit in the free slot), the rewarded video adds half its
-		/// gold and returns to the main menu, and the next stage is saved.
+		/// and 5 diamonds, and a new unit in the free slot), a tap fast-forwards its count, the
+		/// rewarded video adds half its gold and returns to the main menu, and the next stage is
+		/// saved.
 		/// </summary>
 		[Fact]
 		public void J07_AStageWithAChestIsCompletedAndTheChestOpens()
@@ -301,6 +302,10 @@ namespace Tests
 			Assert.Equal(units + 1, player.commander.units.Count);
 			Assert.Equal(12, Saved().stageLevel);
 
+			var home = Menu<StageCompletedMenu>(main).HomeButtonStageCompleted;
+			Assert.False(home.gameObject.activeInHierarchy);
+			UnityHost.PressMouseButton(0);
+			Assert.True(RunUntil(() => home.gameObject.activeInHierarchy && home.interactable, 5), "a tap fast-forwards the rewards");
 			Menu<StageCompletedMenu>(main).WatchRewardedButton.onClick.Invoke();
 			Assert.Equal(100 + chestGold + chestGold / 2, player.softCurrency);
 			Assert.True(RunUntilMenu(main, MenuType.Main, 60));

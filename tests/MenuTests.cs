@@ -170,7 +170,8 @@ namespace Tests
 
 		/// <summary>
 		/// J17: a chest starts a saved 3-hour timer; a rewarded video opens it at once, crediting
-		/// its gold, diamonds and a new unit and starting the next chest's timer.
+		/// its gold, diamonds and a new unit and starting the next chest's timer; a tap ends its
+		/// opening.
 		/// </summary>
 		[Fact]
 		public void J17_TreasuryTimesChestsAndOpensThemByVideoOrWhenReady()
@@ -196,6 +197,10 @@ namespace Tests
 			Assert.Equal(100, Saved().chests.Single().softCurrency);
 			Assert.Equal(5, Saved().units.Length);
 			Assert.True(SavedChestState().activationTime > started.activationTime, "the next chest's timer starts");
+			var ok = Menu<ChestOpenPopUp>(main).OkButton;
+			UnityHost.PressMouseButton(0);
+			Assert.True(RunUntil(() => ok.gameObject.activeInHierarchy && ok.interactable, 5), "a tap ends the opening");
+			Assert.Equal((300, 25), (PlayerUtils.GetCurrency(Currency.Soft), PlayerUtils.GetCurrency(Currency.Hard)));
 			CloseOpenedChest(main);
 			Assert.Equal(MenuType.ChestPopUp, ActiveMenu(main));
 			Assert.Empty(game.errors);

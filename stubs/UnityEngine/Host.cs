@@ -101,6 +101,8 @@ namespace UnityEngine
 
         public static void PressKey(KeyCode key) => Input.keysDown.Add(key);
 
+        public static void PressMouseButton(int button) => Input.mouseButtonsDown.Add(button);
+
         public static void SetApplicationPaused(bool paused) => SendToAll("OnApplicationPause", paused);
 
         public static void Quit()
