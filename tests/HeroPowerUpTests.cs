@@ -125,8 +125,10 @@ namespace Tests
 			Assert.True(c.isDead, "the fifth hit killed c");
 			Assert.DoesNotContain(ninja, pool.GetGroup(GameMatcher.HeroUnit).GetEntities());
 
-			// From a the chain can only run to b and s1, in either order: 5 then 3 (10 x 0.25 up).
+			// From a the chain can only run to b and s1, in either order: 5 then 3 (10 x 0.25 up);
+			// d, hit in the same frame, starts a chain of its own.
 			Hit(Hero(HeroType.Stormcaller), a, ContactDirection.Left);
+			Hit(Hero(HeroType.Stormcaller), d, ContactDirection.Left);
 			SceneBuilder.Run(3);
 			Assert.Equal(new[] { 3, 5 }, new[] { 7 - b.health.value, strong - s1.health.value }.OrderBy(x => x));
 			Assert.Empty(game.errors);

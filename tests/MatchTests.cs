@@ -133,8 +133,8 @@ namespace Tests
 
 		/// <summary>
 		/// J5: after an attack the next wave spawns from the fixed stage table, every enemy
-		/// moves down a row, those reaching the wall hurt the commander by their damage and go,
-		/// and the match waits for input again.
+		/// moves down a row (the enemies then attack once), those reaching the wall hurt the
+		/// commander by their damage and go, and the match waits for input again.
 		/// </summary>
 		[Fact]
 		public void J05_EnemiesAdvanceAfterEachAttackAndThoseReachingTheWallHurtTheCommander()
@@ -145,7 +145,10 @@ namespace Tests
 			int[] Row(int wave) => Enumerable.Range(0, 6).Where(x => table[wave, x] != 0).ToArray();
 			Assert.Equal(Row(0), Enemies.Select(e => e.node.origin.x).OrderBy(x => x));
 
+			int attackPhases = 0;
+			pool.GetGroup(GameMatcher.GameStatus).OnEntityAdded += (g, e, i, c) => attackPhases += e.gameStatus.value == GameStatus.ENEMIES_ATTACKING ? 1 : 0;
 			Assert.True(SkipTurn(main));
+			Assert.Equal(1, attackPhases);
 			Assert.Equal(2, PlayerUtils.GetGame().world.stage.currentWaveIndex);
 			Assert.Equal(Row(0), Enemies.Where(e => e.node.origin.y == 2).Select(e => e.node.origin.x).OrderBy(x => x));
 			Assert.Equal(Row(1), Enemies.Where(e => e.node.origin.y == 1).Select(e => e.node.origin.x).OrderBy(x => x));
@@ -434,15 +437,16 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// J9 rule: Restart rebuilds the match on the same stage from its first wave; Home is not
-		/// offered before stage 3.
+		/// J9 rule: Restart rebuilds the match on the same stage from its first wave, leaving the old
+		/// match's input behind; Home is not offered before stage 3.
 		/// </summary>
 		[Fact]
 		public void PauseRestartRebuildsTheMatchOnTheSameStage()
 		{
 			using var game = new GameHarness();
 			Main main = StartMatch(game, 2);
-			Assert.True(SkipTurn(main));
+			Shoot(new Vector2(1, 1));
+			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
 			Assert.Equal(2, StageUtils.GetLastWavePlayed());
 			PauseMenu pause = Pause(main);
 			Assert.False(pause.HomeButton.gameObject.activeSelf);
@@ -454,6 +458,14 @@ namespace Tests
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<GameController>());
 			Shoot(new Vector2(0, 1));
 			Assert.Equal(GameStatus.PLAYER_ATTACKING, status);
+			// The new match counts its own units' returns, from 0: a fourth is not the fifth.
+			Assert.True(EndAttack(main));
+			for (int turn = 1; turn <= 4; turn++)
+			{
+				Shoot(new Vector2(turn % 2 == 1 ? -1 : 1, 1));
+				Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
+			}
+			Assert.False(TutorialController.context.HasTrigger("first_ever_unit_returned"));
 			Assert.Empty(game.errors);
 		}
 

@@ -52,6 +52,7 @@ namespace BrataRen.ALDATIA
             ObjectPool.GetInstance().ReturnObject(visual);
             visual = null;
             shield.gameObject.SetActive(false);
+            hasShield = false;
             ReturnParticles(); //pools all the particles that is attached to the enemies but is in the pool system
             ReturnChestFx();
             base.Reset();

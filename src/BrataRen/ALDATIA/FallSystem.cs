@@ -56,6 +56,7 @@ namespace BrataRen.ALDATIA
                     bool hitWalltWithChest = false;
                     int totalDamageToBeApplied = 0;
                     bool hitWalltWithEnemies = false;
+                    bool attackPhaseStarted = false;
                     // Rows are scanned bottom-up so an enemy moves into a row the enemy below it
                     // has already left; scanning top-down would find the target cells still
                     // occupied.
@@ -133,8 +134,8 @@ namespace BrataRen.ALDATIA
 
                             // Compute new position
                             Vector3 newPosition = GridSystem.GetWorldGridPosition(node.indices);
-                            // Everything inside runs after the 0.2 s move, once per moved enemy,
-                            // so the status replacement at the end also happens once per enemy.
+                            // Everything inside runs after the 0.2 s move, once per moved enemy;
+                            // the first one to finish starts the attack phase, once per step.
                             LeanTween.moveY(enemy.view.controller.gameObject, newPosition.y, 0.2f).setOnComplete(() =>
                             {
                                 if (hitsWall)
@@ -175,6 +176,8 @@ namespace BrataRen.ALDATIA
                                         
                                 }
 
+                                if (attackPhaseStarted) return;
+                                attackPhaseStarted = true;
                                 if (StageUtils.GetLastWavePlayed() == 3)
                                 {
                                     TutorialController.context.AddTrigger("enemy_spawn_tutorial");

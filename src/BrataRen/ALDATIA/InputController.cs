@@ -154,6 +154,10 @@ namespace BrataRen.ALDATIA
 		}
 
 		void OnDestroy(){
+			pool.GetGroup(GameMatcher.GameStatus).OnEntityAdded -= OnGameStatusChange;
+			pool.GetGroup(GameMatcher.LastUnitSpawned).OnEntityAdded -= LastUnitSpawned;
+			pool.GetGroup(GameMatcher.BringDownBalls).OnEntityAdded -= OnBringDownBalls;
+			GameEvents.OnFirstEnemyReturned -= HandleFirstUnitReturn;
 			LeanTween.moveX(ballSprite, 0, 0.1f).setEase(LeanTweenType.easeInOutQuad);
 			LeanTween.moveLocal(commander, new Vector2(0, -4), 0.1f).setEase(LeanTweenType.easeInOutQuad);
 			ResetFirstUnitIndicator ();
@@ -386,7 +390,7 @@ namespace BrataRen.ALDATIA
 					// The line ends half a collider width back from the hit centroid, toward the
 					// ball, where the ball's edge would meet the surface.
 					lineRenderer.SetPosition(1, hit.centroid + difference * colliderSize.x / 2);
-					lineRenderer.material.mainTextureScale = new Vector2(2.5f * ((Vector2)ballSprite.transform.position - hit.centroid + difference * (colliderSize.x / 2)).magnitude, 1);
+					lineRenderer.material.mainTextureScale = new Vector2(2.5f * ((Vector2)ballSprite.transform.position - hit.centroid - difference * (colliderSize.x / 2)).magnitude, 1);
 
 					IndicatorEnd.gameObject.transform.position = hit.centroid;
 				}

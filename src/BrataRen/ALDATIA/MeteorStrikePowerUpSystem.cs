@@ -123,11 +123,11 @@ namespace BrataRen.ALDATIA {
 		{
 			var particle = ObjectPool.GetInstance().GetObject ("Meteor4");
 			particle.transform.localScale = new Vector3 (1.4f, 1.4f, 1.4f);
+			particles.Add(particle);
 			// Enemy may have lost its view while the meteor was in flight.
 			if (enemy != null && enemy.hasView) {
 				particle.transform.position = enemy.view.controller.position;
 				particle.gameObject.SetActive(true);
-				particles.Add(particle);
 				enemy.view.controller.gameObject.GetComponent<EnemyViewController>().AnimateDamage();
 			}
 		}

@@ -36,11 +36,11 @@ namespace BrataRen.ALDATIA
             TempNeighbours.Clear();
             HitList.Clear();
 
-            // The multiplier is not reset per marked enemy, so a second chain in the same frame
-            // starts at a lower factor.
-            float multiplier = 0.5f;
             foreach (var hitEntity in hitEntities)
             {
+                // Each marked enemy starts its own chain at the full factor.
+                float multiplier = 0.5f;
+                HitList.Clear();
                 HitList.Add(hitEntity);
                 PerformStormcallerDamageAnimation(hitEntity);
                 GameServices.GetAudioService()
