@@ -60,6 +60,11 @@ namespace MenuSystem
                 });
 
             }
+            else if (canvasGroup != null){
+                // A menu faded out when it was popped shows again at once.
+                canvasGroup.alpha = 1;
+                canvasGroup.blocksRaycasts = true;
+            }
 
 
             gameObject.SetActive(true);

@@ -35,9 +35,8 @@ namespace MenuSystem
 
             Menu previousMenu = activeMenu.presentingMenu;
 
-            // Links are cut both ways before switching so the popped menu keeps no stale back
-            // reference.
-            previousMenu.presentedMenu = null;
+            // Links are cut both ways so the popped menu keeps no stale back reference; the
+            // previous menu's forward link goes after switching, as its fade-in reads it.
             activeMenu.presentingMenu = null;
 
             Menu currentActiveMenu = activeMenu;
@@ -45,6 +44,7 @@ namespace MenuSystem
 
             // Pops skip Present, so the Did callbacks run right away.
             ToggleMenus(currentActiveMenu, previousMenu, true, null);
+            previousMenu.presentedMenu = null;
         }
 
         public void PopToRoot()

@@ -81,9 +81,9 @@ namespace BrataRen.DataBinding.Core
             }
             catch (Exception e)
             {
-                // A failed conversion is logged and yields null rather than throwing.
+                // A failed conversion is logged and yields the type's default rather than throwing.
                 Debug.LogError(e.Message);
-                return null;
+                return type.IsValueType ? Activator.CreateInstance(type) : null;
             }
         }
 

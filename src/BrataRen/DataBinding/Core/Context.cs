@@ -56,7 +56,9 @@ namespace BrataRen.DataBinding.Core
 
         public virtual object GetValue(string path)
         {
-            return Root.FindDataNode(path).GetValue();
+            DataNode node = Root.FindDataNode(path);
+            if (node == null) return null;
+            return node.GetValue();
         }
 
         /// <summary>

@@ -142,7 +142,7 @@ namespace BrataRen.DataBinding.Core
 
         /// <summary>
         /// A null value gives the type's default, for example 0 for int. A failed conversion is
-        /// logged and returns null.
+        /// logged and gives the same default.
         /// </summary>
         public object GetValue(Type type)
         {
@@ -158,7 +158,7 @@ namespace BrataRen.DataBinding.Core
             catch (Exception e)
             {
                 Debug.LogError(e.Message);
-                return null;
+                return type.IsValueType ? Activator.CreateInstance(type) : null;
             }
         }
 
