@@ -11,10 +11,11 @@ public class AnimatedText : MonoBehaviour
 
     /// <summary>
     /// With IsFromZero the count starts at "0"; otherwise it starts from the number now shown,
-    /// which must parse as an int.
+    /// which must parse as an int. A count still running is stopped where it is.
     /// </summary>
     public void SetInt(int value)
     {
+        LeanTween.cancel(this.gameObject);
         if(IsFromZero)
         {
             animatedText.text = "0";
@@ -26,8 +27,7 @@ public class AnimatedText : MonoBehaviour
             {
 
 
-                // Text is written only while it still moves toward the target, so a newer SetInt
-                // is not overwritten by an older tween.
+                // Text is written only while it still moves toward the target.
                 if (value >= int.Parse(animatedText.text) && targetValue > int.Parse(animatedText.text))
                 {
                     animatedText.text = ((int)val).ToString();

@@ -80,9 +80,9 @@ public class EnemyCollisionController : MonoBehaviour
 
         ParticleSystem.ColorOverLifetimeModule color = ps.colorOverLifetime;
 
-        // The check is on the enemy entity but the colour comes from the attacker's unit data, so
-        // the tint is applied only when the enemy entity has a unit component.
-        if (entity.hasUnit)
+        // The colour comes from the attacker's unit data, so only an attacker with a unit
+        // component tints the effect (a hotshot side shot's link has no entity).
+        if (spellEntity != null && spellEntity.hasUnit)
         {
             color.color  = UnitVisualFactory.Instance.GetUnitColor(spellEntity.unit.data.powerLevel);
         }

@@ -193,6 +193,8 @@ namespace Entitas {
             return ReplaceComponent(GameComponentIds.HitWave, component);
         }
 
+        public bool hasJuggernautRemainingDamage { get { return HasComponent(GameComponentIds.JuggernautRemainingDamage); } }
+
         public Entity ReplaceJuggernautRemainingDamage(int newValue) {
             var component = new BrataRen.ALDATIA.JuggernautRemainingDamageComponent();
             component.value = newValue;
@@ -294,6 +296,8 @@ namespace Entitas {
         public Entity RemoveNinjaDamage() {
             return RemoveComponent(GameComponentIds.NinjaDamage);
         }
+
+        public bool hasNinjaHero { get { return HasComponent(GameComponentIds.NinjaHero); } }
 
         public Entity ReplaceNinjaHero(int newHitCount) {
             var component = new BrataRen.ALDATIA.NinjaHeroComponent();

@@ -121,8 +121,8 @@ public class HotshotCollisionController : MonoBehaviour
 		{
 			// This adds about 1 to the vertical speed and changes the horizontal speed to keep x²
 			// + y² close to its old value. For example, (5, 0.5) becomes (√23 ≈ 4.80, 1.5). When
-			// x² − 2y − 1 is negative, the square root gives NaN.
-			float velocity = Mathf.Sqrt(Mathf.Pow(rb.velocity.x, 2) - 2 * rb.velocity.y - 1);
+			// x² − 2|y| − 1 is negative, x becomes 0.
+			float velocity = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2) - 2 * Mathf.Abs(rb.velocity.y) - 1));
 			rb.velocity = new Vector2(velocity * Mathf.Sign(rb.velocity.x), rb.velocity.y + Mathf.Sign(rb.velocity.y) * 1);
 		}
 	}

@@ -55,7 +55,7 @@ public class JuggernautCollisionController : MonoBehaviour {
 	}
 
 	void OnDestroy() {
-		if(unitLink != null && unitLink.entity != null)
+		if(unitLink != null && unitLink.entity != null && unitLink.entity.hasJuggernautRemainingDamage)
 			unitLink.entity.RemoveJuggernautRemainingDamage ();
 
 		if (Pools.sharedInstance != null && Pools.sharedInstance.game != null)
@@ -107,9 +107,9 @@ public class JuggernautCollisionController : MonoBehaviour {
 		if (upDifference <= minValue || downDifference <= minValue)
 		{
 			// Same nudge as the other units: vertical speed goes up by about 1 and horizontal
-			// speed is adjusted to keep the total speed. This gives NaN when x² − 2y − 1 is
+			// speed is adjusted to keep the total speed. x becomes 0 when x² − 2|y| − 1 is
 			// negative.
-			float velocity = Mathf.Sqrt(Mathf.Pow(rigidbody.velocity.x, 2) - 2 * rigidbody.velocity.y - 1);
+			float velocity = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rigidbody.velocity.x, 2) - 2 * Mathf.Abs(rigidbody.velocity.y) - 1));
 			rigidbody.velocity = new Vector2(velocity * Mathf.Sign(rigidbody.velocity.x), rigidbody.velocity.y + Mathf.Sign(rigidbody.velocity.y) * 1);
 		}
 	}

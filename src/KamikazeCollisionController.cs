@@ -68,7 +68,7 @@ public class KamikazeCollisionController : MonoBehaviour
 
 		if (upDifference <= minValue || downDifference <= minValue)
 		{
-			float velocity = Mathf.Sqrt(Mathf.Pow(rigidbody.velocity.x, 2) - 2 * rigidbody.velocity.y - 1);
+			float velocity = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rigidbody.velocity.x, 2) - 2 * Mathf.Abs(rigidbody.velocity.y) - 1));
 			rigidbody.velocity = new Vector2(velocity * Mathf.Sign(rigidbody.velocity.x), rigidbody.velocity.y + Mathf.Sign(rigidbody.velocity.y) * 1);
 		}
 	}

@@ -343,8 +343,8 @@ public class MainMenu : Menu {
     /// </summary>
     internal override bool HandleBackButton()
     {
-        AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject activity = unity.GetStatic<AndroidJavaObject>("currentActivity");
+        using AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		using AndroidJavaObject activity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 		activity.Call<bool>("moveTaskToBack", true);
         return true;
     }

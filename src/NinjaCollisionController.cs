@@ -54,7 +54,7 @@ public class NinjaCollisionController : MonoBehaviour
 
     void OnDestroy()
     {
-        if (unitLink != null && unitLink.entity != null) {
+        if (unitLink != null && unitLink.entity != null && unitLink.entity.hasNinjaHero) {
             unitLink.entity.RemoveNinjaHero();
         }
 
@@ -124,10 +124,10 @@ public class NinjaCollisionController : MonoBehaviour
         if(leftAngle <= 4.5f || rightAngle <= 4.5f)
         {
             // avoid bounce between 2 wall and make it loop
-            float valueOne = Mathf.Sqrt(Mathf.Pow(rigidbody.velocity.x, 2) - 2*rigidbody.velocity.y - 1);
+            float valueOne = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rigidbody.velocity.x, 2) - 2*Mathf.Abs(rigidbody.velocity.y) - 1));
             // Pushes y one unit further in its own sign and rebuilds x from the formula above.
             // Example: velocity (10, 0.5) gives sqrt(100 - 1 - 1) ≈ 9.9, so the new velocity is
-            // (9.9, 1.5). If the radicand goes negative, x becomes NaN.
+            // (9.9, 1.5). If the radicand goes negative, x becomes 0.
             rigidbody.velocity = new Vector2(valueOne * Mathf.Sign(rigidbody.velocity.x), rigidbody.velocity.y + Mathf.Sign(rigidbody.velocity.y)*1);
         }
     }

@@ -84,6 +84,8 @@ internal class NotificationProvider : INotification, IProvider
                 Debug.Log("[NotificationProvider] " + (value ? "Enabling" : "Disabling") + " notifications!");
                 this._isEnabled = value;
                 GameServices.GetDB().SetBool(SettingsType.NOTIFICATIONS_ENABLED, value, true);
+                SceneAttachment.RemovePauseListener(OnPause);
+                if (value) StartService();
 
             }
         }
@@ -130,15 +132,15 @@ internal class NotificationProvider : INotification, IProvider
     }
 
     /// <summary>
-    /// Schedules a fresh set of reminders and saves their fire times so the next Init can cancel
-    /// them. Unlike OnPause, it does not check isEnabled.
+    /// Schedules a fresh set of reminders, as OnPause does only while isEnabled, and saves their
+    /// fire times so the next Init can cancel them.
     /// </summary>
     public void Destroy()
     {
         SceneAttachment.RemovePauseListener(OnPause);
 
         CancelAll();
-        SetNotifications();
+        if (isEnabled) SetNotifications();
 
         GameServices.GetDB().SetLong(KEY_D1_TIMESTAMP, day1timestamp, true);
         GameServices.GetDB().SetLong(KEY_D3_TIMESTAMP, day3timestamp, true);
@@ -211,11 +213,12 @@ internal class NotificationProvider : INotification, IProvider
 
     /// <summary>
     /// A notification counts as active only while its stored fire time is still in the future.
-    /// Timestamps that are past or zero are left alone. The chest and daily-level ids are never
-    /// cancelled here.
+    /// Timestamps that are past or zero are left alone. The chest one is always cancelled; the
+    /// daily-level id is never cancelled here.
     /// </summary>
     private void CancelAll()
     {
+        AndroidNotifications.cancelNotification(ID_CHEST_NOTIFICATION);
         // Only cancel the ones that are still active
         if (day1timestamp > Util.GetTime())
         {

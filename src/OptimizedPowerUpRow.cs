@@ -72,13 +72,12 @@ public class OptimizedPowerUpRow : MonoBehaviour {
 		// checked first.
 		if (Pools.sharedInstance.game.hasGameStatus && Pools.sharedInstance.game.gameStatus.value.Equals (GameStatus.WAITING_INPUT)) {
 			if (Pools.sharedInstance.game.GetGroup (GameMatcher.Enemy).count > 0) {
-				// Buttons are disabled and the power-up is marked used before the ad is shown,
-				// whether or not an ad turns out to be available.
-				UiUtils.DisablePowerUpButtons ();
-				UpdateUI (PowerUpFactory.Instance.GetMaxPowerUpSize () - powerUpIdInt - 1);
-				StageUtils.UsePowerUp (PowerUpFactory.Instance.GetPowerUpId (powerUpIdInt));	
-
 				if (GameServices.GetAdManager ().CanShowRewardedVideo ()) {
+					// Buttons are disabled and the power-up is marked used before the ad is
+					// shown, only when an ad is available.
+					UiUtils.DisablePowerUpButtons ();
+					UpdateUI (PowerUpFactory.Instance.GetMaxPowerUpSize () - powerUpIdInt - 1);
+					StageUtils.UsePowerUp (PowerUpFactory.Instance.GetPowerUpId (powerUpIdInt));	
 					Debug.Log ("Show bro");
 					switch (powerUpIdInt) {
 					case 0:

@@ -85,7 +85,7 @@ public class PoisonIvyCollisionController : MonoBehaviour
         if (leftAngle <= 4.5f || rightAngle <= 4.5f)
         {
             // avoid bounce between 2 wall and make it loop
-            float valueOne = Mathf.Sqrt(Mathf.Pow(rb.velocity.x, 2) - 2 * rb.velocity.y - 1);
+            float valueOne = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2) - 2 * Mathf.Abs(rb.velocity.y) - 1));
             rb.velocity = new Vector2(valueOne * Mathf.Sign(rb.velocity.x), rb.velocity.y + Mathf.Sign(rb.velocity.y) * 1);
         }
     }

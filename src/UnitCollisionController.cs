@@ -64,8 +64,8 @@ public class UnitCollisionController : MonoBehaviour
 		// vertical speed is added in its current direction.
 		if(angleRight <= 4.5f || angleLeft <= 4.5f)
 		{
-			// The square root needs x² - 2y - 1 to be non-negative; a negative result gives NaN.
-			float veloocityX = Mathf.Sqrt(Mathf.Pow(rb.velocity.x, 2f) - 2f * rb.velocity.y - 1f);
+			// A negative x² - 2|y| - 1 is taken as 0, so x becomes 0.
+			float veloocityX = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2f) - 2f * Mathf.Abs(rb.velocity.y) - 1f));
 			rb.velocity = new Vector2(veloocityX * Mathf.Sign(rb.velocity.x), rb.velocity.y + Mathf.Sign(rb.velocity.y) * 1f);			
 		}
 	}

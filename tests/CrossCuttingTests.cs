@@ -327,8 +327,7 @@ namespace Tests
 
 		/// <summary>
 		/// J23: leaving the app, here as a match starts, schedules the 1-, 3- and 7-day reminders
-		/// and the chest-ready one at the time left on the chest; returning cancels the three
-		/// reminders.
+		/// and the chest-ready one at the time left on the chest; returning cancels them all.
 		/// </summary>
 		[Fact]
 		public void J23_LeavingTheAppSchedulesTheRemindersAndReturningCancelsThem()
@@ -346,8 +345,9 @@ namespace Tests
 			foreach ((int id, double hours) in new[] { (1, 24.0), (3, 72.0), (7, 168.0), (10, 2.0) })
 				Assert.InRange(scheduled[id].TotalHours, hours - 0.02, hours);
 
+			log.lines.Clear();
 			UnityHost.SetApplicationPaused(false);
-			Assert.Equal(new[] { 1, 3, 7 }, log.Cancelled());
+			Assert.Equal(new[] { 1, 3, 7, 10 }, log.Cancelled());
 			Assert.Empty(game.errors);
 		}
 

@@ -15,7 +15,7 @@ namespace Tests
 		/// The service locator ends every provider when the app quits: the reminders set then keep
 		/// their fire times in the data store, as longs (the day-1 one its own, beside a chest's),
 		/// and the next launch cancels them. A notifications setting saved off under its enum name
-		/// stops them on leaving, not on quitting.
+		/// stops them on leaving and on quitting.
 		/// </summary>
 		[Fact]
 		public void RemindersSetAtQuitAreCancelledOnTheNextLaunchUnlessSavedOff()
@@ -27,14 +27,14 @@ namespace Tests
 			log.lines.Clear();
 			ShowMain(game.Launch());
 			Assert.InRange(GameServices.GetDB().GetLong("n_day1timestamp", 0) - Util.GetTime(), 24 * 3600 - 60, 24 * 3600);
-			Assert.Equal(new[] { 1, 3, 7 }, log.Cancelled());
+			Assert.Equal(new[] { 1, 3, 7, 10 }, log.Cancelled());
 
 			ShowMain(game.Launch(() => PlayerPrefs.SetInt("NOTIFICATIONS_ENABLED", 0)));
 			log.lines.Clear();
 			UnityHost.SetApplicationPaused(true);
 			Assert.Equal(0, log.Count("Notification scheduled"));
 			game.Close();
-			Assert.Equal(4, log.Count("Notification scheduled"));
+			Assert.Equal(0, log.Count("Notification scheduled"));
 			Assert.Empty(game.errors);
 		}
 	}

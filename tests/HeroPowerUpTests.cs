@@ -91,7 +91,9 @@ namespace Tests
 		/// J10 rule: turn 1, Kamikaze's hit blasts every enemy in the 3x3 around its target and it
 		/// is gone; Poison Ivy's poison lands at the next advance, once. Turn 2: Ninja passes
 		/// through for five hits; Stormcaller's hit chains on to two neighbours for half and a
-		/// quarter of its damage.
+		/// quarter of its damage. Off the left wall moving right and a little down (Ninja, a
+		/// trigger, turns itself there), each one's nudge from flat keeps its speed and its way
+		/// down, and a slow one's gives no NaN.
 		/// </summary>
 		[Fact]
 		public void KamikazeBlastsPoisonLandsLaterNinjaHitsFiveTimesStormcallerChains()
@@ -101,6 +103,15 @@ namespace Tests
 			Send(HeroType.Kamikaze, HeroType.PoisonIvy);
 			Entity kamikaze = Hero(HeroType.Kamikaze);
 			Entity a = At(0, 1), b = At(1, 1), c = At(4, 1), d = At(5, 1);
+			static Vector2 Bounce(Entity hero, float x, float y)
+			{
+				Rigidbody2D body = View(hero).GetComponent<Rigidbody2D>();
+				body.velocity = new Vector2(x, y);
+				Touch(View(hero), GameObject.Find("LeftWall"), View(hero).transform.position);
+				return body.velocity;
+			}
+			Assert.True(Bounce(kamikaze, 8, -0.5f) == new Vector2(Mathf.Sqrt(62), -1.5f));
+			Assert.True(Bounce(kamikaze, 0.5f, -0.01f) == new Vector2(0, -1.01f));
 			Hit(kamikaze, a);
 			Hit(Hero(HeroType.PoisonIvy), c, ContactDirection.Left);
 			SceneBuilder.Run(2);
@@ -116,6 +127,8 @@ namespace Tests
 			Send(HeroType.Ninja, HeroType.Stormcaller);
 			Entity ninja = Hero(HeroType.Ninja), s1 = At(1, 1), s2 = At(3, 1);
 			int strong = s1.health.value;
+			Assert.True(Bounce(ninja, -8, -0.5f) == new Vector2(Mathf.Sqrt(62), -1.5f));
+			Assert.True(Bounce(ninja, -0.5f, -0.01f) == new Vector2(0, -1.01f));
 			foreach (Entity e in new[] { d, s2, d, s2, c })
 			{
 				Hit(ninja, e);
@@ -131,6 +144,7 @@ namespace Tests
 			Hit(Hero(HeroType.Stormcaller), d, ContactDirection.Left);
 			SceneBuilder.Run(3);
 			Assert.Equal(new[] { 3, 5 }, new[] { 7 - b.health.value, strong - s1.health.value }.OrderBy(x => x));
+			Assert.True(Bounce(Hero(HeroType.Stormcaller), 8, -0.5f) == new Vector2(Mathf.Sqrt(62), -1.5f));
 			Assert.Empty(game.errors);
 		}
 

@@ -99,6 +99,13 @@ namespace Tests
 			Assert.Equal((data.xpReward, data.currencyReward), (StageUtils.GetXpEarned(), StageUtils.GetGoldEarned()));
 			Assert.Equal(data.xpReward, PlayerUtils.GetGame().player.commander.experience);
 
+			// Off the left wall moving right and a little down, the nudge from flat keeps the
+			// speed and the way down.
+			Rigidbody2D body = View(unit).GetComponent<Rigidbody2D>();
+			body.velocity = new Vector2(8, -0.5f);
+			Touch(View(unit), GameObject.Find("LeftWall"), View(unit).transform.position);
+			Assert.True(body.velocity == new Vector2(Mathf.Sqrt(62), -1.5f), body.velocity.ToString());
+
 			Assert.True(MatchDriver.RunUntil(() => status != GameStatus.PLAYER_ATTACKING, 120), "the units leave the field");
 			Assert.Empty(Units);
 			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 120));

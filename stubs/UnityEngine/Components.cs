@@ -193,11 +193,13 @@ namespace UnityEngine
     public enum TextAnchor { MiddleCenter }
 
     // No Android here: calls are logged and answer a default.
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         readonly string className;
 
         public AndroidJavaObject(string className, params object[] args) { this.className = className; }
+
+        public void Dispose() { }
 
         public T Call<T>(string methodName, params object[] args)
         {
