@@ -112,8 +112,11 @@ namespace Tests
 			{
 				PlayerPrefs.SetString("player", old.ToString(Formatting.None));
 				for (int v = 2; v <= 5; v++) PlayerPrefs.DeleteKey("didMigrateToV" + v);
+				// Saved before the stormcaller was added to the heroes.
+				PlayerPrefs.SetString("heroUnits", JsonConvert.SerializeObject(HeroUnitFactory.CreateDefault().Where(h => h.heroType != HeroType.Stormcaller).Select(h => new { h.id, level = 1 })));
 			});
 			player = PlayerUtils.GetGame().player;
+			Assert.Equal(new[] { 1, 1, 1, 1, 1, 0 }, PlayerUtils.GetGame().heroUnits.Select(h => h.level));
 			for (int v = 2; v <= 5; v++) Assert.Equal(1, PlayerPrefs.GetInt("didMigrateToV" + v, 0));
 			// V2 dropped the tutorials, V4 re-saved in the current format, V5 rebuilt the army and
 			// cleared the chests, and stored that.

@@ -160,7 +160,7 @@ namespace Tests
 		public static void ShootUp()
 		{
 			Shoot(new Vector2(0, 1));
-			Assert.True(RunUntil(() => Units.Any(InField), 120), "a unit enters the field");
+			Assert.True(RunUntil(() => Units.Any(u => u.hasUnit && InField(u)), 120), "a unit enters the field");
 		}
 
 		/// <summary>

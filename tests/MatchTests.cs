@@ -282,15 +282,17 @@ namespace Tests
 		/// <summary>
 		/// J7: a stage whose chest carrier was killed ends, once every wave is cleared and the
 		/// key has flown to the chest panel, in StageCompleted: the chest opens at once (its gold
-		/// and 5 diamonds, and a new unit in the free slot), a tap fast-forwards its count, the
-		/// rewarded video adds half its gold and returns to the main menu, and the next stage is
-		/// saved.
+		/// and 5 diamonds, and a new unit in the last free slot), a tap as the rewards come out
+		/// fast-forwards its count, the rewarded video adds half its gold and returns to the main
+		/// menu, and the next stage is saved. The next chest, with no slot left, counts its coins
+		/// and diamonds to the icons; its screen gives each coin, diamond and orb back once.
 		/// </summary>
 		[Fact]
 		public void J07_AStageWithAChestIsCompletedAndTheChestOpens()
 		{
 			using var game = new GameHarness();
-			Main main = StartMatch(game, 11);
+			// Eight units at commander level 6: stage 11's kills open a ninth slot, stage 12's no tenth.
+			Main main = StartMatch(game, 11, p => { p.level = 6; p.experience = 40; p.units = p.units.Concat(p.units).ToArray(); });
 			PlayerData player = PlayerUtils.GetGame().player;
 			int diamonds = player.hardCurrency;
 			int units = player.commander.units.Count;
@@ -313,12 +315,26 @@ namespace Tests
 			Assert.Equal(12, Saved().stageLevel);
 
 			var home = Menu<StageCompletedMenu>(main).HomeButtonStageCompleted;
+			Func<int> orbs = () => UnityEngine.Object.FindObjectsOfType<Animator>().Count(a => a.name.StartsWith("Orb"));
+			Assert.True(RunUntil(() => orbs() == 1, 200), "the orb comes out");
 			Assert.False(home.gameObject.activeInHierarchy);
 			UnityHost.PressMouseButton(0);
 			Assert.True(RunUntil(() => home.gameObject.activeInHierarchy && home.interactable, 5), "a tap fast-forwards the rewards");
+			Assert.Equal(1, orbs());
 			Menu<StageCompletedMenu>(main).WatchRewardedButton.onClick.Invoke();
 			Assert.Equal(100 + chestGold + chestGold / 2, player.softCurrency);
 			Assert.True(RunUntilMenu(main, MenuType.Main, 60));
+
+			Tap(ShowMain(main).PlayButton, 0);
+			Assert.True(RunUntil(GameStatus.WAITING_INPUT, 600));
+			ClearStage();
+			Assert.True(RunUntilMenu(main, MenuType.StageCompleted, 120));
+			Assert.Equal(units + 1, player.commander.units.Count);
+			Assert.True(RunUntil(() => home.gameObject.activeInHierarchy, 300));
+			SceneBuilder.Run(120);
+			Tap(home);
+			foreach (string key in new[] { "Coin", "Diamond", "Orb" })
+				Assert.Equal(10, Enumerable.Range(0, 10).Select(_ => ObjectPool.GetInstance().GetObject(key)).Distinct().Count());
 			Assert.Empty(game.errors);
 		}
 

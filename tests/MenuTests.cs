@@ -319,8 +319,8 @@ namespace Tests
 
 		/// <summary>
 		/// J15 rule: below commander level 3 the well is locked and its popup closes on cancel; the
-		/// well's upgrade does nothing below its commander level, and short of gold it, or a
-		/// hero's upgrade, opens the Store.
+		/// well's upgrade does nothing below its commander level or at its max tier, and short of
+		/// gold it, or a hero's upgrade, opens the Store.
 		/// </summary>
 		[Fact]
 		public void MagicWellLockAndUpgradesWaitForTheCommanderAndOpenTheStoreWhenShort()
@@ -347,6 +347,11 @@ namespace Tests
 			Tap(Menu<MagicWellMenu>(main).transform.Find("frontline.0/UpgradeButton").GetComponent<Button>());
 			Assert.Equal(MenuType.Store, ActiveMenu(main));
 			Assert.Equal(0, HeroUnitUtils.GetHeroUnitOfType(HeroType.Juggernaut).level);
+
+			main = Launch(game, p => { p.level = 20; p.magicWellTier = 6; p.softCurrency = 5000; });
+			Tap(Menu<MainMenu>(main).MagicWellButton);
+			Tap(Menu<MagicWellMenu>(main).upgradeButton);
+			Assert.Equal((6, 5000), (PlayerUtils.GetMagicWellLevel(), PlayerUtils.GetCurrency(Currency.Soft)));
 			Assert.Empty(game.errors);
 		}
 

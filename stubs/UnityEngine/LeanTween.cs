@@ -164,6 +164,9 @@ public static class LeanTween
     public static LTDescr delayedCall(float delayTime, Action callback) =>
         Add(null, delayTime, null, null).setOnComplete(callback);
 
+    public static LTDescr delayedCall(GameObject gameObject, float delayTime, Action callback) =>
+        Add(gameObject, delayTime, null, null).setOnComplete(callback);
+
     public static LTDescr move(GameObject gameObject, Vector3 to, float time)
     {
         Transform t = gameObject.transform;
@@ -279,6 +282,8 @@ public static class LeanTween
     {
         foreach (LTDescr tween in tweens.Where(t => t.ltRect == ltRect && t.uniqueId == uniqueId).ToList()) Remove(tween);
     }
+
+    public static bool isTweening(int uniqueId) => tweens.Any(t => t.uniqueId == uniqueId);
 
     public static void cancelAll(bool callComplete)
     {

@@ -26,13 +26,19 @@ namespace BrataRen.ALDATIA
 		}
 
 		/// <summary>
-		/// Each enable restarts the scroll from below the screen after 0.3 s.
+		/// Each enable restarts the scroll from below the screen after 0.3 s; leaving the menu by
+		/// any way stops it.
 		/// </summary>
 		void OnEnable()
 		{
 			Credits.gameObject.transform.position = new Vector3(0, -18, 0);
 			Credits.gameObject.SetActive(false);
-			LeanTween.delayedCall(0.3f, LoadCredits);
+			LeanTween.delayedCall(Credits.gameObject, 0.3f, LoadCredits);
+		}
+
+		void OnDisable()
+		{
+			LeanTween.cancel(Credits.gameObject);
 		}
 
 		void LoadCredits()

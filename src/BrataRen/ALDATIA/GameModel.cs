@@ -94,8 +94,8 @@ namespace BrataRen.ALDATIA
         }
 
         /// <summary>
-        /// Static hero data comes from JSON, and only level is taken from the save. Single throws
-        /// if a hero is missing from the save or appears more than once.
+        /// Static hero data comes from JSON, and only level is taken from the save. A hero missing
+        /// from the save keeps its default level; one that appears more than once throws.
         /// </summary>
         public static HeroUnitData[] LoadFromSavedData(string json)
         {
@@ -104,7 +104,8 @@ namespace BrataRen.ALDATIA
 
             for (int i = 0; i < defaultHeroUnits.Length; i++)
             {
-                defaultHeroUnits[i].level = System.Linq.Enumerable.Single(savedHeroUnits, hu => hu.id == defaultHeroUnits[i].id).level;
+                HeroUnitData savedHeroUnit = System.Linq.Enumerable.SingleOrDefault(savedHeroUnits, hu => hu.id == defaultHeroUnits[i].id);
+                if (savedHeroUnit != null) defaultHeroUnits[i].level = savedHeroUnit.level;
             }
 
             return defaultHeroUnits;

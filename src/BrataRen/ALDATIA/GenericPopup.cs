@@ -79,6 +79,9 @@ namespace BrataRen.ALDATIA
 		{
 			confirmButton.onClick.RemoveAllListeners();
 			closeButton.onClick.RemoveAllListeners();
+			GameController.OnSystemsCreated -= OnSystemsCreated;
+			if (Pools.sharedInstance.ui != null)
+				Pools.sharedInstance.ui.GetGroup(UiMatcher.GenericPopup).OnEntityAdded -= OnGenericPopupRequested;
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace BrataRen.ALDATIA {
 		}
 
 		void OnEnable () {
-			if (heroUnitData != null) {
+			if (!isSet && heroUnitData != null) {
 				button.onClick.AddListener(
 					() => {
 						HeroInfoPopup.Instance.OpenPopup(
@@ -46,6 +46,7 @@ namespace BrataRen.ALDATIA {
 		void OnDisable () {
 			// Clears every listener on the button, including any added in the inspector.
 			button.onClick.RemoveAllListeners();
+			isSet = false;
 		}
 
 		void OnDestroy () {
@@ -54,8 +55,8 @@ namespace BrataRen.ALDATIA {
 		}
 		void OnUpgradeMagicWell () {
 			PlayerUtils.UpdateContext();
-			// isSet prevents a second listener once one has been added; after a disable it stays
-			// true, so only OnEnable adds again.
+			// isSet prevents a second listener once one has been added; a disable clears it with the
+			// listeners, so the next enable adds again.
 			if (!isSet && heroUnitData != null) {
 				button.onClick.AddListener(
 					() => {

@@ -17,7 +17,7 @@ namespace BrataRen.ALDATIA {
 		}
 
 		void OnEnable () {
-			if (heroUnitData != null) {
+			if (!isSet && heroUnitData != null) {
 				button.onClick.AddListener(Upgrade);
 				isSet = true;
 			}
@@ -33,6 +33,7 @@ namespace BrataRen.ALDATIA {
 
 		void OnDisable () {
 			button.onClick.RemoveAllListeners();
+			isSet = false;
 		}
 
 		void OnDestroy () {

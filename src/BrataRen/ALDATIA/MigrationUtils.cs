@@ -205,7 +205,7 @@ namespace BrataRen.ALDATIA
             var barracks = BarracksFactory.CreateNew();
             var commanderData = PlayerFactory.CreateDefault().commander;
 
-            while (i < barracks.maxUnits && GetUnlockXP(i, barracks.unlockXPBase, barracks.unlockXPModifiers) < xp) i++;
+            while (i < barracks.maxUnits && GetUnlockXP(i + 1, barracks.unlockXPBase, barracks.unlockXPModifiers) < xp) i++;
 
             return i + commanderData.initialFrontlineSize + commanderData.initialBacksideSize;
         }

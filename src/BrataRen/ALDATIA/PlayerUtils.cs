@@ -776,6 +776,9 @@ namespace BrataRen.ALDATIA
 
         public static UpgradeInfo CanUpgradeMagicWell()
         {
+            if (game.player.commander.magicWell.currentTier == game.player.commander.magicWell.maxLevel)
+                return UpgradeInfo.MAX_LEVEL;
+
             // An upgrade from tier t needs commander level >= t + unlockOnCommanderLevel. For
             // example, with unlock level 10, tier 1 needs level 11. This matches
             // magicWell.nextUnlockCommanderLevel in the UI.
@@ -921,7 +924,7 @@ namespace BrataRen.ALDATIA
             uiContext.SetValue("forge.currentTier", game.player.commander.forge.currentTier);
             uiContext.SetValue("forge.nextTier", game.player.commander.forge.currentTier + 1);
             uiContext.SetValue("forge.currentUnit", game.player.commander.forge.unitPower);
-            uiContext.SetValue("forge.nextUnit", game.player.commander.forge.unitPower + 1);
+            uiContext.SetValue("forge.nextUnit", game.player.commander.forge.unitPower + game.player.commander.forge.unitPowerGainPerLevel);
             uiContext.SetValue("forge.price", game.player.commander.forge.price);
             uiContext.SetValue("forge.reward", "+" + game.player.commander.forge.unitPowerGainPerLevel);
 

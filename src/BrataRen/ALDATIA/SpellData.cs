@@ -12,8 +12,7 @@ namespace BrataRen.ALDATIA
 
 
         /// <summary>
-        /// Identity is the id alone. Equals casts its argument to UnitData, so comparing two
-        /// SpellData values throws InvalidCastException.
+        /// Identity is the id alone.
         /// </summary>
         public override int GetHashCode()
         {
@@ -22,7 +21,7 @@ namespace BrataRen.ALDATIA
 
         public override bool Equals(object obj)
         {
-            return id.Equals(((UnitData)obj).id);
+            return id.Equals(((SpellData)obj).id);
         }
     }
 }

@@ -109,9 +109,9 @@ namespace BrataRen.ALDATIA
 			// EnableCurrencyContainers clears canEnableFastForward.
 			if (canEnableFastForward && ! isFastForwarded && Input.GetMouseButtonDown (0)) {
 				isFastForwarded = true;
-				// Each tracked tween's completion runs here, including the 2.5 s delayed
-				// MoveGoldDiamond. It therefore runs at once with isFastForwarded already true and
-				// takes the instant branch.
+				// Each tracked tween still running has its completion run here, including the 2.5 s
+				// delayed MoveGoldDiamond if it has not run yet. It therefore runs at once with
+				// isFastForwarded already true and takes the instant branch.
 				CancelTweens ();
 
 				// Normalized time 1 jumps the open animation to its last frame.
@@ -218,6 +218,7 @@ namespace BrataRen.ALDATIA
 			LeanTween.cancel (gold);
 			LeanTween.cancel (diamond);
 			ObjectPool.GetInstance ().ReturnObject (orb);
+			orb = null;
 
 			// Starting positions that the animated branch moves from on the next appearance.
 			gold.transform.position = new Vector3 (-0.6f, -3.68f, 61.66f);
@@ -272,6 +273,7 @@ namespace BrataRen.ALDATIA
 
 		private void DestroyGold(GameObject go)
 		{
+			particles.Remove (go);
 			ObjectPool.GetInstance ().ReturnObject (go);
 
 			StartUiAnimation (goldIcon);
@@ -279,6 +281,7 @@ namespace BrataRen.ALDATIA
 
 		private void DestroyDiamond(GameObject go)
 		{
+			particles.Remove (go);
 			ObjectPool.GetInstance ().ReturnObject (go);
 
 			StartUiAnimation (diamondIcon);
@@ -428,8 +431,8 @@ namespace BrataRen.ALDATIA
 		{
 			for (int i = 0; i < tweens.Count; i++) {
 				// Count is reread each pass, so tweens added by these callbacks are also completed
-				// and cancelled.
-				if (tweens [i].onComplete != null) {
+				// and cancelled. A tween that has already finished is not completed again.
+				if (tweens [i].onComplete != null && LeanTween.isTweening (tweens [i].uniqueId)) {
 					tweens [i].onComplete.Invoke ();
 				}
 				LeanTween.cancel (tweens [i].ltRect, tweens [i].uniqueId);

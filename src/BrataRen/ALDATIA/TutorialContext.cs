@@ -134,10 +134,10 @@ namespace BrataRen.ALDATIA
             {
                 CheckAwaitingTutorials();
             }
-            else
+            else if (awaitingTutorials.Count == 0)
             {
-                // Once nothing is active and nothing is waiting, the controller unsubscribes
-                // itself.
+                // Once nothing is active, nothing is waiting to start and no tutorial awaits its
+                // completeWhen trigger, the controller unsubscribes itself.
                 Disable();
             }
         }
@@ -320,10 +320,9 @@ namespace BrataRen.ALDATIA
                 hiddenUIs = new GameObject[tutorial.hideUI.Length];
                 for (int index = 0; index < hiddenUIs.Length; index++)
                 {
-                    // GameObject.Find only finds active objects, and the result is used without a
-                    // null check.
+                    // GameObject.Find only finds active objects; one inactive or absent is skipped.
                     hiddenUIs[index] = GameObject.Find(tutorial.hideUI[index]);
-                    hiddenUIs[index].SetActive(false);
+                    if (hiddenUIs[index] != null) hiddenUIs[index].SetActive(false);
                 }
             }
 
@@ -413,7 +412,7 @@ namespace BrataRen.ALDATIA
 
             for (int index = 0; index < hiddenUIs.Length; index++)
             {
-                hiddenUIs[index].SetActive(true);
+                if (hiddenUIs[index] != null) hiddenUIs[index].SetActive(true);
             }
 
             bool shouldComplete = tutorial.completeWhen == null;

@@ -363,7 +363,7 @@ namespace BrataRen.ALDATIA {
 			for (int i = 0; i < stages.Length; i++) {
 				uiContext.SetValue("stage." + (minStage + i) + ".rightnode", true);
 				uiContext.SetValue("stage." + (minStage + i) + ".leftnode", true);
-				Vector3 currentValue = uiContext.GetValue<Vector3>("stage.{0}.moveto");
+				Vector3 currentValue = uiContext.GetValue<Vector3>("stage." + (minStage + i) + ".moveto");
 				var alternateValue = i % 2 == 1 ? 0f : -35f;
 				uiContext.SetValue("stage." + (minStage + i) + ".moveto", currentValue + new Vector3(-200f, alternateValue, 0f));
 			}
