@@ -103,13 +103,6 @@ namespace Tests
 			Send(HeroType.Kamikaze, HeroType.PoisonIvy);
 			Entity kamikaze = Hero(HeroType.Kamikaze);
 			Entity a = At(0, 1), b = At(1, 1), c = At(4, 1), d = At(5, 1);
-			static Vector2 Bounce(Entity hero, float x, float y)
-			{
-				Rigidbody2D body = View(hero).GetComponent<Rigidbody2D>();
-				body.velocity = new Vector2(x, y);
-				Touch(View(hero), GameObject.Find("LeftWall"), View(hero).transform.position);
-				return body.velocity;
-			}
 			Assert.True(Bounce(kamikaze, 8, -0.5f) == new Vector2(Mathf.Sqrt(62), -1.5f));
 			Assert.True(Bounce(kamikaze, 0.5f, -0.01f) == new Vector2(0, -1.01f));
 			Hit(kamikaze, a);

@@ -256,6 +256,17 @@ namespace Tests
 
 		public static GameObject View(Entity entity) => entity.view.controller.gameObject;
 
+		/// <summary>
+		/// A launched unit or hero at the given velocity touches the left wall; its velocity after.
+		/// </summary>
+		public static Vector2 Bounce(Entity unit, float x, float y)
+		{
+			Rigidbody2D body = View(unit).GetComponent<Rigidbody2D>();
+			body.velocity = new Vector2(x, y);
+			Touch(View(unit), GameObject.Find("LeftWall"), View(unit).transform.position);
+			return body.velocity;
+		}
+
 		public static Entity[] Enemies => pool.GetGroup(GameMatcher.Enemy).GetEntities();
 
 		public static Entity[] Units => pool.GetGroup(Matcher.AnyOf(GameMatcher.Unit, GameMatcher.HeroUnit)).GetEntities();

@@ -101,10 +101,7 @@ namespace Tests
 
 			// Off the left wall moving right and a little down, the nudge from flat keeps the
 			// speed and the way down.
-			Rigidbody2D body = View(unit).GetComponent<Rigidbody2D>();
-			body.velocity = new Vector2(8, -0.5f);
-			Touch(View(unit), GameObject.Find("LeftWall"), View(unit).transform.position);
-			Assert.True(body.velocity == new Vector2(Mathf.Sqrt(62), -1.5f), body.velocity.ToString());
+			Assert.True(Bounce(unit, 8, -0.5f) == new Vector2(Mathf.Sqrt(62), -1.5f));
 
 			Assert.True(MatchDriver.RunUntil(() => status != GameStatus.PLAYER_ATTACKING, 120), "the units leave the field");
 			Assert.Empty(Units);
