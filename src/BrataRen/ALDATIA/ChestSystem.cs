@@ -62,14 +62,14 @@ namespace BrataRen.ALDATIA {
             particles.Add(chest);
             chest.gameObject.SetActive(true);
 
-            LeanTween.delayedCall(1.1f, SartChestMoveAnimation);
+            LeanTween.delayedCall(1.1f, StartChestMoveAnimation);
         }
 
         /// <summary>
         /// The chest is scaled to 10 and moved to the panel over 0.4 seconds; z keeps the chest's
         /// own depth.
         /// </summary>
-        private void SartChestMoveAnimation() {
+        private void StartChestMoveAnimation() {
             LeanTween.scale(chest, new Vector3(10, 10, 10), 0.4f);
             LeanTween.move(chest.gameObject, new Vector3(chestPanel.transform.position.x, chestPanel.transform.position.y, chest.transform.position.z), 0.4f).setOnComplete(DestroyChestParticle);
         }

@@ -30,11 +30,11 @@ namespace BrataRen.ALDATIA
         /// Returns the mean of the cell centres; cells are 2 units apart, so cell (0,0) is at (-5,
         /// 10.43) and a 2x1 entity sits between its two cells.
         /// </summary>
-        public static Vector3 GetWorldGridPosition(Index[] indeces)
+        public static Vector3 GetWorldGridPosition(Index[] indices)
         {
             Vector3 sum = Vector3.zero;
 
-            foreach (Index index in indeces)
+            foreach (Index index in indices)
             {
                 float posX = index.x * 2 - 5f;
                 float posY = 10.43f - (index.y) * 2;
@@ -42,7 +42,7 @@ namespace BrataRen.ALDATIA
             }
 
             // An empty index array divides by zero and gives NaN components.
-            return sum / indeces.Length;
+            return sum / indices.Length;
         }
     }
 }

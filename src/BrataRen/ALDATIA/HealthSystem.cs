@@ -60,7 +60,7 @@ namespace BrataRen.ALDATIA
                     // Health is clamped at zero: 3 health taking 5 damage leaves 0, and the damage
                     // dealt is counted as 3.
                     int clampedValue = Mathf.Clamp(healthComponent.value - damage.value, 0, int.MaxValue);
-                    int damagaDealt = prevHealth - clampedValue;
+                    int damageDealt = prevHealth - clampedValue;
                     healthComponent.value = clampedValue;
 
                     Vector3 pos = Vector3.zero;
@@ -68,13 +68,13 @@ namespace BrataRen.ALDATIA
                     if (healthHolder.hasView && healthHolder.hasEnemy)
                     {
                         pos = healthHolder.view.controller.gameObject.transform.position;
-                        healthHolder.view.controller.gameObject.GetComponent<EnemyViewController>().PlayDamageAnimation(damagaDealt);
+                        healthHolder.view.controller.gameObject.GetComponent<EnemyViewController>().PlayDamageAnimation(damageDealt);
                     }
 
                     if (healthHolder.isCommander)
                     {
-                        totalDamage += damagaDealt;
-                        StageUtils.AddDamageTaken(damagaDealt);
+                        totalDamage += damageDealt;
+                        StageUtils.AddDamageTaken(damageDealt);
 
                         StageUtils.SetCommanderHealth(clampedValue);
                         // Feedback
@@ -82,7 +82,7 @@ namespace BrataRen.ALDATIA
                     }
                     else {
                         StageUtils.IncreaseHitCount();
-                        StageUtils.AddDamageDealt(damagaDealt);
+                        StageUtils.AddDamageDealt(damageDealt);
                         GameServices.GetAudioService()
                             .PlayEffect("enemyhit");
                         healthHolder.view.controller.gameObject.GetComponent<EnemyViewController>().AnimateDamage();

@@ -9,7 +9,7 @@ using UnityEngine;
 namespace BrataRen.ALDATIA {
     /// <summary>
     /// Runs a tick-based lightning strike: each enemy gets a bolt, then a hit effect, then damage,
-    /// staggered by tickBtwLightnigns.
+    /// staggered by tickBtwLightnings.
     /// </summary>
     public class LightningStrikePowerUpSystem : ISetPool, IExecuteSystem, IInitializeSystem {
         #region Member variables
@@ -17,7 +17,7 @@ namespace BrataRen.ALDATIA {
         #endregion
 
         private int tickForAnimation = 85;
-        public int tickBtwLightnigns = 3;
+        public int tickBtwLightnings = 3;
 
         private int tick;
 
@@ -62,7 +62,7 @@ namespace BrataRen.ALDATIA {
 					Util.Shuffle (enemyList);
                     // Total ticks: 5 start ticks, one slot per enemy and 20 trailing; with 3 ticks
                     // and 10 enemies, 55.
-                    tickForAnimation = 5 + tickBtwLightnigns * enemyList.Count + 20;
+                    tickForAnimation = 5 + tickBtwLightnings * enemyList.Count + 20;
                     GameServices.GetAudioService().PlayEffect("lightningstrike");
 				}
 			} else {
@@ -82,18 +82,18 @@ namespace BrataRen.ALDATIA {
                 if (tick >= 5) {
                     // Each slot is one bolt; the hit effect lags one slot and damage two, so every
                     // enemy gets all three steps in order.
-                    int index = (tick - 5) / tickBtwLightnigns;
-                    // Steps fire only on ticks that are multiples of tickBtwLightnigns; with a
+                    int index = (tick - 5) / tickBtwLightnings;
+                    // Steps fire only on ticks that are multiples of tickBtwLightnings; with a
                     // value of 3, ticks 6, 9, 12.
-                    if (index < enemyList.Count && tick % tickBtwLightnigns == 0) {
+                    if (index < enemyList.Count && tick % tickBtwLightnings == 0) {
                         AnimateBigLightningStrike (enemyList [index]);
                     } 
                     
-                    if (index < enemyList.Count + 1 && tick % tickBtwLightnigns == 0 && index >= 1) {
+                    if (index < enemyList.Count + 1 && tick % tickBtwLightnings == 0 && index >= 1) {
                         PerformLightningStrikeDamageAnimation (enemyList [index - 1]);
                     } 
 
-                    if (index < enemyList.Count + 2 && tick % tickBtwLightnigns == 0 && index >= 2) {
+                    if (index < enemyList.Count + 2 && tick % tickBtwLightnings == 0 && index >= 2) {
                         PerformLightningStrike (enemyList [index - 2]);
                     }
                 }

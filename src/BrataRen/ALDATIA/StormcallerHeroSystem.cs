@@ -110,8 +110,8 @@ namespace BrataRen.ALDATIA
             particleInstance.transform.position = (position1 + position2) / 2;
             // Bolt length scales with distance; 8.5 world units gives scale 1, widened by 7/5 on
             // x.
-            Vector3 originaScale = Vector3.one / 8.5f * Vector3.Magnitude(position1 - position2);
-            particleInstance.transform.localScale = new Vector3(originaScale.x * 7f / 5f, originaScale.y, originaScale.z);
+            Vector3 originalScale = Vector3.one / 8.5f * Vector3.Magnitude(position1 - position2);
+            particleInstance.transform.localScale = new Vector3(originalScale.x * 7f / 5f, originalScale.y, originalScale.z);
              // Rotation points the bolt from the first enemy to the second; the -90 aligns the
              // sprite's vertical axis with that direction.
              particleInstance.transform.localEulerAngles = new Vector3(0, 0, (Mathf.Atan2(position2.y - position1.y, position2.x - position1.x) * 180) / Mathf.PI - 90);
