@@ -52,10 +52,10 @@ namespace BrataRen.ALDATIA
                     #region Logic
                     GridComponent grid = pool.grid;
                     String nextType = string.Empty;
-                    bool doIhaveToWarn = true;
-                    bool hitWalltWithChest = false;
+                    bool warningRowClear = true;
+                    bool hitWallWithChest = false;
                     int totalDamageToBeApplied = 0;
-                    bool hitWalltWithEnemies = false;
+                    bool chestNearWall = false;
                     bool attackPhaseStarted = false;
                     // Rows are scanned bottom-up so an enemy moves into a row the enemy below it
                     // has already left; scanning top-down would find the target cells still
@@ -100,18 +100,18 @@ namespace BrataRen.ALDATIA
 
                             if(hitFewLinesTop && enemy.carriesChest)
                             {
-                                hitWalltWithEnemies = true;
+                                chestNearWall = true;
                             }
 
                             if (warningLine && enemy.hasEnemy)
                             {
                                 nextType = enemy.enemy.data.type;
-                                // doIhaveToWarn starts true and turns false only when a non-chest
+                                // warningRowClear starts true and turns false only when a non-chest
                                 // enemy reaches the warning row; the tutorial block below runs
                                 // only in that case.
                                 if (!enemy.carriesChest)
                                 {
-                                    doIhaveToWarn = false;
+                                    warningRowClear = false;
                                 }
                                     
                             }
@@ -120,7 +120,7 @@ namespace BrataRen.ALDATIA
                             {
                                 if (enemy.carriesChest)
                                 {
-                                    hitWalltWithChest = true;
+                                    hitWallWithChest = true;
                                 }
                                 else
                                 {
@@ -194,7 +194,7 @@ namespace BrataRen.ALDATIA
                     #region Tutorials
                     // The tutorial is picked from the type of the last non-chest enemy found in
                     // the warning row during the scan.
-                    if (!doIhaveToWarn)
+                    if (!warningRowClear)
                     {
                         string tutorial = string.Empty;
                         switch (nextType)
@@ -219,12 +219,12 @@ namespace BrataRen.ALDATIA
 
                     // Shown only when the commander survives this step's wall damage, so it never
                     // appears together with a lost stage.
-                    if(hitWalltWithChest && (totalDamageToBeApplied < pool.commanderEntity.health.value))
+                    if(hitWallWithChest && (totalDamageToBeApplied < pool.commanderEntity.health.value))
                     {
                         pool.CreateEntity().AddTutorial("chest_not_collected");
                     }
 
-                    if (hitWalltWithEnemies)
+                    if (chestNearWall)
                     {
                         pool.CreateEntity().AddTutorial("chest_warning");
                     }
