@@ -17,19 +17,19 @@ namespace BrataRen.ALDATIA {
         public void Execute(List<Entity> entities) {
             // This runs on every enemy removal, but it acts only once none are left.
             if (pool.GetGroup(GameMatcher.Enemy).GetEntities().Length == 0) {
-                var control = false;
+                var wasSolid = false;
                 foreach (var entity in pool.GetGroup(Matcher.AnyOf(GameMatcher.Unit, GameMatcher.HeroUnit)).GetEntities()){
                     var controller = (ViewController)entity.view.controller;
                     // A collider that is not yet a trigger means the unit is still live, so only
                     // those units get the destroy particle below.
-                    control = !controller.collider.isTrigger;
+                    wasSolid = !controller.collider.isTrigger;
                     controller.collider.isTrigger = true;
                     // The velocity is cleared before the downward force so the fall does not mix
                     // with the unit's earlier motion.
                     entity.view.controller.gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
                     entity.view.controller.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, -1) * 1000);
                     entity.isDead = true;
-                    if (control) {
+                    if (wasSolid) {
                         var unitFallParticle = ObjectPool.GetInstance().GetObject("destroy_unit_particle");
                         // The root and its first child are both doubled; the particle prefab is
                         // assumed to have at least one child.

@@ -13,7 +13,7 @@ namespace BrataRen.ALDATIA {
         public IMatcher ensureComponents { get { return Matcher.AllOf(GameMatcher.View).AnyOf(GameMatcher.HeroUnit, GameMatcher.Unit); } }
 
         public void Execute(List<Entity> entities) {
-            var control = false;
+            var wasSolid = false;
             foreach (var entity in entities) {
                 // Units already below y = -9 are marked dead here too, but the code below still
                 // runs for them.
@@ -23,12 +23,12 @@ namespace BrataRen.ALDATIA {
                 var controller = (ViewController)entity.view.controller;
                 // A unit whose collider is already a trigger is treated as already falling, so it
                 // gets no second particle.
-                control = !controller.collider.isTrigger;
+                wasSolid = !controller.collider.isTrigger;
                 controller.collider.isTrigger = true;
                 entity.view.controller.gameObject.GetComponent<Rigidbody2D>().velocity = new Vector2(0, 0);
                 entity.view.controller.gameObject.GetComponent<Rigidbody2D>().AddForce(new Vector2(0, -1) * 1000);
                 entity.isDead = true;
-                if (control) {
+                if (wasSolid) {
                     var unitFallParticle = ObjectPool.GetInstance().GetObject("destroy_unit_particle");
                     unitFallParticle.transform.localScale = Vector3.one * 2; 					unitFallParticle.transform.GetChild(0).localScale = Vector3.one * 2;
                     unitFallParticle.transform.position = entity.view.controller.position;

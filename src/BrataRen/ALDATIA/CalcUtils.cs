@@ -26,14 +26,14 @@ namespace BrataRen.ALDATIA
                
                 if (modifiers.Length > modifierIdx + 1) 
                 {
-                    Modifier modifier2 = modifiers[modifierIdx + 1];
-                    int abi = modifier2.fromLevel - modifier.fromLevel;
+                    Modifier followingModifier = modifiers[modifierIdx + 1];
+                    int levelsToFollowingModifier = followingModifier.fromLevel - modifier.fromLevel;
 
                     // Crosses into the next modifier only when enough levels remain to reach its
                     // fromLevel.
-                    if (levelsRemainingInModifier >= abi) 
+                    if (levelsRemainingInModifier >= levelsToFollowingModifier) 
                     {
-                        nextModifier = modifier2;
+                        nextModifier = followingModifier;
                         levelsInModifier = nextModifier.fromLevel - modifier.fromLevel;
                     }
                 }

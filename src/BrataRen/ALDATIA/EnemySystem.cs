@@ -132,13 +132,13 @@ namespace BrataRen.ALDATIA {
             // On the chest wave, the carrier is a random column among the non-empty cells; an
             // empty row would make the list empty.
             if (stage.currentWaveIndex == stage.chestWave) {
-                var list = new List<int>();
+                var filledColumns = new List<int>();
                 for (int i = 0; i < 6; i++) {
                     if (stage.waves[stage.currentWaveIndex - 1,i] != 0) {
-                        list.Add(i);
+                        filledColumns.Add(i);
                     }
                 }
-                chestCarrierIndex = list[UnityEngine.Random.Range(0, list.Count)];
+                chestCarrierIndex = filledColumns[UnityEngine.Random.Range(0, filledColumns.Count)];
             }
             
             
@@ -192,8 +192,8 @@ namespace BrataRen.ALDATIA {
         private string SelectSpawningEnemyType(StageData stage) {
             // The configured wave numbers are shifted down by one, so the wave just before each
             // boss wave spawns nothing.
-            var isSuperStrongSpawnWave = stage.superStrongEnemySpawnWaves.Select(i => i - 1).Contains(stage.currentWaveIndex);
-            if (isSuperStrongSpawnWave) {
+            var isWaveBeforeSuperStrong = stage.superStrongEnemySpawnWaves.Select(i => i - 1).Contains(stage.currentWaveIndex);
+            if (isWaveBeforeSuperStrong) {
                 return null;
             }
 

@@ -137,9 +137,9 @@ namespace BrataRen.ALDATIA
             damageText.fontSize = value;
         }
 
-        public void AddParticleToList(GameObject obj)
+        public void AddParticleToList(GameObject particle)
         {
-            particles.Add(obj);
+            particles.Add(particle);
         }
 
         public void ReturnParticles()

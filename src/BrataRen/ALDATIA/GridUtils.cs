@@ -139,7 +139,7 @@ namespace BrataRen.ALDATIA
         /// </summary>
         public static Entity[] GetNeighbors(Pool pool, Index origin, int size)
         {
-            List<Entity> tempList = new List<Entity>();
+            List<Entity> neighbors = new List<Entity>();
 
             int maxY = System.Math.Min(pool.grid.nodes.GetLength(1) - 1, origin.y + size);
             int minY = System.Math.Max(0, origin.y - size);
@@ -152,14 +152,14 @@ namespace BrataRen.ALDATIA
                 for (int j = minX; j <= maxX; j++)
                 {
                     // Multi-cell entities fill several cells, so duplicates are skipped.
-                    if(pool.grid.nodes[j, i] != null && tempList.IndexOf(pool.grid.nodes[j, i]) == -1)
+                    if(pool.grid.nodes[j, i] != null && neighbors.IndexOf(pool.grid.nodes[j, i]) == -1)
                     {
-                        tempList.Add(pool.grid.nodes[j, i]);
+                        neighbors.Add(pool.grid.nodes[j, i]);
                     }
                 }
             }
 
-            return tempList.ToArray();
+            return neighbors.ToArray();
         }
     }
 }

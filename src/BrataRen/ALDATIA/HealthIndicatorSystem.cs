@@ -37,10 +37,10 @@ namespace BrataRen.ALDATIA
             foreach (Entity enemy in enemies)
             {
                 HealthComponent health = enemy.health;
-                EnemyComponent meta = enemy.enemy;
+                EnemyComponent enemyComponent = enemy.enemy;
                 ViewComponent view = enemy.view;
 
-                float fill = (float)health.value / (float)meta.data.health;
+                float fill = (float)health.value / (float)enemyComponent.data.health;
          
                 // The view controller must be an EnemyViewController, or this as-cast yields null
                 // and the next line throws.

@@ -28,10 +28,10 @@ namespace BrataRen.ALDATIA
                 {
                     // With 10 left in the budget, a 4-health enemy takes 4 and leaves 6 for the
                     // next touch.
-                    int damageindex = Mathf.Min(hitEntity.health.value, pool.juggernautRemainingDamage.value);
-                    hitEntity.health.ApplyDamage(new Damage(damageindex));
-                    StageUtils.GiveDamageWithHeroUnit(heroUnit.id, heroUnit.level, damageindex);
-                    pool.ReplaceJuggernautRemainingDamage(pool.juggernautRemainingDamage.value - damageindex);
+                    int damageDealt = Mathf.Min(hitEntity.health.value, pool.juggernautRemainingDamage.value);
+                    hitEntity.health.ApplyDamage(new Damage(damageDealt));
+                    StageUtils.GiveDamageWithHeroUnit(heroUnit.id, heroUnit.level, damageDealt);
+                    pool.ReplaceJuggernautRemainingDamage(pool.juggernautRemainingDamage.value - damageDealt);
                 }
 
                 // The touched flag is always cleared, so a later touch can trigger this system

@@ -139,7 +139,7 @@ namespace BrataRen.ALDATIA {
 			}
         }
 
-		private void PerformBigLightningStrike () {
+		private void PerformBigMeteorStrike () {
 			var enemies = pool.GetGroup (GameMatcher.Enemy).GetEntities ();
 			if (enemies.Length > 0) {
 				AnimateBigMeteorStrike ();
