@@ -125,7 +125,6 @@ namespace BrataRen.ALDATIA
             {
                 if (pool.grid.nodes[x, i] != null)
                 {
-                    Entity enemy = pool.grid.nodes[x, i];
                     Index index = new Index(x, i);
                     return new Vector3(GridSystem.GetWorldGridPosition(new Index[] { index }).x, GridSystem.GetWorldGridPosition(new Index[] { index }).y, 0f);
                 }

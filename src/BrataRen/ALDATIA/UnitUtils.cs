@@ -98,15 +98,15 @@ namespace BrataRen.ALDATIA {
 		}
 
 		/// <summary>
-		/// Total XP to unlock units 1 through upperLimit, summing each step's cost. Each step is
-		/// truncated to an int before adding. Returns 0 when upperLimit is below 1.
+		/// Total XP to unlock units 1 through upperLimit, summing each step's cost. Returns 0 when
+		/// upperLimit is below 1.
 		/// </summary>
 		public static int GetUnlockXP(int upperLimit) {
 			int xp = 0;
 			Debug.Log("[GETUNLOCKXP]: XP Base: " + PlayerUtils.GetGame().player.commander.barracks.unlockXPBase + 
 				"; Modifiers: " + PlayerUtils.GetGame().player.commander.barracks.unlockXPModifiers.Length);
 			for (int i = 1; i <= upperLimit; i++) {
-				xp += (int) CalcUtils.Calculate(PlayerUtils.GetGame().player.commander.barracks.unlockXPBase,
+				xp += CalcUtils.Calculate(PlayerUtils.GetGame().player.commander.barracks.unlockXPBase,
 					PlayerUtils.GetGame().player.commander.barracks.unlockXPModifiers, i);
 			}
 			return xp;
