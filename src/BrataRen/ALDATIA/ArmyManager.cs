@@ -35,7 +35,7 @@ namespace BrataRen.ALDATIA
         {
             // Ignores a click within 0.1 s of the previous one; e.g. clicks at 5.00 s and 5.05 s
             // send one event.
-            if (lastClick > Time.time - .1f)
+            if (lastClick > Time.time - Constants.BUTTON_TIMEOUT)
                 return;
 
             lastClick = Time.time;
@@ -46,7 +46,7 @@ namespace BrataRen.ALDATIA
 
         void OnSell(string unitId)
         {
-            if (lastClick > Time.time - .1f)
+            if (lastClick > Time.time - Constants.BUTTON_TIMEOUT)
                 return;
 
             lastClick = Time.time;
@@ -57,7 +57,7 @@ namespace BrataRen.ALDATIA
 
         void OnUpgrade(string unitId)
         {
-            if (lastClick > Time.time - .1f)
+            if (lastClick > Time.time - Constants.BUTTON_TIMEOUT)
                 return;
 
             lastClick = Time.time;

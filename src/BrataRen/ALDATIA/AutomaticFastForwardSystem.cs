@@ -27,11 +27,11 @@ namespace BrataRen.ALDATIA {
 
                 // The count is in Execute calls, not seconds; 300 equals five seconds only at 60
                 // calls per second.
-                if (tick >= 5 * 60 && !addedFastForward) {
+                if (tick >= Constants.AUTOMATIC_FASTFORWARD_START_TIME * 60 && !addedFastForward) {
                     addedFastForward = true;
                     var ballEntities = pool.GetEntities(Matcher.AnyOf(GameMatcher.Unit, GameMatcher.HeroUnit));
                     foreach (var entity in ballEntities) {
-                        ((ViewController) entity.view.controller).rigidbody.velocity *= 1.7f;
+                        ((ViewController) entity.view.controller).rigidbody.velocity *= Constants.AUTOMATIC_FASTFORWARD_VELOCITY_MULTIPLIER;
                     }
                 }
             }

@@ -94,7 +94,7 @@ namespace BrataRen.ALDATIA
             do
             {
                 stageMin = stageMax;
-                stageMax += tp * 20;
+                stageMax += tp * Constants.TP_CONST;
                 tp++;
             } while (stage < stageMin || stage >= stageMax);
 

@@ -57,7 +57,7 @@ namespace BrataRen.ALDATIA {
 
                         // Levels up to 10 use hand-authored wave tables; higher levels use random
                         // generation.
-                        if (gameData.world.stage.level <= 10) {
+                        if (gameData.world.stage.level <= Constants.NUMBER_OF_FIXED_STAGES) {
                             SpawnEnemiesForFixedLevel(gameData.world.stage);    
                         } else {
                             SpawnEnemies(gameData.world.stage);    

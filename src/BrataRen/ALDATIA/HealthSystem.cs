@@ -88,7 +88,7 @@ namespace BrataRen.ALDATIA
                         healthHolder.view.controller.gameObject.GetComponent<EnemyViewController>().AnimateDamage();
                         // Assigning to lastHit assumes that single component already exists in the
                         // pool.
-                        pool.lastHit.time = 4f;
+                        pool.lastHit.time = Constants.LAST_HIT_TIME;
                     }
 
                     // The first damage that brings health to zero kills; later damage in the list

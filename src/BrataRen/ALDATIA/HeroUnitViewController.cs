@@ -25,7 +25,7 @@ namespace BrataRen.ALDATIA
             transform.up = rigidbody.velocity.normalized;
             // Below y = -9 the hero counts as off screen, which covers both before it enters and
             // after it falls out.
-            bool outOfScreen = transform.position.y <= -9f;
+            bool outOfScreen = transform.position.y <= Constants.ACTIVATE_UNIT_THRESHOLD;
             if (!isActiveInGame && !outOfScreen)
             {
                 isActiveInGame = true;

@@ -59,14 +59,14 @@ namespace BrataRen.ALDATIA {
                 if (StageUtils.GetStage() >= 5 && StageUtils.GetStage() < 10) {
                     var nearGoalEnemyList = pool.GetEntities(GameMatcher.Enemy).Where(e => GridUtils.GetBottomIndexY(e) > grid.size.height - 1 - 3).ToArray();
                     // Meteor reminder needs at least three enemies near the goal on stages 5 to 9.
-                    if (nearGoalEnemyList.Length >= 3) {
+                    if (nearGoalEnemyList.Length >= Constants.MIN_ENEMY_COUNT_FOR_METEOR_REMINDER) {
                         TutorialController.context.AddTrigger ("meteor_barrage_reminder");
                     }
                 } else if (StageUtils.GetStage() >= 10) {
                     var enemyList = pool.GetEntities(GameMatcher.Enemy);
                     // From stage 10 the lightning reminder depends only on total enemy count, at
                     // least 22.
-                    if (enemyList.Length >= 22) {
+                    if (enemyList.Length >= Constants.MIN_ENEMY_COUNT_FOR_LIGHTNING_REMINDER) {
                         TutorialController.context.AddTrigger ("lightning_strike_reminder");
                     }
                 }

@@ -41,7 +41,7 @@ namespace BrataRen.ALDATIA
             } else if (pool.gameStatus.value == GameStatus.WAITING_INPUT) {
                 // Each return to waiting input resets the countdown to four seconds for the next
                 // attack.
-                pool.lastHit.time = 4f;
+                pool.lastHit.time = Constants.LAST_HIT_TIME;
                 showEndAttack = false;
             }
 

@@ -39,7 +39,7 @@ namespace BrataRen.ALDATIA
             foreach (var hitEntity in hitEntities)
             {
                 // Each marked enemy starts its own chain at the full factor.
-                float multiplier = 0.5f;
+                float multiplier = Constants.STORMCALLER_HIT_MULTIPLIER;
                 HitList.Clear();
                 HitList.Add(hitEntity);
                 PerformStormcallerDamageAnimation(hitEntity);
@@ -48,7 +48,7 @@ namespace BrataRen.ALDATIA
                 hitEntity.IsStormcallerHero(false);
                 // Each jump starts from the last entity in HitList, so the chain moves outward
                 // rather than branching.
-                for (int i = 0; i < 2; i++) {
+                for (int i = 0; i < Constants.STORMCALLER_HIT_SIZE; i++) {
 
                     Entity next = GetRandomNeighbour(HitList[HitList.Count - 1]);
 

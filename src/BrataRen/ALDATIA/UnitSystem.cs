@@ -86,7 +86,7 @@ namespace BrataRen.ALDATIA {
         public Entity CreateUnit (UnitData unit, Vector3 position) {
             var entity = pool.CreateEntity ()
                              .AddUnit (unit)
-                             .AddForce (75f * unit.speed * 1f, pool.gameData.attackDirection)
+                             .AddForce (Constants.UNIT_START_FORCE * unit.speed * 1f, pool.gameData.attackDirection)
                              .AddPosition (position)
                              .AddDamage (unit.damage)
                              .AddScale (new Vector3(1.5f, 1.5f, 2f))

@@ -56,7 +56,7 @@ namespace BrataRen.ALDATIA
  		
 			// In bounds means y above -9 and x strictly between -5.7 and 5.7; anything else counts
 			// as off bounds.
-			bool isOffBounds = (transform.position.y > -9f && transform.position.x < 5.7f && transform.position.x > -5.7f) == false;
+			bool isOffBounds = (transform.position.y > Constants.ACTIVATE_UNIT_THRESHOLD && transform.position.x < Constants.ACTIVATE_UNIT_THRESHOLD_X && transform.position.x > -Constants.ACTIVATE_UNIT_THRESHOLD_X) == false;
 
 			if(isActiveInGame == false && !isOffBounds)
 			{
