@@ -36,7 +36,7 @@ namespace BrataRen.ALDATIA
             PersistChestState(chestState);
             UiUtils.UpdateTimeContainerContext(true);
             UiUtils.UpdateRemainingTimeContext((int)chestState.remainingTime);
-            chestUnlockCost = Mathf.CeilToInt(chestState.remainingTime / 10800f * 40f);
+            chestUnlockCost = Mathf.CeilToInt(chestState.remainingTime / Constants.CHEST_DURATION * Constants.CHEST_COST);
             UiUtils.UpdateChestUnlockCostContext(chestUnlockCost);
             Debug.Log(chestState.remainingTime);
             if( !status.Equals(ChestStatus.UNLOCKING) )
@@ -99,7 +99,7 @@ namespace BrataRen.ALDATIA
                         UiUtils.UpdateRemainingTimeContext((int)chestState.remainingTime);
                         // Cost scales linearly from 40 at the full 10800 s down toward 1, e.g.
                         // 5400 s left costs 20.
-                        chestUnlockCost = Mathf.CeilToInt(chestState.remainingTime / 10800f * 40f);
+                        chestUnlockCost = Mathf.CeilToInt(chestState.remainingTime / Constants.CHEST_DURATION * Constants.CHEST_COST);
                         UiUtils.UpdateChestUnlockCostContext(chestUnlockCost);
                     }
                 }
@@ -179,14 +179,14 @@ namespace BrataRen.ALDATIA
                     if(chestState == null)
                     {
                         status = ChestStatus.UNLOCKING;
-                        ChestServiceState(new ChestState(DateTime.UtcNow, new TimeSpan(0, 0, 10800)));
+                        ChestServiceState(new ChestState(DateTime.UtcNow, new TimeSpan(0, 0, Constants.CHEST_DURATION)));
                         Debug.Log("unlocking a new chest");
                     }
                     else
                     {
                         // Time left comes from the saved activation time, so closing the app does
                         // not stop the countdown.
-                        TimeSpan timeDifferenceFromNow = (chestState.activationTime.Add(new TimeSpan(0, 0, 10800))) - DateTime.UtcNow;
+                        TimeSpan timeDifferenceFromNow = (chestState.activationTime.Add(new TimeSpan(0, 0, Constants.CHEST_DURATION))) - DateTime.UtcNow;
                         var duration = timeDifferenceFromNow.TotalSeconds;
 
                         if (duration <= 0)
