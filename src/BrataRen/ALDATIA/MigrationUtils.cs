@@ -29,7 +29,7 @@ namespace BrataRen.ALDATIA
 
             // Stages above 10 use wave counts and min/max enemy ranges. Earlier stages use a fixed
             // grid in which codes 1 to 3 mark enemy kinds.
-            if (stage.level > 10)
+            if (stage.level > Constants.NUMBER_OF_FIXED_STAGES)
             {
                 for (int i = 1; i <= stage.waveCount; i++)
                 {

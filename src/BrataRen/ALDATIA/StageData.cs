@@ -15,7 +15,7 @@ namespace BrataRen.ALDATIA
             TextAsset textAsset = Resources.Load<TextAsset>("Data/stage");
 
             StageData stage;
-            if (level <= 10)
+            if (level <= Constants.NUMBER_OF_FIXED_STAGES)
             {
                 StageData[] stages = JsonConvert.DeserializeObject<StageData[]>(textAsset.text);
                 // The file is parsed twice here, and the second parse supplies the stage. Levels
@@ -54,12 +54,12 @@ namespace BrataRen.ALDATIA
             {
                 StageData[] stages = JsonConvert.DeserializeObject<StageData[]>(textAsset.text);
                 // For example, level 11 maps to index 0.
-                stage = stages[(level - 1 - 10) % stages.Length];
+                stage = stages[(level - 1 - Constants.NUMBER_OF_FIXED_STAGES) % stages.Length];
 
             }
             // These thresholds override whatever the JSON provides, for every stage.
-            stage.shieldedEnemyStartLevel = 15;
-            stage.rangedEnemyStartLevel = 31;
+            stage.shieldedEnemyStartLevel = Constants.SHIELD_ENEMY_START_LEVEL;
+            stage.rangedEnemyStartLevel = Constants.RANGED_ENEMY_START_LEVEL;
 
             stage.level = level;
             stage.attackDurations = new List<float>();

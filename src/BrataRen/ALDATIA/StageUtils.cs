@@ -134,7 +134,7 @@ namespace BrataRen.ALDATIA {
 		/// </summary>
 		public static int GetPossibleGold() {
 			float possibleGold = 0f;
-			if (game.world.stage.level > 10) {
+			if (game.world.stage.level > Constants.NUMBER_OF_FIXED_STAGES) {
 				// Starts one past the current wave and runs up to and including waveCount.
 				for (int i = game.world.stage.currentWaveIndex + 1; i <= game.world.stage.waveCount; i++) {
 					// The wave whose index is waveCount - 1 adds nothing to the estimate.
