@@ -446,17 +446,17 @@ namespace BrataRen.ALDATIA
             }
             // Tops the balance up by adding the whole amount once it is under the threshold, so it
             // is not raised to exactly that amount. Example: 300 coins plus 800 gives 1100.
-            if(triggerName.Equals("after_AcademySelectionUnit") && PlayerUtils.GetCurrency(Currency.Soft) < 800)
+            if(triggerName.Equals("after_AcademySelectionUnit") && PlayerUtils.GetCurrency(Currency.Soft) < Constants.UNIT_FIRST_UPGRADE_COST)
             {
-                PlayerUtils.EarnCurrency(800, Currency.Soft, true);
+                PlayerUtils.EarnCurrency(Constants.UNIT_FIRST_UPGRADE_COST, Currency.Soft, true);
             }
-            if (triggerName.Equals("after_AcademySelection2") && PlayerUtils.GetCurrency(Currency.Soft) < 400)
+            if (triggerName.Equals("after_AcademySelection2") && PlayerUtils.GetCurrency(Currency.Soft) < Constants.UNIT_SECOND_UPGRADE_COST)
             {
-                PlayerUtils.EarnCurrency(400, Currency.Soft, true);
+                PlayerUtils.EarnCurrency(Constants.UNIT_SECOND_UPGRADE_COST, Currency.Soft, true);
             }
-            if (triggerName.Equals("after_OpenWall") && PlayerUtils.GetCurrency(Currency.Soft) < 600)
+            if (triggerName.Equals("after_OpenWall") && PlayerUtils.GetCurrency(Currency.Soft) < Constants.WALL_FIRST_UPGRADE_COST)
             {
-                PlayerUtils.EarnCurrency(600, Currency.Soft, true);
+                PlayerUtils.EarnCurrency(Constants.WALL_FIRST_UPGRADE_COST, Currency.Soft, true);
             }
         }
     }
