@@ -72,7 +72,7 @@ namespace BrataRen.ALDATIA
             }
 
             // A zero epFor160 makes this infinite or NaN, and the loop then stops only at its cap.
-            var alp170 = ((float)alp / (float) epFor160) * epFor170;
+            var alp170 = ((float)alp / epFor160) * epFor170;
             var xpFor160 = GetMaxArmySize(playerData160.experience);
             // Frontline gets the larger half of odd sizes: 7 slots split into 4 front and 3 back.
             var frontlineSize = Mathf.CeilToInt(xpFor160 * 0.5f);

@@ -859,7 +859,7 @@ namespace BrataRen.ALDATIA
             uiContext.SetValue("commander.health", currentHealth);
             // Float division, so a wall with zero max health gives infinity or NaN instead of
             // throwing.
-            uiContext.SetValue("commander.healthPercentage", (float)currentHealth / (float)game.player.commander.wall.health);
+            uiContext.SetValue("commander.healthPercentage", (float)currentHealth / game.player.commander.wall.health);
         }
 
         private static void UpdateLevelContext()
@@ -867,7 +867,7 @@ namespace BrataRen.ALDATIA
             uiContext.SetValue("commander.level", game.player.commander.level);
             // Experience can go past the requirement, since only AdvanceLevel resets it, so this
             // fraction can be above 1.
-            uiContext.SetValue("commander.xp", (float)game.player.commander.experience / (float)GetXpRequiredForNextLevel());
+            uiContext.SetValue("commander.xp", (float)game.player.commander.experience / GetXpRequiredForNextLevel());
         }
 
         private static void UpdateStageContext()
