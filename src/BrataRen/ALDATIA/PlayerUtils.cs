@@ -34,7 +34,7 @@ namespace BrataRen.ALDATIA
             // AdvanceStage and SetCurrentStage reset the counter to 0.
             game.world.stage.index = game.player.previousStageIndex + 1;
             game.player.previousStageIndex++;
-            game.player.commander.position = new Vector3(0f, -9f, 0f);
+            game.player.commander.position = new Vector3(0f, Constants.COMMANDER_Y, 0f);
         }
 
         public static event Action OnPlayerLevelUp;

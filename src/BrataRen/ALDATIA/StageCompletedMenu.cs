@@ -84,7 +84,7 @@ namespace BrataRen.ALDATIA
 					GameServices.GetAudioService ().PlayEffect ("uitap", 1.0f);
 					// The video bonus is half the chest's soft currency, truncated: 250 gives 125
 					// and 3 gives 1. softCurrencyAmount is set in OpenChest.
-					int earnedSoftCurrency = (int) (softCurrencyAmount * 0.5f);
+					int earnedSoftCurrency = (int) (softCurrencyAmount * Constants.CHEST_REWARDED_MULTIPLIER);
 					PlayerUtils.EarnCurrency (earnedSoftCurrency, Currency.Soft, false);
 					AnalyticsUtils.SendEconEarnEvent ("rewarded", c.Value.earnedStage, Currency.Soft, earnedSoftCurrency);
 					ClosePopup ();
