@@ -31,16 +31,14 @@ namespace BrataRen.ALDATIA {
 			if (game.world.stage.attackDurations.Count == 0) {
 				return 0f;
 			}
-			float sum = game.world.stage.attackDurations.Average();
-			return sum;
+			return game.world.stage.attackDurations.Average();
 		}
 
 		public static float GetMaxAttackDuration() {
 			if (game.world.stage.attackDurations.Count == 0) {
 				return 0f;
 			}
-			float max = game.world.stage.attackDurations.Max();
-			return max;
+			return game.world.stage.attackDurations.Max();
 		}
 
 		public static float GetStageTimeElapsed() {

@@ -166,9 +166,7 @@ namespace BrataRen.ALDATIA
             {
                 TutorialData tutorial = tutorials[index];
 
-                bool canStart = CanStart(tutorial);
-
-                if (canStart)
+                if (CanStart(tutorial))
                 {
                     activeTutorial = tutorial;
                     activeTutorial.loop = TutorialLoop(activeTutorial);
