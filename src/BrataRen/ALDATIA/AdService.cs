@@ -128,14 +128,14 @@ namespace BrataRen.ALDATIA
 			GameServices.GetAds().SetBannerPosition(bannerPosition);
 		}
 
-		void HandleOnVideoLoaded(AdEvent arg1, AdEventData arg2)
+		void HandleOnVideoLoaded(AdEvent adEvent, AdEventData eventData)
 		{
 			UiUtils.UpdateRewardedStatus(GameServices.GetAdManager().CanShowRewardedVideo());
 		}
 
-		void HandleOnRewardedReceived(AdEvent arg1, AdEventData arg2)
+		void HandleOnRewardedReceived(AdEvent adEvent, AdEventData eventData)
 		{
-			Debug.Log("Received event: " + arg1 + " event data: " + LogAdEventData(arg2));
+			Debug.Log("Received event: " + adEvent + " event data: " + LogAdEventData(eventData));
 
 			if(showCallback != null)
 			{

@@ -29,9 +29,9 @@ namespace BrataRen.ALDATIA
 
 		internal void OnSystemsCreated()
 		{
-			var ai = Pools.sharedInstance.ui.GetGroup(UiMatcher.GenericPopup);
-			ai.OnEntityAdded -= OnGenericPopupRequested;
-			ai.OnEntityAdded += OnGenericPopupRequested;
+			var popupRequests = Pools.sharedInstance.ui.GetGroup(UiMatcher.GenericPopup);
+			popupRequests.OnEntityAdded -= OnGenericPopupRequested;
+			popupRequests.OnEntityAdded += OnGenericPopupRequested;
 		}
 
 		private void OnGenericPopupRequested(Group group, Entity entity, int index, IComponent component)

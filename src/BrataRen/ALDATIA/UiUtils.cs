@@ -248,9 +248,9 @@ namespace BrataRen.ALDATIA {
 		/// </summary>
 		public static void UpdateRemainingTimeContext (int value) {
 			int s = value % 60;
-			int totalSeconds = (value / 60);
-			int m = totalSeconds % 60;
-			int h = totalSeconds / 60;
+			int totalMinutes = (value / 60);
+			int m = totalMinutes % 60;
+			int h = totalMinutes / 60;
 			if (h > 0) {
 				uiContext.SetValue("treasury.remainingTime", h + "h " + m + "m");
 			} else if (m > 0) {
