@@ -73,10 +73,10 @@ namespace BrataRen.ALDATIA
 
             // A zero epFor160 makes this infinite or NaN, and the loop then stops only at its cap.
             var alp170 = ((float)alp / epFor160) * epFor170;
-            var xpFor160 = GetMaxArmySize(playerData160.experience);
+            var armySizeFor160 = GetMaxArmySize(playerData160.experience);
             // Frontline gets the larger half of odd sizes: 7 slots split into 4 front and 3 back.
-            var frontlineSize = Mathf.CeilToInt(xpFor160 * 0.5f);
-            var backsideSize = xpFor160 - frontlineSize;
+            var frontlineSize = Mathf.CeilToInt(armySizeFor160 * 0.5f);
+            var backsideSize = armySizeFor160 - frontlineSize;
             var baseUnit = UnitFactory.CreateBaseUnit(UnitType.Frontline);
 
             var startFrontPower = 1;
@@ -140,17 +140,17 @@ namespace BrataRen.ALDATIA
         /// A wave whose next wave is super-strong counts as a boss wave and returns null. Waves are
         /// 1-based.
         /// </summary>
-        private static string GetEnemyTypeForStage(StageData s, int wave) 
+        private static string GetEnemyTypeForStage(StageData stage, int wave) 
         {
-            bool isBoss = s.superStrongEnemySpawnWaves
+            bool isBoss = stage.superStrongEnemySpawnWaves
                 .Select(i => i - 1)
                 .Contains(wave);
 
             if (isBoss)
                 return null;
-            else if (s.superStrongEnemySpawnWaves.Contains(wave))
+            else if (stage.superStrongEnemySpawnWaves.Contains(wave))
                 return "superstrong";
-            else if (s.strongEnemySpawnWaves.Contains(wave))
+            else if (stage.strongEnemySpawnWaves.Contains(wave))
                 return "strong";
             else
                 return "standard";
@@ -161,14 +161,14 @@ namespace BrataRen.ALDATIA
         /// starts from the already computed health rather than the base. This assumes EnemyData is
         /// a class. An override keyed by the stage number wins over modifiers.
         /// </summary>
-        private static int GetHealthForEnemy(EnemyData[] e, string type, int s) 
+        private static int GetHealthForEnemy(EnemyData[] enemies, string type, int stageLevel) 
         {
-            EnemyData enemy = GetEnemiesByTypeMap(e) [type];
+            EnemyData enemy = GetEnemiesByTypeMap(enemies) [type];
 
-            if (enemy.healthOverrides.ContainsKey(s.ToString()))
-                enemy.health = enemy.healthOverrides[s.ToString()];
+            if (enemy.healthOverrides.ContainsKey(stageLevel.ToString()))
+                enemy.health = enemy.healthOverrides[stageLevel.ToString()];
             else
-                enemy.health = CalcUtils.Calculate(enemy.health, enemy.healthModifiers, s);
+                enemy.health = CalcUtils.Calculate(enemy.health, enemy.healthModifiers, stageLevel);
 
             return enemy.health;
         }
