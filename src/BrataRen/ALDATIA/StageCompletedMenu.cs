@@ -43,7 +43,7 @@ namespace BrataRen.ALDATIA
 		private int diamondAnimCount;
 		private List<GameObject> particles;
 
-		private ChestData? c;
+		private ChestData? chest;
 
 		private int softCurrencyAmount;
 
@@ -86,7 +86,7 @@ namespace BrataRen.ALDATIA
 					// and 3 gives 1. softCurrencyAmount is set in OpenChest.
 					int earnedSoftCurrency = (int) (softCurrencyAmount * Constants.CHEST_REWARDED_MULTIPLIER);
 					PlayerUtils.EarnCurrency (earnedSoftCurrency, Currency.Soft, false);
-					AnalyticsUtils.SendEconEarnEvent ("rewarded", c.Value.earnedStage, Currency.Soft, earnedSoftCurrency);
+					AnalyticsUtils.SendEconEarnEvent ("rewarded", chest.Value.earnedStage, Currency.Soft, earnedSoftCurrency);
 					ClosePopup ();
 				});
 			} else {
@@ -125,30 +125,30 @@ namespace BrataRen.ALDATIA
 		{
 			// Rewards are credited here, before any animation, so leaving the screen early keeps
 			// them.
-			c = PlayerUtils.GetLastChest ();
+			chest = PlayerUtils.GetLastChest ();
 
-			if (c != null) {
-				softCurrencyAmount = c.Value.softCurrency;
-				PlayerUtils.EarnCurrency (c.Value.hardCurrency, Currency.Hard, false);
-				PlayerUtils.EarnCurrency (c.Value.softCurrency, Currency.Soft, false);
-				AnalyticsUtils.SendEconEarnEvent ("chest", c.Value.earnedStage, Currency.Hard, c.Value.hardCurrency);
-				AnalyticsUtils.SendEconEarnEvent ("chest", c.Value.earnedStage, Currency.Soft, c.Value.softCurrency);
+			if (chest != null) {
+				softCurrencyAmount = chest.Value.softCurrency;
+				PlayerUtils.EarnCurrency (chest.Value.hardCurrency, Currency.Hard, false);
+				PlayerUtils.EarnCurrency (chest.Value.softCurrency, Currency.Soft, false);
+				AnalyticsUtils.SendEconEarnEvent ("chest", chest.Value.earnedStage, Currency.Hard, chest.Value.hardCurrency);
+				AnalyticsUtils.SendEconEarnEvent ("chest", chest.Value.earnedStage, Currency.Soft, chest.Value.softCurrency);
 
-				PlayerUtils.OpenChest (c.Value, true);
+				PlayerUtils.OpenChest (chest.Value, true);
 
 				// A unit and the orb come only with a free slot. Otherwise the open event reports
 				// level 0 and Frontline.
 				if (UnitUtils.IsUnitSlotAvailable ()) {
 					UnitType type = UnitUtils.GetAvailableSlot ();
-					AnalyticsUtils.SendChestOpenEvent ("end", c.Value.softCurrency, c.Value.hardCurrency, UnitUtils.GetUnitLevel(type), type);
+					AnalyticsUtils.SendChestOpenEvent ("end", chest.Value.softCurrency, chest.Value.hardCurrency, UnitUtils.GetUnitLevel(type), type);
 					unit = UnitUtils.AddNewUnit (type);
 					chestHasOrb = true;
 					TutorialController.context.AddTrigger ("orb_gained");
 				} else {
-					AnalyticsUtils.SendChestOpenEvent ("end", c.Value.softCurrency, c.Value.hardCurrency, 0, UnitType.Frontline);
+					AnalyticsUtils.SendChestOpenEvent ("end", chest.Value.softCurrency, chest.Value.hardCurrency, 0, UnitType.Frontline);
 				}
 
-				UiUtils.UpdateChestOpenPopupContext (c.Value.softCurrency, c.Value.hardCurrency);
+				UiUtils.UpdateChestOpenPopupContext (chest.Value.softCurrency, chest.Value.hardCurrency);
 				UiUtils.UpdateContext ();
 
 				// With no chests left the empty-chest container is shown; otherwise the chest
@@ -254,10 +254,10 @@ namespace BrataRen.ALDATIA
 				// One coin is spawned per 100 soft currency, rounding up, and the first is always
 				// spawned. With 250, counts 1 and 2 pass the check and a third coin stops the
 				// chain.
-				if (goldAnimCount < (c.Value.softCurrency / 100.0f)) {
+				if (goldAnimCount < (chest.Value.softCurrency / 100.0f)) {
 					// The spawn gap shrinks as the reward grows. 1000 gives 0.125 - 0.05 = 0.075
 					// s, and 2500 gives 0.
-					Tweens = LeanTween.delayedCall (-0.005f * (c.Value.softCurrency / 100.0f) + 0.125f, StartFirstGoldAnimation);
+					Tweens = LeanTween.delayedCall (-0.005f * (chest.Value.softCurrency / 100.0f) + 0.125f, StartFirstGoldAnimation);
 				}
 			}
 		}
@@ -316,10 +316,10 @@ namespace BrataRen.ALDATIA
 
 				// One diamond is spawned per hard currency unit, not per 100 as with gold, and at
 				// least one is always spawned.
-				if (diamondAnimCount < c.Value.hardCurrency) {
+				if (diamondAnimCount < chest.Value.hardCurrency) {
 					// Same gap formula on hardCurrency / 100, so small amounts stay near 0.125 s:
 					// 10 gives 0.1245 s.
-					Tweens = LeanTween.delayedCall (-0.005f * (c.Value.hardCurrency / 100.0f) + 0.125f, StartFirstDiamondAnimation);
+					Tweens = LeanTween.delayedCall (-0.005f * (chest.Value.hardCurrency / 100.0f) + 0.125f, StartFirstDiamondAnimation);
 				}
 			}
 		}
