@@ -51,7 +51,7 @@ namespace BrataRen.ALDATIA
         /// <summary>
         /// Clearing the state makes the loop stop itself on its next tick.
         /// </summary>
-        void ExpireActiveDailyChallenge()
+        void ExpireChestCountdown()
         {
             UnlockChest();
             KillCoroutine();
@@ -92,7 +92,7 @@ namespace BrataRen.ALDATIA
                 {
                     if (chestState.isExpired == true)
                     {
-                        ExpireActiveDailyChallenge();
+                        ExpireChestCountdown();
                     }
                     else
                     {
