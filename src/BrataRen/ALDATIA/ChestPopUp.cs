@@ -62,16 +62,16 @@ namespace BrataRen.ALDATIA
 		{
 			GameServices.GetAudioService().PlayEffect("uitap");
 			// The tutorial ticket allows one free hard-currency open; it is cleared after use.
-			if (PlayerUtils.HasEnoughCurrency(GameServices.GetChestService().ChestUnlockCost, Currency.Hard) || BrataRen.ALDATIA.TutorialController.ticket)
+			if (PlayerUtils.HasEnoughCurrency(GameServices.GetChestService().ChestUnlockCost, Currency.Hard) || TutorialController.ticket)
 			{
-				if (!BrataRen.ALDATIA.TutorialController.ticket)
+				if (!TutorialController.ticket)
 				{
 					AnalyticsUtils.SendEconSpendEvent("chest", "chest", 0, Currency.Hard, GameServices.GetChestService().ChestUnlockCost);
 					PlayerUtils.SpendCurency(GameServices.GetChestService().ChestUnlockCost, Currency.Hard);
 				}
 				GameServices.GetDB().SetBool("openedWithHardCurrency", true);
 				_menuManager.PresentMenu(MenuSystem.MenuType.ChestOpenPopUp);
-				BrataRen.ALDATIA.TutorialController.ticket = false;
+				TutorialController.ticket = false;
 			}
 			else
 			{
