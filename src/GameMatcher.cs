@@ -2,10 +2,10 @@ using Entitas;
 
 /// <summary>
 /// Static, lazily built matchers, one per game component. Each property wraps a single component
-/// index (0 to 41) in an AllOf matcher and caches it, so all callers share one instance. The
-/// indices follow the alphabetical order of the property names. Inserting or removing a component
-/// shifts every later index, so these literals must move in step with GameComponentIds and the
-/// component count given to Pools.CreateGamePool.
+/// index (0 to 41) of GameComponentIds in an AllOf matcher and caches it, so all callers share one
+/// instance. The indices follow the alphabetical order of the property names. Inserting or removing
+/// a component shifts every later index, so GameComponentIds and the component count given to
+/// Pools.CreateGamePool must move in step.
 /// </summary>
 public class GameMatcher {
     /// <summary>
@@ -18,7 +18,7 @@ public class GameMatcher {
             if (_matcherBacksideHeroUnit == null) {
                 // Index 0 is the first slot of the game pool; the cast to Matcher is needed to set
                 // componentNames below.
-                var matcher = (Matcher) Matcher.AllOf(0);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.BacksideHeroUnit);
                 // Attaching the names lets the matcher print component names rather than bare
                 // indices; it does not affect what the matcher matches.
                 matcher.componentNames = GameComponentIds.componentNames;
@@ -34,7 +34,7 @@ public class GameMatcher {
     public static IMatcher BringDownBalls {
         get {
             if (_matcherBringDownBalls == null) {
-                var matcher = (Matcher) Matcher.AllOf(1);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.BringDownBalls);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherBringDownBalls = matcher;
             }
@@ -48,7 +48,7 @@ public class GameMatcher {
     public static IMatcher Chest {
         get {
             if (_matcherChest == null) {
-                var matcher = (Matcher) Matcher.AllOf(2);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Chest);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherChest = matcher;
             }
@@ -62,7 +62,7 @@ public class GameMatcher {
     public static IMatcher ChestDropped {
         get {
             if (_matcherChestDropped == null) {
-                var matcher = (Matcher) Matcher.AllOf(3);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.ChestDropped);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherChestDropped = matcher;
             }
@@ -76,7 +76,7 @@ public class GameMatcher {
     public static IMatcher Color {
         get {
             if (_matcherColor == null) {
-                var matcher = (Matcher) Matcher.AllOf(4);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Color);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherColor = matcher;
             }
@@ -90,7 +90,7 @@ public class GameMatcher {
     public static IMatcher Commander {
         get {
             if (_matcherCommander == null) {
-                var matcher = (Matcher) Matcher.AllOf(5);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Commander);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherCommander = matcher;
             }
@@ -104,7 +104,7 @@ public class GameMatcher {
     public static IMatcher Damage {
         get {
             if (_matcherDamage == null) {
-                var matcher = (Matcher) Matcher.AllOf(6);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Damage);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherDamage = matcher;
             }
@@ -118,7 +118,7 @@ public class GameMatcher {
     public static IMatcher Dead {
         get {
             if (_matcherDead == null) {
-                var matcher = (Matcher) Matcher.AllOf(7);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Dead);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherDead = matcher;
             }
@@ -132,7 +132,7 @@ public class GameMatcher {
     public static IMatcher Enemy {
         get {
             if (_matcherEnemy == null) {
-                var matcher = (Matcher) Matcher.AllOf(8);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Enemy);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherEnemy = matcher;
             }
@@ -146,7 +146,7 @@ public class GameMatcher {
     public static IMatcher EnemyHealthBarColor {
         get {
             if (_matcherEnemyHealthBarColor == null) {
-                var matcher = (Matcher) Matcher.AllOf(9);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.EnemyHealthBarColor);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherEnemyHealthBarColor = matcher;
             }
@@ -160,7 +160,7 @@ public class GameMatcher {
     public static IMatcher EnemyVisual {
         get {
             if (_matcherEnemyVisual == null) {
-                var matcher = (Matcher) Matcher.AllOf(10);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.EnemyVisual);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherEnemyVisual = matcher;
             }
@@ -174,7 +174,7 @@ public class GameMatcher {
     public static IMatcher FastForward {
         get {
             if (_matcherFastForward == null) {
-                var matcher = (Matcher) Matcher.AllOf(11);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.FastForward);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherFastForward = matcher;
             }
@@ -188,7 +188,7 @@ public class GameMatcher {
     public static IMatcher Force {
         get {
             if (_matcherForce == null) {
-                var matcher = (Matcher) Matcher.AllOf(12);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Force);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherForce = matcher;
             }
@@ -202,7 +202,7 @@ public class GameMatcher {
     public static IMatcher FrontlineHeroUnit {
         get {
             if (_matcherFrontlineHeroUnit == null) {
-                var matcher = (Matcher) Matcher.AllOf(13);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.FrontlineHeroUnit);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherFrontlineHeroUnit = matcher;
             }
@@ -216,7 +216,7 @@ public class GameMatcher {
     public static IMatcher GameData {
         get {
             if (_matcherGameData == null) {
-                var matcher = (Matcher) Matcher.AllOf(14);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.GameData);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherGameData = matcher;
             }
@@ -230,7 +230,7 @@ public class GameMatcher {
     public static IMatcher GameStatus {
         get {
             if (_matcherGameStatus == null) {
-                var matcher = (Matcher) Matcher.AllOf(15);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.GameStatus);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherGameStatus = matcher;
             }
@@ -244,7 +244,7 @@ public class GameMatcher {
     public static IMatcher Grid {
         get {
             if (_matcherGrid == null) {
-                var matcher = (Matcher) Matcher.AllOf(16);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Grid);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherGrid = matcher;
             }
@@ -258,7 +258,7 @@ public class GameMatcher {
     public static IMatcher Health {
         get {
             if (_matcherHealth == null) {
-                var matcher = (Matcher) Matcher.AllOf(17);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Health);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherHealth = matcher;
             }
@@ -272,7 +272,7 @@ public class GameMatcher {
     public static IMatcher HeroUnit {
         get {
             if (_matcherHeroUnit == null) {
-                var matcher = (Matcher) Matcher.AllOf(18);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.HeroUnit);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherHeroUnit = matcher;
             }
@@ -286,7 +286,7 @@ public class GameMatcher {
     public static IMatcher HitWave {
         get {
             if (_matcherHitWave == null) {
-                var matcher = (Matcher) Matcher.AllOf(19);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.HitWave);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherHitWave = matcher;
             }
@@ -300,7 +300,7 @@ public class GameMatcher {
     public static IMatcher JuggernautRemainingDamage {
         get {
             if (_matcherJuggernautRemainingDamage == null) {
-                var matcher = (Matcher) Matcher.AllOf(20);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.JuggernautRemainingDamage);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherJuggernautRemainingDamage = matcher;
             }
@@ -314,7 +314,7 @@ public class GameMatcher {
     public static IMatcher JuggernautTouched {
         get {
             if (_matcherJuggernautTouched == null) {
-                var matcher = (Matcher) Matcher.AllOf(21);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.JuggernautTouched);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherJuggernautTouched = matcher;
             }
@@ -328,7 +328,7 @@ public class GameMatcher {
     public static IMatcher LastHit {
         get {
             if (_matcherLastHit == null) {
-                var matcher = (Matcher) Matcher.AllOf(22);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.LastHit);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherLastHit = matcher;
             }
@@ -342,7 +342,7 @@ public class GameMatcher {
     public static IMatcher LastUnit {
         get {
             if (_matcherLastUnit == null) {
-                var matcher = (Matcher) Matcher.AllOf(23);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.LastUnit);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherLastUnit = matcher;
             }
@@ -356,7 +356,7 @@ public class GameMatcher {
     public static IMatcher LastUnitSpawned {
         get {
             if (_matcherLastUnitSpawned == null) {
-                var matcher = (Matcher) Matcher.AllOf(24);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.LastUnitSpawned);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherLastUnitSpawned = matcher;
             }
@@ -370,7 +370,7 @@ public class GameMatcher {
     public static IMatcher LightningStrikePowerUp {
         get {
             if (_matcherLightningStrikePowerUp == null) {
-                var matcher = (Matcher) Matcher.AllOf(25);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.LightningStrikePowerUp);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherLightningStrikePowerUp = matcher;
             }
@@ -384,7 +384,7 @@ public class GameMatcher {
     public static IMatcher MeteorStrikePowerUp {
         get {
             if (_matcherMeteorStrikePowerUp == null) {
-                var matcher = (Matcher) Matcher.AllOf(26);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.MeteorStrikePowerUp);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherMeteorStrikePowerUp = matcher;
             }
@@ -398,7 +398,7 @@ public class GameMatcher {
     public static IMatcher NinjaDamage {
         get {
             if (_matcherNinjaDamage == null) {
-                var matcher = (Matcher) Matcher.AllOf(27);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.NinjaDamage);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherNinjaDamage = matcher;
             }
@@ -412,7 +412,7 @@ public class GameMatcher {
     public static IMatcher NinjaHero {
         get {
             if (_matcherNinjaHero == null) {
-                var matcher = (Matcher) Matcher.AllOf(28);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.NinjaHero);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherNinjaHero = matcher;
             }
@@ -426,7 +426,7 @@ public class GameMatcher {
     public static IMatcher Node {
         get {
             if (_matcherNode == null) {
-                var matcher = (Matcher) Matcher.AllOf(29);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Node);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherNode = matcher;
             }
@@ -440,7 +440,7 @@ public class GameMatcher {
     public static IMatcher PoisonHero {
         get {
             if (_matcherPoisonHero == null) {
-                var matcher = (Matcher) Matcher.AllOf(30);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.PoisonHero);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherPoisonHero = matcher;
             }
@@ -454,7 +454,7 @@ public class GameMatcher {
     public static IMatcher Position {
         get {
             if (_matcherPosition == null) {
-                var matcher = (Matcher) Matcher.AllOf(31);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Position);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherPosition = matcher;
             }
@@ -468,7 +468,7 @@ public class GameMatcher {
     public static IMatcher Prefab {
         get {
             if (_matcherPrefab == null) {
-                var matcher = (Matcher) Matcher.AllOf(32);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Prefab);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherPrefab = matcher;
             }
@@ -482,7 +482,7 @@ public class GameMatcher {
     public static IMatcher Ranged {
         get {
             if (_matcherRanged == null) {
-                var matcher = (Matcher) Matcher.AllOf(33);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Ranged);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherRanged = matcher;
             }
@@ -496,7 +496,7 @@ public class GameMatcher {
     public static IMatcher Scale {
         get {
             if (_matcherScale == null) {
-                var matcher = (Matcher) Matcher.AllOf(34);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Scale);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherScale = matcher;
             }
@@ -510,7 +510,7 @@ public class GameMatcher {
     public static IMatcher Score {
         get {
             if (_matcherScore == null) {
-                var matcher = (Matcher) Matcher.AllOf(35);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Score);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherScore = matcher;
             }
@@ -524,7 +524,7 @@ public class GameMatcher {
     public static IMatcher Shield {
         get {
             if (_matcherShield == null) {
-                var matcher = (Matcher) Matcher.AllOf(36);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Shield);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherShield = matcher;
             }
@@ -538,7 +538,7 @@ public class GameMatcher {
     public static IMatcher StormcallerHero {
         get {
             if (_matcherStormcallerHero == null) {
-                var matcher = (Matcher) Matcher.AllOf(37);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.StormcallerHero);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherStormcallerHero = matcher;
             }
@@ -552,7 +552,7 @@ public class GameMatcher {
     public static IMatcher Tutorial {
         get {
             if (_matcherTutorial == null) {
-                var matcher = (Matcher) Matcher.AllOf(38);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Tutorial);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherTutorial = matcher;
             }
@@ -566,7 +566,7 @@ public class GameMatcher {
     public static IMatcher Unit {
         get {
             if (_matcherUnit == null) {
-                var matcher = (Matcher) Matcher.AllOf(39);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Unit);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherUnit = matcher;
             }
@@ -580,7 +580,7 @@ public class GameMatcher {
     public static IMatcher View {
         get {
             if (_matcherView == null) {
-                var matcher = (Matcher) Matcher.AllOf(40);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.View);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherView = matcher;
             }
@@ -596,7 +596,7 @@ public class GameMatcher {
             if (_matcherWave == null) {
                 // Index 41 is the highest, so it is the last slot of a pool created with 42
                 // components.
-                var matcher = (Matcher) Matcher.AllOf(41);
+                var matcher = (Matcher) Matcher.AllOf(GameComponentIds.Wave);
                 matcher.componentNames = GameComponentIds.componentNames;
                 _matcherWave = matcher;
             }

@@ -4,7 +4,7 @@ public class UiMatcher {
         get {
             // Built on first access, then cached, so every caller shares one matcher instance.
             if (_matcherGenericPopup == null) {
-                var matcher = (Entitas.Matcher)Entitas.Matcher.AllOf((int)UiComponentIds.GenericPopup);
+                var matcher = (Entitas.Matcher)Entitas.Matcher.AllOf(UiComponentIds.GenericPopup);
                 // Names let the matcher print components by name rather than by raw index.
                 matcher.componentNames = UiComponentIds.componentNames;
                 _matcherGenericPopup = matcher;
@@ -17,7 +17,7 @@ public class UiMatcher {
     public static Entitas.IMatcher HeroInfo {
         get {
             if (_matcherHeroInfo == null) {
-                var matcher = (Entitas.Matcher)Entitas.Matcher.AllOf((int)UiComponentIds.HeroInfo);
+                var matcher = (Entitas.Matcher)Entitas.Matcher.AllOf(UiComponentIds.HeroInfo);
                 matcher.componentNames = UiComponentIds.componentNames;
                 _matcherHeroInfo = matcher;
             }
