@@ -115,9 +115,7 @@ public class HotshotCollisionController : MonoBehaviour
 		float upDifference = Vector3.Angle(Vector3.right, rb.velocity);
 		float downDifference = Vector3.Angle(Vector3.left, rb.velocity);
 
-		float minValue = 4.5f;
-
-		if (upDifference <= minValue || downDifference <= minValue)
+		if (upDifference <= Constants.MIN_BOUNCE_ANGLE || downDifference <= Constants.MIN_BOUNCE_ANGLE)
 		{
 			// This adds about 1 to the vertical speed and changes the horizontal speed to keep x²
 			// + y² close to its old value. For example, (5, 0.5) becomes (√23 ≈ 4.80, 1.5). When

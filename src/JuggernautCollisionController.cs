@@ -102,9 +102,7 @@ public class JuggernautCollisionController : MonoBehaviour {
 		float upDifference = Vector3.Angle(Vector3.right, rigidbody.velocity);
 		float downDifference = Vector3.Angle(Vector3.left, rigidbody.velocity);
 		
-		float minValue = 4.5f;
-		
-		if (upDifference <= minValue || downDifference <= minValue)
+		if (upDifference <= Constants.MIN_BOUNCE_ANGLE || downDifference <= Constants.MIN_BOUNCE_ANGLE)
 		{
 			// Same nudge as the other units: vertical speed goes up by about 1 and horizontal
 			// speed is adjusted to keep the total speed. x becomes 0 when x² − 2|y| − 1 is

@@ -64,9 +64,7 @@ public class KamikazeCollisionController : MonoBehaviour
 		float upDifference = Vector3.Angle(Vector3.right, rigidbody.velocity);
 		float downDifference = Vector3.Angle(Vector3.left, rigidbody.velocity);
 
-		float minValue = 4.5f;
-
-		if (upDifference <= minValue || downDifference <= minValue)
+		if (upDifference <= Constants.MIN_BOUNCE_ANGLE || downDifference <= Constants.MIN_BOUNCE_ANGLE)
 		{
 			float velocity = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rigidbody.velocity.x, 2) - 2 * Mathf.Abs(rigidbody.velocity.y) - 1));
 			rigidbody.velocity = new Vector2(velocity * Mathf.Sign(rigidbody.velocity.x), rigidbody.velocity.y + Mathf.Sign(rigidbody.velocity.y) * 1);

@@ -121,7 +121,7 @@ public class NinjaCollisionController : MonoBehaviour
         // either direction.
         float leftAngle = Vector3.Angle(Vector3.right, rigidbody.velocity);
         float rightAngle = Vector3.Angle(Vector3.left, rigidbody.velocity);
-        if(leftAngle <= 4.5f || rightAngle <= 4.5f)
+        if(leftAngle <= Constants.MIN_BOUNCE_ANGLE || rightAngle <= Constants.MIN_BOUNCE_ANGLE)
         {
             // avoid bounce between 2 wall and make it loop
             float valueOne = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rigidbody.velocity.x, 2) - 2*Mathf.Abs(rigidbody.velocity.y) - 1));

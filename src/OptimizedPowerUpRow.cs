@@ -150,7 +150,7 @@ public class OptimizedPowerUpRow : MonoBehaviour {
 	public void Buy() {
 
 		// Ignores taps less than 0.1 s after the last one, so a double tap does not charge twice.
-		if (lastClick > Time.time - 0.1f) return;
+		if (lastClick > Time.time - Constants.BUTTON_TIMEOUT) return;
 		lastClick = Time.time;
 
 		// A tutorial ticket lets the purchase through without enough hard currency; it is used up

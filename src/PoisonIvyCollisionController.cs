@@ -82,7 +82,7 @@ public class PoisonIvyCollisionController : MonoBehaviour
         // response, since this is a collision rather than a trigger.
         float leftAngle = Vector3.Angle(Vector3.right, rb.velocity);
         float rightAngle = Vector3.Angle(Vector3.left, rb.velocity);
-        if (leftAngle <= 4.5f || rightAngle <= 4.5f)
+        if (leftAngle <= Constants.MIN_BOUNCE_ANGLE || rightAngle <= Constants.MIN_BOUNCE_ANGLE)
         {
             // avoid bounce between 2 wall and make it loop
             float valueOne = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2) - 2 * Mathf.Abs(rb.velocity.y) - 1));

@@ -54,7 +54,7 @@ public class StormcallerCollisionController : MonoBehaviour
         float rightAngle = Vector3.Angle(Vector3.left, rb.velocity);
         // Within 4.5 degrees of horizontal, the velocity is bent vertically by one unit and x is
         // recomputed, so the ball never stays flat.
-        if (leftAngle <= 4.5f || rightAngle <= 4.5f)
+        if (leftAngle <= Constants.MIN_BOUNCE_ANGLE || rightAngle <= Constants.MIN_BOUNCE_ANGLE)
         {
             // avoid bounce between 2 wall and make it loop
             float valueOne = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2) - 2 * Mathf.Abs(rb.velocity.y) - 1));

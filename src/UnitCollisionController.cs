@@ -62,7 +62,7 @@ public class UnitCollisionController : MonoBehaviour
 
 		// Within 4.5 degrees of horizontal the unit could slide along forever, so one unit of
 		// vertical speed is added in its current direction.
-		if(angleRight <= 4.5f || angleLeft <= 4.5f)
+		if(angleRight <= Constants.MIN_BOUNCE_ANGLE || angleLeft <= Constants.MIN_BOUNCE_ANGLE)
 		{
 			// A negative x² - 2|y| - 1 is taken as 0, so x becomes 0.
 			float veloocityX = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2f) - 2f * Mathf.Abs(rb.velocity.y) - 1f));
