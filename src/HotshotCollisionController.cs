@@ -112,16 +112,16 @@ public class HotshotCollisionController : MonoBehaviour
 		}
 
 		// The angles to the right and left axes flag a velocity within 4.5 degrees of horizontal.
-		float upDifference = Vector3.Angle(Vector3.right, rb.velocity);
-		float downDifference = Vector3.Angle(Vector3.left, rb.velocity);
+		float angleRight = Vector3.Angle(Vector3.right, rb.velocity);
+		float angleLeft = Vector3.Angle(Vector3.left, rb.velocity);
 
-		if (upDifference <= Constants.MIN_BOUNCE_ANGLE || downDifference <= Constants.MIN_BOUNCE_ANGLE)
+		if (angleRight <= Constants.MIN_BOUNCE_ANGLE || angleLeft <= Constants.MIN_BOUNCE_ANGLE)
 		{
 			// This adds about 1 to the vertical speed and changes the horizontal speed to keep x²
 			// + y² close to its old value. For example, (5, 0.5) becomes (√23 ≈ 4.80, 1.5). When
 			// x² − 2|y| − 1 is negative, x becomes 0.
-			float velocity = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2) - 2 * Mathf.Abs(rb.velocity.y) - 1));
-			rb.velocity = new Vector2(velocity * Mathf.Sign(rb.velocity.x), rb.velocity.y + Mathf.Sign(rb.velocity.y) * 1);
+			float velocityX = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2) - 2 * Mathf.Abs(rb.velocity.y) - 1));
+			rb.velocity = new Vector2(velocityX * Mathf.Sign(rb.velocity.x), rb.velocity.y + Mathf.Sign(rb.velocity.y) * 1);
 		}
 	}
 

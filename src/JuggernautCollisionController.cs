@@ -99,16 +99,16 @@ public class JuggernautCollisionController : MonoBehaviour {
 			GameServices.GetAudioService().PlayEffect("hitwall");
 		}
 
-		float upDifference = Vector3.Angle(Vector3.right, rigidbody.velocity);
-		float downDifference = Vector3.Angle(Vector3.left, rigidbody.velocity);
+		float angleRight = Vector3.Angle(Vector3.right, rigidbody.velocity);
+		float angleLeft = Vector3.Angle(Vector3.left, rigidbody.velocity);
 		
-		if (upDifference <= Constants.MIN_BOUNCE_ANGLE || downDifference <= Constants.MIN_BOUNCE_ANGLE)
+		if (angleRight <= Constants.MIN_BOUNCE_ANGLE || angleLeft <= Constants.MIN_BOUNCE_ANGLE)
 		{
 			// Same nudge as the other units: vertical speed goes up by about 1 and horizontal
 			// speed is adjusted to keep the total speed. x becomes 0 when x² − 2|y| − 1 is
 			// negative.
-			float velocity = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rigidbody.velocity.x, 2) - 2 * Mathf.Abs(rigidbody.velocity.y) - 1));
-			rigidbody.velocity = new Vector2(velocity * Mathf.Sign(rigidbody.velocity.x), rigidbody.velocity.y + Mathf.Sign(rigidbody.velocity.y) * 1);
+			float velocityX = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rigidbody.velocity.x, 2) - 2 * Mathf.Abs(rigidbody.velocity.y) - 1));
+			rigidbody.velocity = new Vector2(velocityX * Mathf.Sign(rigidbody.velocity.x), rigidbody.velocity.y + Mathf.Sign(rigidbody.velocity.y) * 1);
 		}
 	}
 

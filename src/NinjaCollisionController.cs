@@ -119,16 +119,16 @@ public class NinjaCollisionController : MonoBehaviour
 
         // The angle from +x and from -x catches velocities within 4.5 degrees of horizontal in
         // either direction.
-        float leftAngle = Vector3.Angle(Vector3.right, rigidbody.velocity);
-        float rightAngle = Vector3.Angle(Vector3.left, rigidbody.velocity);
-        if(leftAngle <= Constants.MIN_BOUNCE_ANGLE || rightAngle <= Constants.MIN_BOUNCE_ANGLE)
+        float angleRight = Vector3.Angle(Vector3.right, rigidbody.velocity);
+        float angleLeft = Vector3.Angle(Vector3.left, rigidbody.velocity);
+        if(angleRight <= Constants.MIN_BOUNCE_ANGLE || angleLeft <= Constants.MIN_BOUNCE_ANGLE)
         {
             // avoid bounce between 2 wall and make it loop
-            float valueOne = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rigidbody.velocity.x, 2) - 2*Mathf.Abs(rigidbody.velocity.y) - 1));
+            float velocityX = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rigidbody.velocity.x, 2) - 2*Mathf.Abs(rigidbody.velocity.y) - 1));
             // Pushes y one unit further in its own sign and rebuilds x from the formula above.
             // Example: velocity (10, 0.5) gives sqrt(100 - 1 - 1) ≈ 9.9, so the new velocity is
             // (9.9, 1.5). If the radicand goes negative, x becomes 0.
-            rigidbody.velocity = new Vector2(valueOne * Mathf.Sign(rigidbody.velocity.x), rigidbody.velocity.y + Mathf.Sign(rigidbody.velocity.y)*1);
+            rigidbody.velocity = new Vector2(velocityX * Mathf.Sign(rigidbody.velocity.x), rigidbody.velocity.y + Mathf.Sign(rigidbody.velocity.y)*1);
         }
     }
 

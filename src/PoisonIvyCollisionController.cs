@@ -80,13 +80,13 @@ public class PoisonIvyCollisionController : MonoBehaviour
 
         // Same flat-bounce correction as the other heroes; here it runs after the physics
         // response, since this is a collision rather than a trigger.
-        float leftAngle = Vector3.Angle(Vector3.right, rb.velocity);
-        float rightAngle = Vector3.Angle(Vector3.left, rb.velocity);
-        if (leftAngle <= Constants.MIN_BOUNCE_ANGLE || rightAngle <= Constants.MIN_BOUNCE_ANGLE)
+        float angleRight = Vector3.Angle(Vector3.right, rb.velocity);
+        float angleLeft = Vector3.Angle(Vector3.left, rb.velocity);
+        if (angleRight <= Constants.MIN_BOUNCE_ANGLE || angleLeft <= Constants.MIN_BOUNCE_ANGLE)
         {
             // avoid bounce between 2 wall and make it loop
-            float valueOne = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2) - 2 * Mathf.Abs(rb.velocity.y) - 1));
-            rb.velocity = new Vector2(valueOne * Mathf.Sign(rb.velocity.x), rb.velocity.y + Mathf.Sign(rb.velocity.y) * 1);
+            float velocityX = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2) - 2 * Mathf.Abs(rb.velocity.y) - 1));
+            rb.velocity = new Vector2(velocityX * Mathf.Sign(rb.velocity.x), rb.velocity.y + Mathf.Sign(rb.velocity.y) * 1);
         }
     }
 

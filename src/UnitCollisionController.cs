@@ -65,8 +65,8 @@ public class UnitCollisionController : MonoBehaviour
 		if(angleRight <= Constants.MIN_BOUNCE_ANGLE || angleLeft <= Constants.MIN_BOUNCE_ANGLE)
 		{
 			// A negative x² - 2|y| - 1 is taken as 0, so x becomes 0.
-			float veloocityX = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2f) - 2f * Mathf.Abs(rb.velocity.y) - 1f));
-			rb.velocity = new Vector2(veloocityX * Mathf.Sign(rb.velocity.x), rb.velocity.y + Mathf.Sign(rb.velocity.y) * 1f);			
+			float velocityX = Mathf.Sqrt(Mathf.Max(0, Mathf.Pow(rb.velocity.x, 2f) - 2f * Mathf.Abs(rb.velocity.y) - 1f));
+			rb.velocity = new Vector2(velocityX * Mathf.Sign(rb.velocity.x), rb.velocity.y + Mathf.Sign(rb.velocity.y) * 1f);			
 		}
 	}
 }
