@@ -29,23 +29,23 @@ public class HotshotCollisionController : MonoBehaviour
 	{
 		if (collision.collider.gameObject.layer == LayerMask.NameToLayer("EnemySoft"))
 		{
-			EntityLink l = GetComponentInParent<EntityLink>();
-			EntityLink l2 = collision.gameObject.GetComponent<EntityLink>();
-			ContactDirection d = ContactHelper.GetContactDirection(collision.collider.bounds, collision.contacts[0].point);
+			EntityLink sourceEntityLink = GetComponentInParent<EntityLink>();
+			EntityLink targetEntityLink = collision.gameObject.GetComponent<EntityLink>();
+			ContactDirection contactDirection = ContactHelper.GetContactDirection(collision.collider.bounds, collision.contacts[0].point);
 			// A Down contact with a shield enemy does no damage and spawns no side shot, but the
 			// wall sound and angle nudge below still run.
-			bool isShieldBlock = FlagsHelper.IsSet(d, ContactDirection.Down) && l2.entity.isShield;
+			bool isShieldBlock = FlagsHelper.IsSet(contactDirection, ContactDirection.Down) && targetEntityLink.entity.isShield;
 
 			if (!isShieldBlock)
 			{
 				HeroUnitData unitData = HeroUnitUtils.GetHeroUnitOfType(HeroType.Hotshot);
-				l2.entity.health.ApplyDamage(new Damage(l.entity.damage.value));
-				StageUtils.GiveDamageWithHeroUnit(unitData.id, unitData.level, l.entity.damage.value);
+				targetEntityLink.entity.health.ApplyDamage(new Damage(sourceEntityLink.entity.damage.value));
+				StageUtils.GiveDamageWithHeroUnit(unitData.id, unitData.level, sourceEntityLink.entity.damage.value);
 				GameEvents.RaiseHitEnemyEvent();
 
 				// Every unit carrying this controller damages the block, but only a unit whose
 				// hero type is Hotshot spawns a side shot.
-				if (l.entity.heroUnit.data.heroType == HeroType.Hotshot)
+				if (sourceEntityLink.entity.heroUnit.data.heroType == HeroType.Hotshot)
 				{
 					GameObject unit = ObjectPool.GetInstance().GetObject("HotshotUnit");
 					GameObject particle = ObjectPool.GetInstance().GetObject("HotshotSmoke");
@@ -80,7 +80,7 @@ public class HotshotCollisionController : MonoBehaviour
 					// later.
 					particles.Add(particle);
 
-					if (l2.entity.enemy.data.type.Equals("superstrong"))
+					if (targetEntityLink.entity.enemy.data.type.Equals("superstrong"))
 					{
 						particle.transform.localScale = new Vector3(3, 1.2f, 3) * 1.2f;
 					}
