@@ -33,7 +33,7 @@ public static class GameServices {
         IUserService userService = new UserProvider();
         // The user ID is read before the data store is attached, so it can be compared with the ID
         // read afterwards.
-        string sourceUserId = ((UserProvider) userService).GetUserID();
+        string sourceUserId = userService.GetUserID();
         userService.RegisterProvider(dataStore);
 
         #region AB Test initialize

@@ -99,7 +99,7 @@ public class NinjaCollisionController : MonoBehaviour
                         LeanTween.delayedCall(1f, ReturnParticles);
                     }
                     GameEvents.RaiseHitEnemyEvent();
-                    ((IAudio)GameServices.GetAudioService()).PlayEffect("ninja_hit", 1f, 1f, false);
+                    GameServices.GetAudioService().PlayEffect("ninja_hit", 1f, 1f, false);
                 }
             }
         }
@@ -114,7 +114,7 @@ public class NinjaCollisionController : MonoBehaviour
         }
         if (collider.gameObject.layer == LayerMask.NameToLayer("Wall"))
         {
-            ((IAudio)GameServices.GetAudioService()).PlayEffect("hitwall", 1f, 1f, false);
+            GameServices.GetAudioService().PlayEffect("hitwall", 1f, 1f, false);
         }
 
         // The angle from +x and from -x catches velocities within 4.5 degrees of horizontal in

@@ -67,7 +67,7 @@ public class PoisonIvyCollisionController : MonoBehaviour
                         }
                         targetEntityLink.entity.health.ApplyDamage(new Damage(sourceEntityLink.entity.damage.value));
                         GameEvents.RaiseHitEnemyEvent();
-                        ((IAudio)GameServices.GetAudioService()).PlayEffect("poison_ivy_hit", 1f, 1f, false);
+                        GameServices.GetAudioService().PlayEffect("poison_ivy_hit", 1f, 1f, false);
                     }
 
                 }
@@ -75,7 +75,7 @@ public class PoisonIvyCollisionController : MonoBehaviour
         }
         if (collision.collider.gameObject.layer == LayerMask.NameToLayer("Wall"))
         {
-            ((IAudio)GameServices.GetAudioService()).PlayEffect("hitwall", 1f, 1f, false);
+            GameServices.GetAudioService().PlayEffect("hitwall", 1f, 1f, false);
         }
 
         // Same flat-bounce correction as the other heroes; here it runs after the physics

@@ -46,7 +46,7 @@ public class StormcallerCollisionController : MonoBehaviour
         }
         if (collision.collider.gameObject.layer == LayerMask.NameToLayer("Wall"))
         {
-            ((IAudio)GameServices.GetAudioService()).PlayEffect("hitwall", 1f, 1f, false);
+            GameServices.GetAudioService().PlayEffect("hitwall", 1f, 1f, false);
         }
 
 
