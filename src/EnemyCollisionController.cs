@@ -55,7 +55,7 @@ public class EnemyCollisionController : MonoBehaviour
     /// Takes a pooled particle, sizes it by enemy type, tints it by the attacker's power level, and
     /// returns it to the pool once its main duration ends.
     /// </summary>
-    private void UnitAttackAnimation(Entitas.Entity entity, Entitas.Entity spellEntity, Vector3 pos)
+    private void UnitAttackAnimation(Entitas.Entity entity, Entitas.Entity attackerEntity, Vector3 pos)
     {
         GameObject physicalAttackObject = ObjectPool.GetInstance().GetObject("unit_attack_particle");
       
@@ -82,9 +82,9 @@ public class EnemyCollisionController : MonoBehaviour
 
         // The colour comes from the attacker's unit data, so only an attacker with a unit
         // component tints the effect (a hotshot side shot's link has no entity).
-        if (spellEntity != null && spellEntity.hasUnit)
+        if (attackerEntity != null && attackerEntity.hasUnit)
         {
-            color.color  = UnitVisualFactory.Instance.GetUnitColor(spellEntity.unit.data.powerLevel);
+            color.color  = UnitVisualFactory.Instance.GetUnitColor(attackerEntity.unit.data.powerLevel);
         }
 
         physicalAttackObject.transform.position = pos;

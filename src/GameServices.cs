@@ -154,10 +154,10 @@ public static class GameServices {
     /// </summary>
     private static void OnSuccess() {
         if (ConfigABTestUtil.IsABTesting) {
-            foreach (KeyValuePair<string, object> values in ConfigABTestUtil.ConfigData) {
-                Debug.Log("Key:" + values.Key + "Value:" + values.Value);
+            foreach (KeyValuePair<string, object> entry in ConfigABTestUtil.ConfigData) {
+                Debug.Log("Key:" + entry.Key + "Value:" + entry.Value);
                 GameServices.GetDB()
-                    .SetString(values.Key, values.Value.ToString(), true);
+                    .SetString(entry.Key, entry.Value.ToString(), true);
             }
 
             Debug.Log("Key: " + ConfigABTestUtil.GetABTestKey() + "\t Value: " +
@@ -180,7 +180,7 @@ public static class GameServices {
     /// <summary>
     /// A failed fetch still starts the game, using local defaults.
     /// </summary>
-    private static void OnFail(Exception message) {
+    private static void OnFail(Exception exception) {
         StartGame();
     }
 

@@ -32,9 +32,9 @@ public class Main : MonoBehaviour {
 		Input.multiTouchEnabled = false;
         Application.targetFrameRate = 60;
 		// Hack to ensure GameServices are created before all other scripts
-		bool hasSavedData = GameServices.Initialize ();
+		bool isAbTesting = GameServices.Initialize ();
 
-		if(!hasSavedData){
+		if(!isAbTesting){
 			InitializeGame ();
 		}
 
