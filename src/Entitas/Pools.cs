@@ -15,9 +15,7 @@ namespace Entitas
 
         public static Pool CreateGamePool()
         {
-            // 42 covers the GameMatcher indices 0 to 41; adding a game component means raising
-            // this count.
-            return CreatePool("Game", 42, GameComponentIds.componentNames, GameComponentIds.componentTypes);
+            return CreatePool("Game", GameComponentIds.TotalComponents, GameComponentIds.componentNames, GameComponentIds.componentTypes);
         }
 
         public static Pool CreateMetaPool()
@@ -71,8 +69,7 @@ namespace Entitas
 
         public static Pool CreatePool(string poolName, int totalComponents, string[] componentNames, Type[] componentTypes)
         {
-            var pool = new Pool(totalComponents, 0, new PoolMetaData(poolName, componentNames, componentTypes));
-            return pool;
+            return new Pool(totalComponents, 0, new PoolMetaData(poolName, componentNames, componentTypes));
         }
     }
 }
