@@ -5,7 +5,7 @@ namespace BrataRen.Framework.Factory {
   /// <summary>
   /// Generic over the data type V that GetAllData returns as a list.
   /// </summary>
-  public interface IFactoryInitalizer<V> {	
+  public interface IFactoryInitializer<V> {	
 
     void Init();
     List<V> GetAllData();
