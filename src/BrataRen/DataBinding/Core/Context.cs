@@ -67,14 +67,14 @@ namespace BrataRen.DataBinding.Core
         /// </summary>
         public virtual object RegisterListener(string path, Action<object> onValueChanged)
         {
-            var dataObject = Root.FindDataNode(path);
-            if (dataObject == null)
+            var node = Root.FindDataNode(path);
+            if (node == null)
             {
                 Debug.LogError("Error: Can't bind listener as data object doesn't exist.");
                 return null;
             }
-            dataObject.OnValueChanged += onValueChanged;
-            return dataObject.GetValue();
+            node.OnValueChanged += onValueChanged;
+            return node.GetValue();
         }
 
         /// <summary>
@@ -83,13 +83,13 @@ namespace BrataRen.DataBinding.Core
         /// </summary>
         public virtual void DeregisterListener(string path, Action<object> onValueChange)
         {
-            var dataObject = Root.FindDataNode(path);
-            if (dataObject == null)
+            var node = Root.FindDataNode(path);
+            if (node == null)
             {
                 Debug.LogError("Error: Can't unbind listener as data object doesn't exist.");
                 return;
             }
-            dataObject.OnValueChanged -= onValueChange;
+            node.OnValueChanged -= onValueChange;
         }
 
         /// <summary>
@@ -146,16 +146,10 @@ namespace BrataRen.DataBinding.Core
         /// </summary>
         void StoreEnumerableInContext(string path, object data, System.Reflection.FieldInfo fieldInfo)
         {
-            string thisPath = string.Empty;
-
-            var enumerableData = data as IEnumerable;
-
             var i = 0;
-            foreach (var o in enumerableData)
+            foreach (var element in data as IEnumerable)
             {
-                thisPath = path;
-                thisPath += "." + i;
-                StoreFieldInContext(thisPath, o);
+                StoreFieldInContext(path + "." + i, element);
                 i++;
             }
         }
