@@ -24,7 +24,7 @@ namespace BrataRen.DataBinding.Core
             this.targetContext = context;
             // Registering already calls OnValueChanged with the node's current value. The returned
             // value is the same one, or null if the path cannot be resolved.
-            value = targetContext.RegisterListener(path, OnValueChanged); ;
+            value = targetContext.RegisterListener(path, OnValueChanged);
             isInited = true;
         }
 

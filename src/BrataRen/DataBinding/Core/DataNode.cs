@@ -73,12 +73,12 @@ namespace BrataRen.DataBinding.Core
             int separator = path.IndexOf('.');
             string currentName = separator >= 0 ? path.Substring(0, separator) : path;
 
-            DataNode newObject = new DataNode(currentName, this);
+            DataNode newNode = new DataNode(currentName, this);
             // Dictionary.Add throws on a duplicate name; FindDataNode calls this only when the
             // name is absent.
-            submembers.Add(currentName, newObject);
+            submembers.Add(currentName, newNode);
 
-            return separator >= 0 ? newObject.CreateDataNodeFromPath(path.Substring(separator + 1)) : newObject;
+            return separator >= 0 ? newNode.CreateDataNodeFromPath(path.Substring(separator + 1)) : newNode;
         }
 
         /// <summary>
