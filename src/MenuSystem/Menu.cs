@@ -56,7 +56,7 @@ namespace MenuSystem
                 LeanTween.delayedCall(0.5f,()=>{
                     LeanTween.value(gameObject, Fade, 0f, 1, transitionDuration).setEase(LeanTweenType.easeInOutQuad).setOnComplete(()=>{
                         canvasGroup.blocksRaycasts = true;
-                    });;
+                    });
                 });
 
             }
@@ -83,7 +83,7 @@ namespace MenuSystem
                 // during the fade.
                 LeanTween.value(gameObject, Fade, 1f, 0, 0.01f).setEase(LeanTweenType.easeInOutQuad).setOnComplete(()=>{
                     gameObject.SetActive(false);
-                });;
+                });
             }
             else{
                 gameObject.SetActive(false);

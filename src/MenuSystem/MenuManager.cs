@@ -165,11 +165,11 @@ namespace MenuSystem
         /// </summary>
         private IEnumerator PerformAfterFrame(int count, Action work)
         {
-            var framesToWait = 0;
-            while (framesToWait < count)
+            var framesWaited = 0;
+            while (framesWaited < count)
             {
                 yield return null;
-                framesToWait++;
+                framesWaited++;
             }
             work();
         }
