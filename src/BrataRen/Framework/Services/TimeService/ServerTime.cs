@@ -32,14 +32,12 @@ namespace BrataRen.Framework.Services.TimeService {
         public IPromise<DateTime> Request() {
             _timer = 0f;
 
-            Promise<DateTime> p = new Promise<DateTime> (
+            return new Promise<DateTime> (
                                       delegate(Action<DateTime> resolve, Action<Exception> reject)
                 {
 					resolve(DateTime.Now);
                 }
             			);
-
-            return p;
         }
 
 		IEnumerator Connect(string url, Action<DateTime> resolve, Action<Exception> reject, byte[] postData = null) {
@@ -73,10 +71,10 @@ namespace BrataRen.Framework.Services.TimeService {
 		}
             
 		DateTime ParseTime(string json) {
-			Dictionary<string, object> obj = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
+			Dictionary<string, object> response = JsonConvert.DeserializeObject<Dictionary<string, object>>(json);
 			// Expects a "DateTime_24HR" key, and a missing key throws. DateTime.Parse reads the
 			// value with the current culture.
-			return DateTime.Parse (obj ["DateTime_24HR"].ToString ());
+			return DateTime.Parse (response ["DateTime_24HR"].ToString ());
         }
 	}
 }
